@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SpawnablePrefabTextureSwaps
+{
+	public string strID;
+
+	public List<Texture> textures = new List<Texture>();
+
+	protected Texture[] m_aShuffledTextures;
+
+	protected int m_iNextTexture;
+
+	public void Shuffle()
+	{
+		int count = this.textures.Count;
+		if (this.m_aShuffledTextures == null)
+		{
+			this.m_aShuffledTextures = new Texture[this.textures.Count];
+		}
+		for (int i = 0; i < this.textures.Count; i++)
+		{
+			this.m_aShuffledTextures[i] = this.textures[i];
+		}
+		for (int j = 0; j < 16; j++)
+		{
+			int num = SpawnablePrefabManager.TexSwapRNG.Range(0, count);
+			int num2 = SpawnablePrefabManager.TexSwapRNG.Range(0, count);
+			if (num != num2)
+			{
+				Texture texture = this.m_aShuffledTextures[num];
+				this.m_aShuffledTextures[num] = this.m_aShuffledTextures[num2];
+				this.m_aShuffledTextures[num2] = texture;
+			}
+		}
+		this.m_iNextTexture = 0;
+	}
+
+	public Texture GetShuffledTexture()
+	{
+		if (this.m_aShuffledTextures == null || this.m_iNextTexture >= this.textures.Count)
+		{
+			this.Shuffle();
+		}
+		return this.m_aShuffledTextures[this.m_iNextTexture++];
+	}
+}

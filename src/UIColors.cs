@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class UIColors
+{
+
+	public static Color TITLE_SUCCESS = FromRGBA(25, 153, 25, 255);
+	public static Color TITLE_FAILURE = FromRGBA(225, 3, 3, 255);
+
+	public static Color FromRGBA(int r, int g, int b, int a = 255)
+	{
+		return new Color((float)r/255.0f, (float)g/255.0f, (float)b/255.0f, (float)a/255.0f);
+	}
+}
