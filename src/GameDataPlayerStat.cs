@@ -2,7 +2,6 @@
     Representation of a single stat
 ###########################################################*/
 using UnityEngine;
-using GameSparks.Api.Responses;
 
 public class GameDataPlayerStat
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GameSparks.Core;
 
 public class PTBackEndAuthDebug : MonoBehaviour
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
-using GameSparks.Core.Gs;
-using GameSparks.Core.Impl;
 
 using System;
 

@@ -339,7 +339,7 @@ public class PTInAppPurchasing : MonoBehaviour
 	public static void Update( float fTimeStep )
 	{
 		// request product infos
-		if(	( PTStoreManager.GetInstance().GetProductDataState() == PTStoreManager.EProductDataState.None ) ||
+		if(	( PTStoreManager.GetInstance().GetProductDataState() == PTStoreManager.EProductDataState.Null ) ||
 			( PTStoreManager.GetInstance().GetProductDataState() == PTStoreManager.EProductDataState.Unavailable ) )
 		{
 			if( StoreIsReachable() )
@@ -495,7 +495,7 @@ public class PTInAppPurchasing : MonoBehaviour
 		string StoreConnectID = null;
 		if( GetStoreConnectID( strName, out StoreConnectID ) )
 		{
-			return PTStoreManager.GetInstance().GetProductCurrencySymbol( StoreConnectID );
+			return PTStoreManager.GetInstance().GetProductCurrencyCode( StoreConnectID );
 		}
 
 		return null;

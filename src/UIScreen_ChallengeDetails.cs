@@ -367,8 +367,8 @@ public class UIScreen_ChallengeDetails : UIScreen
 			m_UpgradeButtonTextSmall.text = Text.Get( "STR_UPGRADE_GADGET_SHORT" );
 		}
 
-		m_NameLabel.text = m_Challenge.GetSceneOrChallengeString() + m_Challenge.GetName().ToUpper();
-		m_ReqNameLabel.text = m_Challenge.GetSceneOrChallengeString() + m_Challenge.GetName().ToUpper();
+		m_NameLabel.text = m_Challenge.GetSceneOrChallengeString(false) + m_Challenge.GetName().ToUpper();
+		m_ReqNameLabel.text = m_Challenge.GetSceneOrChallengeString(false) + m_Challenge.GetName().ToUpper();
 		
 		List<GameDataChallengeGoal> goals = m_Challenge.GetGoals();
 		string details = string.Empty;

@@ -837,7 +837,7 @@ public class UIScreen_WeaponDetails : UIScreen {
 			{
 				string strContent = string.Format(Text.Get("STR_WEAPONUI_CONFIRMUPGRADEMESSAGE"), Text.Orange(), m_SelectedUpgrade.GetName(), Text.White(), Text.Currency(m_SelectedUpgrade.GetStorePrice(eCurr), eCurr, true) );
 				UIScreen_Dialog_MessageBox dlg = UIScreen_Dialog_MessageBox.GetInstance();
-				SoundManager.ESound eSnd = eCurr == ECurrencyType.Gold ? SoundManager.ESound.UI_ConfirmGold : SoundManager.ESound.UI_ConfirmCoins;
+				SoundManager.ESound eSnd = eCurr == ECurrencyType.Gold ? SoundManager.ESound.UI_SpendGold : SoundManager.ESound.UI_SpendCash;
 				dlg.ShowMessageBox( Text.Get("STR_WEAPONUI_CONFIRMPURCHASE"), strContent, EMessageBoxButtons.YesNo, new MessageBoxResultCallback(BuyDialogCallback), eSnd) ;
 			}
 			else
@@ -882,7 +882,7 @@ public class UIScreen_WeaponDetails : UIScreen {
 			{
 				string strContent = string.Format(Text.Get("STR_WEAPONUI_DELIVERUPGRADEMESSAGE"), Text.Orange(), m_SelectedUpgrade.GetName(), Text.White(), Text.Currency(m_SelectedUpgrade.GetDeliveryCharge(eCurr), eCurr, true) );
 				UIScreen_Dialog_MessageBox dlg = UIScreen_Dialog_MessageBox.GetInstance();
-				SoundManager.ESound eSnd = eCurr == ECurrencyType.Gold ? SoundManager.ESound.UI_ConfirmGold : SoundManager.ESound.UI_ConfirmCoins;
+				SoundManager.ESound eSnd = eCurr == ECurrencyType.Gold ? SoundManager.ESound.UI_SpendGold : SoundManager.ESound.UI_SpendCash;
 				dlg.ShowMessageBox( Text.Get("STR_WEAPONUI_INSTANTDELIVERY2"), strContent, EMessageBoxButtons.YesNo, new MessageBoxResultCallback(DeliverDialogCallback), eSnd) ;
 			}
 			else
@@ -959,7 +959,7 @@ public class UIScreen_WeaponDetails : UIScreen {
 			kPlayer.SetActiveWeapon( m_Weapon );
 		}
 		
-		SoundManager.ESound eSnd = m_eCurrentCurrency == ECurrencyType.Gold ? SoundManager.ESound.UI_ConfirmGold : SoundManager.ESound.UI_ConfirmCoins;
+		SoundManager.ESound eSnd = m_eCurrentCurrency == ECurrencyType.Gold ? SoundManager.ESound.UI_SpendGold : SoundManager.ESound.UI_SpendCash;
 		SoundManager.Play( eSnd );
 		
 		//Achievement for buying our first weapon

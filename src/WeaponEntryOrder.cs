@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using SBSGameModel;
 using System.Collections.Generic;
 
 public class WeaponEntryOrder: IComparer <WeaponEntry>

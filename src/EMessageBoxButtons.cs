@@ -1,0 +1,6 @@
+public enum EMessageBoxButtons
+{
+	OkOnly,
+	OkCancel,
+	YesNo,
+}

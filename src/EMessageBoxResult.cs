@@ -1,0 +1,9 @@
+public enum EMessageBoxResult
+{
+	None,
+	Waiting,
+	OK,
+	Cancel,
+	Yes,
+	No,
+}

@@ -1,0 +1,6 @@
+public enum EPurchaseResult
+{
+	Succeeded,
+	Cancelled,
+	Failed
+}

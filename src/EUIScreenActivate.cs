@@ -1,0 +1,9 @@
+public enum EUIScreenActivate
+{
+	Normal,
+	DoNotAddToBackStack,
+	ActivateModalDialog,
+	CloseModalDialog,
+	ActivateAchievementPopUp,
+	ExitUI,
+}

@@ -1,0 +1,5 @@
+public enum EWeaponPreviewState
+{
+	Normal,
+	ShowUpgrades
+}

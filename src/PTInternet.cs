@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PTInternet
+{
+	public static bool IsConnected()
+	{
+		return Application.internetReachability != NetworkReachability.NotReachable;
+	}
+}

@@ -1,0 +1,89 @@
+// Stand-in for the GameSparks Unity SDK (namespace GameSparks), written for this project: GameSparksApi.logEventRequest,
+// GameSparksSender.addParameter/sendAsync. The event goes to the handler a run or test registers.
+// Controls (set by a run or test):
+//   GameSparksApi.s_Handler   answers an event: (eventKey, parameters) -> response (scriptData etc.); no handler -> an error response.
+//   GameSparksApi.s_aSent     every event sent (key and parameters), in order. Reset() clears handler, records, listener.
+//   GameSparksApi.RaiseScriptMessage(message)  the server pushes a script message ({"extCode": ..., "data": {...}})
+//                             to the game's ScriptMessageListener.
+using System;
+using System.Collections.Generic;
+
+namespace GameSparks
+{
+	public delegate IDictionary<string, object> GameSparksEventHandler(string strEventKey, IDictionary<string, object> dictParams);
+
+	public class GameSparksSentEvent
+	{
+		public string m_strEventKey;
+		public Dictionary<string, object> m_dictParams;
+	}
+
+	public static class GameSparksApi
+	{
+		public static GameSparksEventHandler s_Handler = null;
+		public static List<GameSparksSentEvent> s_aSent = new List<GameSparksSentEvent>();
+		public static Action<IDictionary<string, object>> ScriptMessageListener = null;
+
+		public static void Reset()
+		{
+			s_Handler = null;
+			s_aSent.Clear();
+			ScriptMessageListener = null;
+		}
+
+		public static void RaiseScriptMessage(IDictionary<string, object> message)
+		{
+			if (ScriptMessageListener != null)
+			{
+				ScriptMessageListener(message);
+			}
+		}
+
+		public static GameSparksSender logEventRequest(string strEventKey)
+		{
+			return new GameSparksSender(strEventKey);
+		}
+
+		public static bool Available()
+		{
+			return s_Handler != null;
+		}
+	}
+
+	public class GameSparksSender
+	{
+		private GameSparksSentEvent m_Event = new GameSparksSentEvent();
+
+		public GameSparksSender(string strEventKey)
+		{
+			m_Event.m_strEventKey = strEventKey;
+			m_Event.m_dictParams = new Dictionary<string, object>();
+		}
+
+		public GameSparksSender addParameter(string strKey, object value)
+		{
+			m_Event.m_dictParams[strKey] = value;
+			return this;
+		}
+
+		public void sendAsync(Action<IDictionary<string, object>> callback)
+		{
+			GameSparksApi.s_aSent.Add(m_Event);
+			IDictionary<string, object> response = null;
+			if (GameSparksApi.s_Handler != null)
+			{
+				response = GameSparksApi.s_Handler(m_Event.m_strEventKey, m_Event.m_dictParams);
+			}
+			if (response == null)
+			{
+				Dictionary<string, object> error = new Dictionary<string, object>();
+				error["error"] = new Dictionary<string, object> { { "error", "UNAVAILABLE" } };
+				response = error;
+			}
+			if (callback != null)
+			{
+				callback(response);
+			}
+		}
+	}
+}

@@ -1,0 +1,64 @@
+// Stand-in for the Supersonic (ironSource) plugin's SupersonicEvents, written for this project: the offer wall
+// events. They fire only when a run or test calls the matching Raise* method (e.g. RaiseOWAdCredited with
+// {"credits": 50}); Supersonic.showOfferWall raises the show failure itself when no handler is set.
+// Reset() drops the subscribers.
+using System;
+using System.Collections.Generic;
+
+public static class SupersonicEvents
+{
+	public static event Action<Dictionary<string, object>> onOWAdCreditedEvent;
+	public static event Action onOWDidCloseEvent;
+	public static event Action<string> onOWShowFailEvent;
+	public static event Action onOWShowSuccessEvent;
+	public static event Action<string> onGetOWCreditsFailedEvent;
+
+	public static void RaiseOWAdCredited(Dictionary<string, object> credits)
+	{
+		if (onOWAdCreditedEvent != null)
+		{
+			onOWAdCreditedEvent(credits);
+		}
+	}
+
+	public static void RaiseOWDidClose()
+	{
+		if (onOWDidCloseEvent != null)
+		{
+			onOWDidCloseEvent();
+		}
+	}
+
+	public static void RaiseOWShowFail(string error)
+	{
+		if (onOWShowFailEvent != null)
+		{
+			onOWShowFailEvent(error);
+		}
+	}
+
+	public static void RaiseOWShowSuccess()
+	{
+		if (onOWShowSuccessEvent != null)
+		{
+			onOWShowSuccessEvent();
+		}
+	}
+
+	public static void RaiseGetOWCreditsFailed(string error)
+	{
+		if (onGetOWCreditsFailedEvent != null)
+		{
+			onGetOWCreditsFailedEvent(error);
+		}
+	}
+
+	public static void Reset()
+	{
+		onOWAdCreditedEvent = null;
+		onOWDidCloseEvent = null;
+		onOWShowFailEvent = null;
+		onOWShowSuccessEvent = null;
+		onGetOWCreditsFailedEvent = null;
+	}
+}

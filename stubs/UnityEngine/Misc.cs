@@ -1,0 +1,27 @@
+// Stand-in for Unity's Profiler, LayerMask and AndroidJavaClass (UnityEngine), written for this project. Profiler
+// reports this process's GC heap; layer names are Unity's built-in ones; AndroidJavaClass is a plain stand-in whose
+// calls return the default value.
+using System;
+
+namespace UnityEngine
+{
+	public static class Profiler
+	{
+		public static uint usedHeapSize { get { return (uint)Math.Min(GC.GetTotalMemory(false), uint.MaxValue); } }
+		public static uint GetTotalAllocatedMemory() { return usedHeapSize; }
+	}
+
+	public static class LayerMask
+	{
+		static readonly string[] s_aNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		public static int NameToLayer(string sName) { return Array.IndexOf(s_aNames, sName); }
+	}
+
+	public class AndroidJavaClass
+	{
+		public AndroidJavaClass(string sClass) { }
+		public void CallStatic(string sMethod, params object[] aArgs) { }
+		public T CallStatic<T>(string sMethod, params object[] aArgs) { return default(T); }
+		public T GetStatic<T>(string sField) { return default(T); }
+	}
+}
