@@ -34,6 +34,13 @@ public static class FrontEndScene
 		{ "MainMenu",				new[] { "DevMenuButton", "DevMenuLabel" } },
 	};
 
+	// Children of a screen that carry a script of their own (panels and buttons with their own Update).
+	static readonly Dictionary<string, string[]> s_ScreenPanels = new Dictionary<string, string[]>
+	{
+		{ "OnlineChallenges",		new[] { "OnlineChallengePanel_DailyChallenge", "OnlineChallengePanel_CoopChallenge" } },
+		{ "ChallengeMap",			new[] { "OnlineChallengesButton" } },
+	};
+
 	// GameObject fields whose object carries a component the code looks up (templates are instantiated at run time).
 	static readonly Dictionary<string, string> s_TemplateComponents = new Dictionary<string, string>
 	{
@@ -69,7 +76,7 @@ public static class FrontEndScene
 
 	public static GameObject Build()
 	{
-		GameObject root = new GameObject("UI Root");
+		GameObject root = new GameObject("[FrontEnd]");
 		root.SetActive(false);
 		root.AddComponent<UIRoot>();
 		root.AddComponent<FrontEnd>();
@@ -109,6 +116,12 @@ public static class FrontEndScene
 				if (type.Name == "UIScreen_CurrencyShop")
 				{
 					SetField(screen, "m_Currency", strName == "GoldShop" ? "Gold" : "Coins");
+					SetField(screen, "m_NumPanels", 6);
+				}
+				else if (type.Name == "UIScreen_ShopSelect")
+				{
+					// Deal, gold shop, coin shop and offer-wall panels.
+					SetField(screen, "m_NumPanels", 4);
 				}
 			}
 		}
@@ -134,6 +147,14 @@ public static class FrontEndScene
 				NewChild(obj, strLabel).AddComponent<UILabel>();
 			}
 		}
+		string[] aPanels;
+		if (s_ScreenPanels.TryGetValue(strName, out aPanels))
+		{
+			foreach (string strPanel in aPanels)
+			{
+				AddFilled(NewChild(obj, strPanel), FindType(strPanel), root, 1);
+			}
+		}
 		Fill(screen, obj, root, 0);
 		return screen;
 	}
@@ -157,6 +178,11 @@ public static class FrontEndScene
 					{
 						f.SetValue(comp, (f.Name == "m_FrontEnd" && ft == typeof(GameObject)) ? root : Make(comp, owner, f.Name, ft, root, iDepth));
 					}
+				}
+				else if (ft == typeof(AudioClip) && value == null)
+				{
+					// A sound asset.
+					f.SetValue(comp, new AudioClip { name = f.Name });
 				}
 				else if (ft.IsArray && IsSceneType(ft.GetElementType()))
 				{
@@ -225,6 +251,11 @@ public static class FrontEndScene
 			{
 				obj.AddComponent(FindType(companion.Value));
 			}
+		}
+		if (comp is UITexture texture)
+		{
+			// A texture widget has its material in the scene.
+			texture.material = new Material((Material)null);
 		}
 		if (comp is UIScreenButton)
 		{

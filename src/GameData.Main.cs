@@ -173,6 +173,7 @@ public class GameData
 		}
 
 		PTInAppPurchasing.Save();
+		SoundManager.Save();
 		ConfirmSave();
 	}
 
@@ -202,6 +203,7 @@ public class GameData
 		}
 
 		PTInAppPurchasing.Load();
+		SoundManager.Load();
 		m_Player.RefreshLockouts();
 	}
 
@@ -511,7 +513,13 @@ public class GameData
 		List<GameDataChallenge> unlocked = new List<GameDataChallenge>();
 		for (int i = 0; i + 1 < m_AllChallenges.Count; i++)
 		{
-			GameDataChallenge next = m_AllChallenges[i + 1];
+			// dev-only challenges are passed over: the one after them follows
+			int iNext = i + 1;
+			while (iNext + 1 < m_AllChallenges.Count && m_DevOnlyChallenges.Contains(m_AllChallenges[iNext]))
+			{
+				iNext++;
+			}
+			GameDataChallenge next = m_AllChallenges[iNext];
 			if (m_AllChallenges[i].IsCompleted() && !next.IsUnlocked() && !m_DevOnlyChallenges.Contains(next))
 			{
 				next.SetUnlocked(true);

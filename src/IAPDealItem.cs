@@ -51,10 +51,11 @@ public class IAPDealItem : IAPItem
 		return m_bUnlocked;
 	}
 
+	// Over: bought, or past its time (the main menu unlocks the first deal only while it isn't).
 	public bool IsExpired()
 	{
 		DateTime dtExpiry;
-		return GetExpiryTime(out dtExpiry) && PTServerTime.GetDeviceDateTime() >= dtExpiry;
+		return GetExpiryTime(out dtExpiry) && (m_bPurchased || PTServerTime.GetDeviceDateTime() >= dtExpiry);
 	}
 
 	public bool IsAvailableToPurchase()

@@ -56,12 +56,10 @@ public class PTGooglePlayStore : PTStoreManager
 		return m_Initialised && m_ProductDataState == EProductDataState.Available;
 	}
 
+	// Google Play has no "purchasing" callback: the purchase stays Purchasing while its window is up, so that a
+	// suspend meanwhile is retried on resume (PTInAppPurchasing.OnAppSuspend/OnAppResume).
 	public override void purchaseProduct(string PurchaseID, int quantity)
 	{
-		if (m_PurchaseAwaitingConfirmation != null)
-		{
-			m_PurchaseAwaitingConfirmation();
-		}
 		GoogleIAB.purchaseProduct(PurchaseID);
 	}
 

@@ -243,8 +243,11 @@ public class PTNotifications : MonoBehaviour
 
 	void OnApplicationPause(bool bPaused)
 	{
-    UpdateGunFingerTimedCallbacks();
 		ClearLocalNotifications ();
+		if (bPaused)
+		{
+    UpdateGunFingerTimedCallbacks();
+		}
 	  
  	  if (GameData.GetInstance().IsSaveOutOfDate() == false)
  	  {

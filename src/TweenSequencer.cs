@@ -163,6 +163,7 @@ public class TweenSequencer : MonoBehaviour
 			{
 				Skip();
 				m_iNext = m_TweenObjects.Length;
+				m_bActive = true;	// finish below: unlock the buttons once the tap is released
 			}
 		}
 		

@@ -192,10 +192,9 @@ public class UIScreen_ChallengeMap : UIScreen
 	// the newly unlocked challenges whose pins are not on the map yet
 	public void BeginUnlockSequence()
 	{
-		if (GameData.GetInstance().UnlockNextChallenges().Count > 0)
-		{
-			GameData.GetInstance().Save();
-		}
+		// saved even when the win already unlocked them (CheckDialogSnippetUnlocks): a skip saves nothing else
+		GameData.GetInstance().UnlockNextChallenges();
+		GameData.GetInstance().Save();
 
 		foreach (GameDataChallenge chal in GameData.GetInstance().GetAllChallenges())
 		{

@@ -5,6 +5,8 @@
 //   GoogleIAB.s_bNextPurchasePays   a test sets it to make the NEXT purchase pay (consumed by that purchase);
 //                                   otherwise a purchase answers unpaid with GoogleIAB.s_iUnpaidResponse
 //                                   (1 = user cancelled (default), any other = failed).
+//   GoogleIAB.s_bHoldPurchases      while set, a purchase waits (its window stays up) until GoogleIAB.AnswerHeldPurchase()
+//                                   answers the oldest one by the rules above.
 //   GoogleIAB.s_aOwned              purchases the account owns (paid here and not consumed, or given by a test); restore reads it.
 //   GoogleIAB.s_aPurchaseRequests / s_aConsumed / s_iQueryCount record what the game asked.
 //   GoogleIAB.Reset() clears all of it and the GoogleIABManager subscribers.
@@ -92,6 +94,8 @@ public static class GoogleIAB
 	public static List<string> s_aConsumed = new List<string>();
 	public static int s_iQueryCount = 0;
 	public static string s_strPublicKey = null;
+	public static bool s_bHoldPurchases = false;
+	public static List<string> s_aHeldPurchases = new List<string>();
 
 	public static void Reset()
 	{
@@ -102,6 +106,8 @@ public static class GoogleIAB
 		s_aPurchaseRequests.Clear();
 		s_aConsumed.Clear();
 		s_iQueryCount = 0;
+		s_bHoldPurchases = false;
+		s_aHeldPurchases.Clear();
 		GoogleIABManager.Reset();
 	}
 
@@ -125,6 +131,23 @@ public static class GoogleIAB
 	public static void purchaseProduct(string strSku)
 	{
 		s_aPurchaseRequests.Add(strSku);
+		if (s_bHoldPurchases)
+		{
+			s_aHeldPurchases.Add(strSku);
+			return;
+		}
+		Answer(strSku);
+	}
+
+	public static void AnswerHeldPurchase()
+	{
+		string strSku = s_aHeldPurchases[0];
+		s_aHeldPurchases.RemoveAt(0);
+		Answer(strSku);
+	}
+
+	static void Answer(string strSku)
+	{
 		bool bPays = s_bNextPurchasePays && s_aCatalogue != null && s_aCatalogue.Exists(s => s.productId == strSku);
 		s_bNextPurchasePays = false;
 		if (bPays)

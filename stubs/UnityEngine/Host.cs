@@ -80,6 +80,7 @@ namespace UnityEngine
 			Input.Reset();
 			Screen.width = 1280;
 			Screen.height = 720;
+			SystemInfo.s_iSystemMemoryMB = 0;
 			Application.Reset();
 			PlayerPrefs.Reload();
 		}

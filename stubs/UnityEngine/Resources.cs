@@ -1,6 +1,6 @@
 // Stand-in for Unity's Resources and TextAsset (UnityEngine), written for this project: Load reads
 // AppContext.BaseDirectory/Resources/<path>.<ext>; a TextAsset for .txt/.xml/.json/.bytes, a Texture2D holder for
-// .png/.jpg; null when there is no such file (the game handles missing textures and prefabs).
+// .png/.jpg; null for an empty path or when there is no such file (the game handles missing textures and prefabs).
 using System;
 using System.IO;
 
@@ -15,6 +15,7 @@ namespace UnityEngine
 		public static T Load<T>(string sPath) where T : Object { return Load(sPath, typeof(T)) as T; }
 		static Object Load(string sPath, Type type)
 		{
+			if (string.IsNullOrEmpty(sPath)) return null;
 			string sBase = Path.Combine(AppContext.BaseDirectory, "Resources", sPath);
 			if (type.IsAssignableFrom(typeof(TextAsset)))
 				foreach (string sExt in s_aText)

@@ -1,0 +1,115 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using GameSparks;
+using UnityEngine;
+using Xunit;
+
+public class DeviceTests
+{
+	[Fact]
+	public void J30_Notifications_PushTokenToBackEndAndRemindersOnPause()
+	{
+		Online.Start("{}", () => GoogleCloudMessaging.s_RegisterHandler = strSender => GoogleCloudMessagingManager.RaiseRegistrationSucceeded("tok1"));
+		GameSparksSentEvent push = GameSparksApi.s_aSent.Single(e => e.m_strEventKey == "PushRegistration");
+		Assert.Equal("tok1", push.m_dictParams["pushId"]);
+		Assert.Equal("tok1", PTNotifications.GetCachedDeviceToken());
+
+		Host.Pause(true);
+		long[] aSeconds = EtceteraAndroid.s_aScheduledNotifications.Select(n => n.m_lSecondsFromNow).OrderBy(l => l).ToArray();
+		// Deal_1 (unlocked on the main menu, 24 h): reminders 4 h and 1 h before it ends; then the comeback reminders.
+		Assert.Equal(4, aSeconds.Length);
+		Assert.InRange(aSeconds[0], 20 * 3600 - 60, 20 * 3600);
+		Assert.InRange(aSeconds[1], 23 * 3600 - 60, 23 * 3600);
+		Assert.InRange(aSeconds[2], 2 * 86400 - 5, 2 * 86400);
+		Assert.InRange(aSeconds[3], 7 * 86400 - 5, 7 * 86400);
+		Assert.Equal(Text.Get("STR_NOTIFICATION_AN_48HRS_T"), EtceteraAndroid.s_aScheduledNotifications.First(n => n.m_lSecondsFromNow == aSeconds[2]).m_sTitle);
+
+		Host.Pause(false);
+		Assert.Empty(EtceteraAndroid.s_aScheduledNotifications);
+		Assert.Empty(Host.s_aExceptions);
+	}
+
+	[Fact]
+	public void Notifications_FailedPushRegistration_NothingSent()
+	{
+		Online.Start("{}", () => GoogleCloudMessaging.s_RegisterHandler = strSender => GoogleCloudMessagingManager.RaiseRegistrationFailed("SERVICE_NOT_AVAILABLE"));
+		Assert.Equal("YOUR_GCM_PROJECT_NUMBER", GoogleCloudMessaging.s_aRegisteredSenderIds.Single());
+		Assert.True(PTBackEnd.IsLoggedIn());
+		Assert.DoesNotContain("PushRegistration", Online.Sent());
+		Assert.Equal(string.Empty, PTNotifications.GetCachedDeviceToken());
+	}
+
+	static PTMemoryManager MemoryManager()
+	{
+		return GameObject.Find("PTMemoryManager").GetComponent<PTMemoryManager>();
+	}
+
+	[Fact]
+	public void J34_LowMemoryWarning_AnalyticsAtMostOnceAMinute()
+	{
+		TestGame.Start();
+		MemoryManager().SendMessage("ReceivedMemoryWarning", "low");
+		Assert.DoesNotContain(PTAnalytics.GetLoggedEvents(), e => e.m_strName == "S_LowMemory");
+
+		// A minute goes by.
+		FieldInfo last = typeof(PTMemoryManager).GetField("s_TimeLastWarningFlagged", BindingFlags.Static | BindingFlags.NonPublic);
+		last.SetValue(null, DateTime.Now.AddMinutes(-1.1));
+		MemoryManager().SendMessage("ReceivedMemoryWarning", "low");
+		MemoryManager().SendMessage("ReceivedMemoryWarning", "low");
+		PTAnalytics.Event warning = PTAnalytics.GetLoggedEvents().Single(e => e.m_strName == "S_LowMemory");
+		Assert.Equal(SystemInfo.systemMemorySize.ToString(), warning.m_dictParameters["DeviceMemoryMB"]);
+		Assert.Contains("MB", warning.m_dictParameters["MemoryUsed"]);
+		Assert.Empty(Host.s_aExceptions);
+	}
+
+	static PTOBBManager BootOBB(string strStorage, string strOBB)
+	{
+		Host.Reset();
+		GooglePlayDownloader.Reset();
+		GooglePlayDownloader.s_strExpansionFilePath = strStorage;
+		GooglePlayDownloader.s_strMainOBBPath = strOBB;
+		GameObject boot = new GameObject("OBB");
+		boot.SetActive(false);
+		PTOBBManager manager = boot.AddComponent<PTOBBManager>();
+		GameObject[] aScreens = { new GameObject("Loading"), new GameObject("Prompt"), new GameObject("Restart") };
+		Array.ForEach(aScreens, screen => screen.SetActive(false));
+		(manager.m_LoadingOBBScreen, manager.m_PromptOBBScreen, manager.m_PromptRestartScreen) = (aScreens[0], aScreens[1], aScreens[2]);
+		boot.SetActive(true);
+		TestGame.Frames(5);
+		return manager;
+	}
+
+	[Fact]
+	public void J35_OBBBoot_MissingExpansionDownloadedThenRestart()
+	{
+		PTOBBManager manager = BootOBB("/sdcard/Android/obb", null);
+		Assert.True(manager.m_PromptOBBScreen.activeSelf);
+		Assert.Equal(0, GooglePlayDownloader.s_iFetchCount);
+
+		manager.OnDownloadObbButtonClicked();
+		TestGame.Frames(3);
+		Assert.Equal(1, GooglePlayDownloader.s_iFetchCount);
+		Assert.True(manager.m_LoadingOBBScreen.activeSelf);
+		Assert.False(manager.m_PromptOBBScreen.activeSelf);
+		TestGame.Frames(40);
+		Assert.True(manager.m_PromptRestartScreen.activeSelf);
+		Assert.False(Host.s_bQuit);
+
+		manager.OnPromptRestartOBBButtonClicked();
+		TestGame.Frames(3);
+		Assert.True(Host.s_bQuit);
+		Assert.Empty(Host.s_aExceptions);
+	}
+
+	[Theory]
+	[InlineData(null, null)]
+	[InlineData("/sdcard/Android/obb", "/sdcard/Android/obb/main.1.com.gunfinger.obb")]
+	public void OBBBoot_NoStorageOrExpansionPresent_GoesStraightToBoot(string strStorage, string strOBB)
+	{
+		PTOBBManager manager = BootOBB(strStorage, strOBB);
+		Assert.Equal("BootScene", Host.s_sLoadedLevel);
+		Assert.False(manager.m_PromptOBBScreen.activeSelf);
+		Assert.Equal(0, GooglePlayDownloader.s_iFetchCount);
+	}
+}

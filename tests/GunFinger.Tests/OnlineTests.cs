@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class OnlineTests
+{
+	static OnlineChallengePanel_DailyChallenge Daily()
+	{
+		return UIScreen_OnlineChallenges.GetInstance().GetComponentInChildren<OnlineChallengePanel_DailyChallenge>();
+	}
+
+	static OnlineChallengePanel_CoopChallenge Coop()
+	{
+		return UIScreen_OnlineChallenges.GetInstance().GetComponentInChildren<OnlineChallengePanel_CoopChallenge>();
+	}
+
+	[Fact]
+	public void J16_OnlineChallenges_DailyPanelPlays()
+	{
+		Online.Start();
+		Online.OpenOnlineChallenges();
+		Assert.Equal("OnlineChallenges", TestGame.Screen());
+		Assert.StartsWith(Text.Get("STR_ONLINECHALLENGE_ENDSIN") + " 11:5", Daily().m_Status.text);
+		Assert.True(Daily().m_PlayButton.isEnabled);
+		Daily().gameObject.SendMessage("OnPlayPressed");
+		TestGame.Frames(45);
+		Assert.Equal("DailyChallenge", TestGame.Screen());
+
+		GameData.GetInstance().GetDailyData().OnChallengeStarted();
+		UIScreenManager.GetInstance().Back();
+		TestGame.Frames(45);
+		Assert.Equal(Text.Get("STR_ONLINECHALLENGES_VIEWSCORES"), Daily().m_ButtonText.text);
+		Assert.StartsWith(Text.Get("STR_DAILYCHALLENGE_NEXTCHALLENGE"), Daily().m_Status.text);
+		Assert.Empty(Host.s_aExceptions);
+	}
+
+	[Theory]
+	[InlineData("2026-01-02T00:05:00Z", "STR_ONLINECHALLENGES_PROCESSINGRESULTS")]
+	[InlineData(null, "STR_ONLINECHALLENGE_NOTAVAILABLE")]
+	public void DailyPanel_ProcessingOrOffline_CannotPlay(string strServerTime, string strStatus)
+	{
+		Online.Start("{}", () => Online.s_Answers["DeviceAuthentication"] = p => strServerTime == null ? Online.Dict("error", "down") : Online.Login(strServerTime));
+		Online.OpenOnlineChallenges();
+		Assert.StartsWith(Text.Get(strStatus), Daily().m_Status.text);
+		Assert.False(Daily().m_PlayButton.isEnabled);
+		Daily().gameObject.SendMessage("OnPlayPressed");
+		TestGame.Frames(45);
+		Assert.Equal("OnlineChallenges", TestGame.Screen());
+	}
+
+	[Theory]
+	[InlineData(-60, 120, true, "01:59:")]
+	[InlineData(60, 180, false, "STR_ONLINECHALLENGE_NEXTIN")]
+	[InlineData(-180, -10, false, "STR_ONLINECHALLENGES_PROCESSINGRESULTS")]
+	[InlineData(-180, -60, false, "STR_ONLINECHALLENGE_NOTAVAILABLE")]
+	public void CoopPanel_ShowsStateAndPlaysOnlyWhileActive(int iStartMinutes, int iEndMinutes, bool bActive, string strStatus)
+	{
+		DateTime dtServer = DateTime.Parse(Online.c_strServerTime).ToUniversalTime();
+		Online.Start("{}", () => Online.s_Answers["GetCoopChallenge"] = p => Online.Dict("scriptData", Online.Dict("coopChallenge", Online.Dict(
+			"type", "Headshots", "description", "STR_ONLINECHALLENGES_PLAY", "target", 1000, "progress", 250,
+			"start", dtServer.AddMinutes(iStartMinutes).ToString("yyyy-MM-ddTHH:mm:ss"), "end", dtServer.AddMinutes(iEndMinutes).ToString("yyyy-MM-ddTHH:mm:ss")))));
+		Online.OpenOnlineChallenges();
+		Assert.Contains(strStatus.StartsWith("STR_") ? Text.Get(strStatus) : strStatus, Coop().m_Status.text);
+		Assert.Equal(bActive, Coop().m_PlayButton.isEnabled);
+		if (bActive)
+		{
+			Assert.Equal("250 / 1,000", Coop().m_GlobalProgress.text);
+		}
+		Coop().gameObject.SendMessage("OnPlayPressed");
+		TestGame.Frames(45);
+		Assert.Equal(bActive ? "CoopChallenge" : "OnlineChallenges", TestGame.Screen());
+	}
+
+	[Fact]
+	public void OnlineChallenges_LockedOutUntilBarnIIICleared()
+	{
+		Online.Start("{}", null, true);
+		TestGame.Tap("StartButtonPressed");
+		OnlineChallengesButton button = UIScreen_ChallengeMap.GetInstance().GetComponentInChildren<OnlineChallengesButton>();
+		Assert.Equal(PTBackEnd.GameSparksActivationStatus.Blocked_FromProgress, PTBackEnd.GetGameSparksActivationStatus());
+		Assert.False(PTBackEnd.IsLoggedIn());
+		Assert.True(button.m_Padlock.activeSelf);
+
+		GameData.GetInstance().FindChallengeByID("BarnIII", false).SkipChallenge();
+		TestGame.Frames(5);
+		Assert.True(PTBackEnd.IsLoggedIn());
+		Assert.False(button.m_Padlock.activeSelf);
+		Assert.True(button.m_ButtonHighlighted.activeSelf);
+	}
+
+	static void ShowSnippet(string strID)
+	{
+		TestGame.Start();
+		UIScreen_Interstitial.GetInstance().Setup(GameData.GetInstance().FindDialogSnippet(strID));
+		UIScreenManager.GetInstance().ActivateScreen("Interstitial", EUIScreenActivate.Normal);
+		TestGame.Frames(45);
+	}
+
+	[Fact]
+	public void J18_Interstitial_PagesThenNextScreen()
+	{
+		ShowSnippet("FacebookConnect");
+		UIScreen_Interstitial screen = UIScreen_Interstitial.GetInstance();
+		Assert.Equal("Interstitial", TestGame.Screen());
+		Assert.Equal("1 / 2", screen.m_PageNumber.text);
+		Assert.Equal(Text.Get("STR_SNIPPET_FB_PAGE1"), screen.m_StoryCharLeft_BodyText.text);
+		Assert.True(screen.m_Panel_StoryL.activeSelf);
+		Assert.True(screen.m_ButtonSet_Facebook.activeSelf);
+
+		TestGame.Tap("ContinueButtonPressed");
+		Assert.Equal("2 / 2", screen.m_PageNumber.text);
+		Assert.True(screen.m_Panel_StoryR.activeSelf);
+		Assert.False(screen.m_Panel_StoryL.activeSelf);
+
+		TestGame.Tap("ContinueButtonPressed");
+		Assert.Equal("ChallengeMap", TestGame.Screen());
+		TestGame.Restart();
+		Assert.True(GameData.GetInstance().FindDialogSnippet("FacebookConnect").IsSeen());
+		Assert.Empty(Host.s_aExceptions);
+	}
+
+	[Theory]
+	[InlineData("WeaponMods", "ContinueButtonPressed", "WeaponSelect")]
+	[InlineData("OnlineChallenges_NeverPlayed", "ContinueButtonPressed", "OnlineChallenges")]
+	[InlineData("FacebookConnect", "Escape", "ChallengeMap")]
+	public void Interstitial_LastPageLeadsOn(string strSnippet, string strButton, string strScreen)
+	{
+		ShowSnippet(strSnippet);
+		TestGame.Tap(strButton);
+		Assert.Equal(strScreen, TestGame.Screen());
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void Interstitial_FacebookSnippetContinuesOnceLoggedIn(bool bLoginSucceeds)
+	{
+		ShowSnippet("FacebookConnect");
+		FB.s_LoginHandler = strScope =>
+		{
+			if (bLoginSucceeds)
+			{
+				FB.SetLoggedIn("42", "token");
+			}
+			return new FBResult("{}");
+		};
+		TestGame.Tap("ActionButtonPressed");
+		Assert.Single(FB.s_aLoginScopes);
+		Assert.Equal(bLoginSucceeds ? "2 / 2" : "1 / 2", UIScreen_Interstitial.GetInstance().m_PageNumber.text);
+		Assert.Equal(bLoginSucceeds, UIScreen_Interstitial.GetInstance().m_ButtonSet_ContinueAndAction.activeSelf);
+	}
+}

@@ -1,0 +1,112 @@
+using UnityEngine;
+using Xunit;
+
+public class PurchaseTests
+{
+	static void EnterGoldShop(string strPrice = "£0.79")
+	{
+		TestGame.Start();
+		Shop.OpenStore(strPrice);
+		Shop.Enter();
+		Shop.Press(1, "GetMorePressed");
+		Assert.Equal("GoldShop", TestGame.Screen());
+	}
+
+	[Fact]
+	public void J08_CurrencyShop_ShowsPacksAndCreditsAPaidOne()
+	{
+		EnterGoldShop();
+		Assert.Equal("GOLD 2|:GOLD:195|£0.79|20% EXTRA|MOST POPULAR", Shop.Labels(2));
+		int iGold = Shop.Gold();
+		GoogleIAB.s_bNextPurchasePays = true;
+		Shop.Press(1, "PurchasePressed");
+		Assert.Equal(new[] { "gunfinger_gold_small" }, GoogleIAB.s_aPurchaseRequests);
+		Assert.Equal(new[] { "gunfinger_gold_small" }, GoogleIAB.s_aConsumed);
+		Assert.Null(TestGame.Modal());
+		TestGame.Restart();
+		Assert.Equal(iGold + 90, Shop.Gold());
+		Shop.NoExceptions();
+	}
+
+	[Theory]
+	[InlineData(true, GoogleIAB.BILLING_RESPONSE_RESULT_USER_CANCELED, null)]
+	[InlineData(true, 6, "Purchase failed")]
+	[InlineData(false, 0, "Store error")]
+	public void J08_CurrencyShop_CreditsNothingUnpaid(bool bOnline, int iResponse, string strMessage)
+	{
+		EnterGoldShop();
+		int iGold = Shop.Gold();
+		GoogleIAB.s_iUnpaidResponse = iResponse;
+		if (!bOnline)
+		{
+			Shop.GoOffline();
+		}
+		Shop.Press(0, "PurchasePressed");
+		Assert.Equal(bOnline ? 1 : 0, GoogleIAB.s_aPurchaseRequests.Count);
+		Assert.Equal(iGold, Shop.Gold());
+		Assert.Equal(strMessage == null ? null : "Dialog_MessageBoxMedium", TestGame.Modal());
+		if (strMessage != null)
+		{
+			Assert.Equal(strMessage.ToUpper(), UIScreen_Dialog_MessageBoxMedium.GetInstance().m_Title.text);
+		}
+		Assert.Equal(PTInAppPurchasing.EPurchasingState.Idle, PTInAppPurchasing.GetState());
+		Shop.NoExceptions();
+	}
+
+	[Theory]
+	[InlineData("£0.79", "£0.79")]
+	[InlineData("¥120", "120")]
+	[InlineData("₹79.00", "79.00")]
+	public void J21_InAppPurchasing_PricesLoseSymbolsTheStoreCantShow(string strStorePrice, string strShown)
+	{
+		EnterGoldShop(strStorePrice);
+		Assert.Equal(strShown, Shop.Panel(0).GetComponent<ShopPanel>().m_Price.text);
+	}
+
+	[Fact]
+	public void J21_InAppPurchasing_ProductDataIsAskedForUntilTheStoreAnswers()
+	{
+		TestGame.Start();
+		TestGame.Player().SetNewGame(false);
+		TestGame.Tap("StartButtonPressed");
+		TestGame.Tap("GotoShop");
+		UIScreen_ShopSelect select = (UIScreen_ShopSelect)UIScreenManager.GetInstance().GetCurrentScreen();
+		Assert.True(select.m_NetworkUnavailable.activeSelf);
+		Assert.False(select.m_ScrollView.gameObject.activeSelf);
+		int iQueries = GoogleIAB.s_iQueryCount;
+		Shop.OpenStore();
+		Assert.True(GoogleIAB.s_iQueryCount > iQueries);
+		Assert.True(PTInAppPurchasing.ProductDataAvailable());
+		Assert.False(select.m_NetworkUnavailable.activeSelf);
+		Assert.True(select.m_ScrollView.gameObject.activeSelf);
+		iQueries = GoogleIAB.s_iQueryCount;
+		TestGame.Frames(30);
+		Assert.Equal(iQueries, GoogleIAB.s_iQueryCount);
+		Shop.NoExceptions();
+	}
+
+	[Fact]
+	public void J21_InAppPurchasing_OnePurchaseAtATimeRetriedAfterASuspend()
+	{
+		EnterGoldShop();
+		int iGold = Shop.Gold();
+		GoogleIAB.s_bHoldPurchases = true;
+		Shop.Press(0, "PurchasePressed");
+		Assert.Equal(PTInAppPurchasing.EPurchasingState.Purchasing, PTInAppPurchasing.GetState());
+		Shop.Press(1, "PurchasePressed");
+		Assert.Single(GoogleIAB.s_aPurchaseRequests);
+
+		Host.Pause(true);
+		Assert.Equal(PTInAppPurchasing.EPurchasingState.Suspended, PTInAppPurchasing.GetState());
+		Host.Pause(false);
+		TestGame.Frames(45);
+		Assert.Equal(new[] { "gunfinger_gold_smallest", "gunfinger_gold_smallest" }, GoogleIAB.s_aPurchaseRequests);
+
+		GoogleIAB.s_bNextPurchasePays = true;
+		GoogleIAB.AnswerHeldPurchase();
+		TestGame.Frames(5);
+		Assert.Equal(iGold + 30, Shop.Gold());
+		Assert.Equal(PTInAppPurchasing.EPurchasingState.Idle, PTInAppPurchasing.GetState());
+		Shop.NoExceptions();
+	}
+}
