@@ -76,6 +76,12 @@ public class UIScreen_ChallengeMap : UIScreen
 				m_fUnlockTimer = c_fUnlockRevealTime;
 			}
 		}
+		else if (m_eState == EUIScreenState.Active && !m_ScreenManager.IsModalDialogActive() && GameData.GetInstance().GetNextDialogSnippet() != null)
+		{
+			// a story or feature snippet unlocked by the last challenge
+			UIScreen_Interstitial.GetInstance().Setup(GameData.GetInstance().GetNextDialogSnippet());
+			m_ScreenManager.ActivateScreen("Interstitial", EUIScreenActivate.Normal);
+		}
 		else if (s_bAskForReview && m_eState == EUIScreenState.Active && !m_ScreenManager.IsModalDialogActive())
 		{
 			s_bAskForReview = false;

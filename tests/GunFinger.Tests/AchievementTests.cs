@@ -29,6 +29,7 @@ public class AchievementTests
 	{
 		TestGame.Start();
 		GameData.GetInstance().FindChallengeByID("BarnI", false).SkipChallenge();
+		TestGame.DismissSnippets();
 		TestGame.Player().AddZombiesKilled(37);
 		TestGame.Player().SetNewGame(false);
 		(Get("Achievement_NewToys") as Achievement_Binary).Unlock();

@@ -25,6 +25,7 @@ static class Online
 		if (!bLockedOut)
 		{
 			GameData.GetInstance().FindChallengeByID("BarnIII", false).SkipChallenge();
+			TestGame.DismissSnippets();
 		}
 		TestGame.Player().SetNewGame(false);
 		GameData.GetInstance().Save();

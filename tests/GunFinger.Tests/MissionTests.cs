@@ -140,7 +140,7 @@ public class MissionTests
 		Assert.Contains("StaminaRequired: :NRG:x0", TestGame.Shown());
 		TestGame.Tap("CheatButtonPressed");
 		TestGame.Frames(60);
-		Assert.Equal("ChallengeMap", TestGame.Screen());
+		Assert.Equal("Interstitial", TestGame.Screen());
 		Assert.Equal(3, GameData.GetInstance().FindChallengeByID("BarnI", false).GetBestStars());
 		TestGame.Restart();
 		Assert.Equal(2800, TestGame.Player().GetCurrentCurrency(ECurrencyType.Cash));

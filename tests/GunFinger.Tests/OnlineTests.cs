@@ -100,7 +100,10 @@ public class OnlineTests
 	[Fact]
 	public void J18_Interstitial_PagesThenNextScreen()
 	{
-		ShowSnippet("FacebookConnect");
+		TestGame.Start();
+		GameData.GetInstance().FindChallengeByID("BarnII", false).SkipChallenge();
+		TestGame.Player().SetNewGame(false);
+		TestGame.Tap("StartButtonPressed");
 		UIScreen_Interstitial screen = UIScreen_Interstitial.GetInstance();
 		Assert.Equal("Interstitial", TestGame.Screen());
 		Assert.Equal("1 / 2", screen.m_PageNumber.text);

@@ -92,6 +92,15 @@ static class TestGame
 		return FrontEndScene.Describe();
 	}
 
+	// The story snippets the challenges played so far have unlocked, as seen on the map.
+	public static void DismissSnippets()
+	{
+		for (GameDataDialogSnippet seen; (seen = GameData.GetInstance().GetNextDialogSnippet()) != null; )
+		{
+			seen.DismissedCallback();
+		}
+	}
+
 	public static GameDataPlayer Player()
 	{
 		return GameData.GetInstance().GetPlayerData();
