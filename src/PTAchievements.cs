@@ -153,10 +153,7 @@ public class PTAchievements
 			bool bAllReported = true;
 			foreach (Achievement a in m_aAchievements)
 			{
-				if (!a.IsIncremental())
-				{
-					bAllReported &= a.ReportUnlockOnline();
-				}
+				bAllReported &= a.ReportUnlockOnline();
 			}
 			m_bPendingOnlineNotifications = !bAllReported;
 		}

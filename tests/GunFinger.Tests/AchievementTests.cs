@@ -78,14 +78,17 @@ public class AchievementTests
 	{
 		TestGame.Start();
 		Achievement_Counter counter = Get("Achievement_ZombieHunter") as Achievement_Counter;
-		counter.Increment(400);
-		Assert.Empty(PlayGameServices.s_aIncrementedAchievements);
-		Assert.True(PTAchievements.GetInstance().m_bPendingOnlineNotifications);
-
 		SignInToGooglePlay();
+		counter.Increment(400);
+		Assert.Equal(400, PlayGameServices.s_aIncrementedAchievements.Single().m_iSteps);
+
+		TestGame.Tap("GPLogoutPressed");
 		counter.Increment(600);
-		Assert.Equal(600, PlayGameServices.s_aIncrementedAchievements.Single().m_iSteps);
 		Assert.True(counter.IsUnlocked());
+		Assert.Single(PlayGameServices.s_aIncrementedAchievements);
+		Assert.True(PTAchievements.GetInstance().m_bPendingOnlineNotifications);
+		TestGame.Tap("GPConnectPressed");
+		Assert.Contains("Achievement_ZombieHunter", PlayGameServices.s_aUnlockedAchievements);
 		PTAchievements.GetInstance().Save();
 		TestGame.Restart();
 		Assert.True(Get("Achievement_ZombieHunter").IsUnlocked());
