@@ -15,7 +15,6 @@ public class Achievement
 	protected string			m_strDescription;
 	protected string			m_strUnlockText;
 	protected int				m_iValue;
-	protected bool				m_bVisible;
 	protected Dialog_Achievement.Style	m_eStyle;
 	protected float				m_fDisplaySeconds;
 	protected Texture2D			m_Icon;
@@ -28,7 +27,6 @@ public class Achievement
 		m_strDescription = strDescription;
 		m_strUnlockText = strUnlockText;
 		m_iValue = iValue;
-		m_bVisible = bVisible;
 		m_eStyle = eStyle;
 		m_fDisplaySeconds = fDisplaySeconds;
 		m_Icon = icon;
@@ -43,7 +41,6 @@ public class Achievement
 	public string GetDescription()			{ return m_strDescription; }
 	public string GetUnlockText()			{ return m_strUnlockText; }
 	public int GetValue()					{ return m_iValue; }
-	public bool IsVisible()					{ return m_bVisible; }
 	public bool IsUnlocked()				{ return m_bUnlocked; }
 	public Dialog_Achievement.Style GetStyle()	{ return m_eStyle; }
 	public float GetDisplaySeconds()		{ return m_fDisplaySeconds; }

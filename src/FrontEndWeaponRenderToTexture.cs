@@ -5,8 +5,6 @@ public class FrontEndWeaponRenderToTexture : MonoBehaviour
 {
 	public Transform			m_WeaponPivot;
 
-	private FrontEndWeaponModel	m_AlignedModel;
-
 	public Transform GetWeaponPivotNode()
 	{
 		return m_WeaponPivot != null ? m_WeaponPivot : transform;
@@ -15,12 +13,6 @@ public class FrontEndWeaponRenderToTexture : MonoBehaviour
 	// centres the model on the pivot
 	public void Align3DWeaponAndCamera(FrontEndWeaponModel model)
 	{
-		m_AlignedModel = model;
 		model.GetRootNode().transform.localPosition = Vector3.zero;
-	}
-
-	public FrontEndWeaponModel GetAlignedModel()
-	{
-		return m_AlignedModel;
 	}
 }

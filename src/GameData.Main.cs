@@ -44,7 +44,6 @@ public class GameData
 	HashSet<GameDataChallenge> m_DevOnlyChallenges = new HashSet<GameDataChallenge>();
 	List<LoadingTip> m_LoadingTips = new List<LoadingTip>();
 	List<GameDataDialogSnippet> m_DialogSnippets = new List<GameDataDialogSnippet>();
-	Dictionary<EPlayerLockouts, string> m_LockoutChallenges = new Dictionary<EPlayerLockouts, string>();
 
 	GameDataPlayer m_Player = new GameDataPlayer();
 	Energy m_Energy = new Energy();
@@ -53,7 +52,6 @@ public class GameData
 	GameDataCoopChallenge m_Coop = new GameDataCoopChallenge();
 	GameDataDailyChallenge m_Daily = new GameDataDailyChallenge();
 	GameDataOnlineChallengeRewards m_Rewards = new GameDataOnlineChallengeRewards();
-	GameDataPlayerStats m_PlayerStats = new GameDataPlayerStats();
 
 	GameDataChallenge m_CurrentChallenge = null;
 	bool m_bUnlockCheat = false;
@@ -71,13 +69,6 @@ public class GameData
 			s_Instance.Init();
 		}
 		return s_Instance;
-	}
-
-	// forgets the instance and the save game (the next GetInstance loads them again)
-	public static void Shutdown()
-	{
-		s_Instance = null;
-		s_SaveGame = null;
 	}
 
 	void Init()
@@ -615,11 +606,6 @@ public class GameData
 		return m_Rewards;
 	}
 
-	public GameDataPlayerStats GetPlayerStats()
-	{
-		return m_PlayerStats;
-	}
-
 	// Purchases ------
 
 	// any in-app purchase makes the player a special agent (x1.25 rewards)
@@ -722,11 +708,6 @@ public class GameData
 			}
 		}
 		return chosen;
-	}
-
-	public List<LoadingTip> GetLoadingTips()
-	{
-		return m_LoadingTips;
 	}
 
 	// Dialog snippets ------

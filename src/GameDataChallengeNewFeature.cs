@@ -12,11 +12,6 @@ public class GameDataChallengeNewFeature
 		m_strIcon = strIcon;
 	}
 
-	public string GetTitle()
-	{
-		return Text.Get(m_strTitle);
-	}
-
 	public string GetDescription()
 	{
 		return Text.Get(m_strDescription);

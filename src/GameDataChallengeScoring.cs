@@ -5,17 +5,4 @@ public class GameDataChallengeScoring
 	public float m_fSlowestTime;
 	public int m_iTwoStarScore;
 	public int m_iThreeStarScore;
-
-	public int GetStarsForScore(int iScore)
-	{
-		if (iScore >= m_iThreeStarScore)
-		{
-			return 3;
-		}
-		if (iScore >= m_iTwoStarScore)
-		{
-			return 2;
-		}
-		return 1;
-	}
 }

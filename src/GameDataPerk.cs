@@ -36,11 +36,6 @@ public class GameDataPerk
 		m_StoreItem = storeItem;
 	}
 
-	public EPerk GetPerkType()
-	{
-		return m_ePerk;
-	}
-
 	public GameDataStorePerkItem GetStoreItem()
 	{
 		return m_StoreItem;

@@ -45,20 +45,6 @@ public class GameDataPerks
 		return c_iBaseSelectable + ((chal != null) ? chal.GetNumExtraPerkSlots() : 0);
 	}
 
-	// the price of the selected perks
-	public int GetSelectedPrice()
-	{
-		int iPrice = 0;
-		foreach (GameDataPerk perk in m_aPerks)
-		{
-			if (perk.IsSelected())
-			{
-				iPrice += perk.GetPrice();
-			}
-		}
-		return iPrice;
-	}
-
 	// pays for the selected perks with coins and equips them for the mission (as many as the coins pay for)
 	public void EquipSelected()
 	{

@@ -129,11 +129,6 @@ public class GameDataPlayer
 		return m_iLevel;
 	}
 
-	public int GetCurrentXP()
-	{
-		return m_iXP;
-	}
-
 	// XP for a finished challenge: iXPPerStar for each star earned, and again for each star earned for the first time;
 	// a point for each 1000 of the score. Levels up (gold reward, energy refill) as the XP passes each level. Returns the XP awarded.
 	public int AwardXP(int iScore, int iXPPerStar, int iPreviousStars, int iStars)
@@ -168,11 +163,6 @@ public class GameDataPlayer
 		m_iXP = GameDataLevelling.GetPlayerLevel(m_iLevel).m_iBaseXP;
 	}
 
-	public PlayerLevel GetPlayerLevelData()
-	{
-		return GameDataLevelling.GetPlayerLevel(m_iLevel);
-	}
-
 	// new game
 	public bool IsNewGame()
 	{
@@ -188,11 +178,6 @@ public class GameDataPlayer
 	public int GetSelectedAvatar()
 	{
 		return m_iSelectedAvatar;
-	}
-
-	public void SetSelectedAvatar(int iAvatar)
-	{
-		m_iSelectedAvatar = iAvatar;
 	}
 
 	// score (the best scores of all challenges) and zombies

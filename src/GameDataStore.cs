@@ -49,11 +49,6 @@ public class GameDataStore
 		}
 	}
 
-	public List<GameDataStoreItem> GetItems()
-	{
-		return m_Items;
-	}
-
 	public List<GameDataStoreWeaponItem> GetWeapons()
 	{
 		return m_Weapons;

@@ -110,11 +110,6 @@ public class GameDataStoreWeaponItem : GameDataStoreItem
 		return m_iTier;
 	}
 
-	public bool IsDefault()
-	{
-		return m_bDefault;
-	}
-
 	public List<GameDataStoreUpgradeItem> GetUpgrades()
 	{
 		return m_Upgrades;

@@ -45,11 +45,6 @@ public class GameDataWeaponRequirement
 		m_bIgnored = bIgnored;
 	}
 
-	public bool IsIgnored()
-	{
-		return m_bIgnored;
-	}
-
 	// met?
 	public bool Check()
 	{
@@ -71,11 +66,6 @@ public class GameDataWeaponRequirement
 	public EWeaponClass GetClass()
 	{
 		return m_eClass;
-	}
-
-	public EWeaponStat GetStat()
-	{
-		return m_eStat;
 	}
 
 	public GameDataStorePerkItem GetStorePerk()

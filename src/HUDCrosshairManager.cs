@@ -39,10 +39,4 @@ public class HUDCrosshairManager
 			Object.Destroy(crosshair.gameObject);
 		}
 	}
-
-	//-------------------------------------------------------------------------------
-	public List<HUDCrosshair> GetCrosshairs()
-	{
-		return m_aCrosshairs;
-	}
 }

@@ -21,24 +21,6 @@ public class PTPool
 	}
 
 	//-------------------------------------------------------------------------------
-	public GameObject GetPrefab()
-	{
-		return m_Prefab;
-	}
-
-	//-------------------------------------------------------------------------------
-	public int GetNumFree()
-	{
-		return m_aFree.Count;
-	}
-
-	//-------------------------------------------------------------------------------
-	public int GetNumUsed()
-	{
-		return m_aUsed.Count;
-	}
-
-	//-------------------------------------------------------------------------------
 	private GameObject CreateInstance()
 	{
 		GameObject go = (GameObject)Object.Instantiate(m_Prefab);

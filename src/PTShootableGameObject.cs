@@ -59,12 +59,6 @@ public class PTShootableGameObject : MonoBehaviour
 	}
 
 	//-------------------------------------------------------------------------------
-	public float GetHealth()
-	{
-		return m_fHealth;
-	}
-
-	//-------------------------------------------------------------------------------
 	public bool IsDead()
 	{
 		return m_fHealth <= 0.0f;

@@ -23,10 +23,4 @@ public class SpawnablePrefabManager
 	}
 
 	public static TexSwapRandom TexSwapRNG = new TexSwapRandom(0);
-
-	//-------------------------------------------------------------------------------
-	public static void SeedTexSwapRNG(int iSeed)
-	{
-		TexSwapRNG = new TexSwapRandom(iSeed);
-	}
 }

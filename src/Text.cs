@@ -65,12 +65,6 @@ public static class Text
 		return strID;
 	}
 
-	public static bool Has(string strID)
-	{
-		Get(strID);
-		return s_Strings.ContainsKey(strID);
-	}
-
 	// an amount with thousands separators, after the currency's icon code when bIcon
 	public static string Currency(int iAmount, ECurrencyType eType, bool bIcon)
 	{

@@ -15,11 +15,6 @@ public static class GooglePlayDownloader
 		s_iFetchCount = 0;
 	}
 
-	public static bool RunningOnAndroid()
-	{
-		return true;
-	}
-
 	public static string GetExpansionFilePath()
 	{
 		return s_strExpansionFilePath;

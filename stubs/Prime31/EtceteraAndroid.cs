@@ -1,8 +1,7 @@
 // Stand-in for Prime31's Etcetera plugin for Android (EtceteraAndroid), written for this project: immersive mode,
 // web view, e-mail composer, alerts and local notifications. Nothing is shown; every call is recorded.
 //
-// Run/test controls (public static): s_bImmersiveMode, s_aWebViewUrls, s_aEmails, s_aAlerts (the answer is a
-// button press a run or test raises with EtceteraAndroidManager.RaiseAlertButtonClicked(buttonText)),
+// Run/test controls (public static): s_bImmersiveMode, s_aWebViewUrls, s_aEmails, s_aAlerts (no answer comes back),
 // s_aScheduledNotifications (the pending ones: cancelNotification removes by request code, cancelAllNotifications
 // empties it), s_aCancelledNotifications (request codes), s_iCancelAllCount. Reset() clears all (and
 // EtceteraAndroidManager's subscribers).

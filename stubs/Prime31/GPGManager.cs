@@ -1,7 +1,8 @@
 // Stand-in for Prime31's Google Play Game Services GPGManager, written for this project: the plugin's events.
 // They fire only when a run or test raises them through the Raise* methods below (RaiseAuthenticationSucceeded
 // also signs the player in, RaiseUserSignedOut signs them out); PlayGameServices raises authenticationFailedEvent
-// itself when authenticate() is called with no handler set. Reset() drops every subscriber.
+// itself when authenticate() is called with no handler set. The load player and profile image events never fire.
+// Reset() drops every subscriber.
 using System;
 
 public static class GPGManager
@@ -11,14 +12,6 @@ public static class GPGManager
 	public static event Action<string> authenticationFailedEvent;
 	public static event Action userSignedOutEvent;
 	public static event Action<string> profileImageLoadedAtPathEvent;
-
-	public static void RaiseLoadPlayerCompleted(GPGPlayerInfo playerInfo, string error)
-	{
-		if (loadPlayerCompletedEvent != null)
-		{
-			loadPlayerCompletedEvent(playerInfo, error);
-		}
-	}
 
 	// Signs the player in as userId (PlayGameServices.isSignedIn() becomes true) and raises the event.
 	public static void RaiseAuthenticationSucceeded(string userId)
@@ -50,14 +43,6 @@ public static class GPGManager
 		if (userSignedOutEvent != null)
 		{
 			userSignedOutEvent();
-		}
-	}
-
-	public static void RaiseProfileImageLoadedAtPath(string path)
-	{
-		if (profileImageLoadedAtPathEvent != null)
-		{
-			profileImageLoadedAtPathEvent(path);
 		}
 	}
 

@@ -1,7 +1,7 @@
 // Stand-in for the Supersonic (ironSource) plugin's SupersonicEvents, written for this project: the offer wall
-// events. They fire only when a run or test calls the matching Raise* method (e.g. RaiseOWAdCredited with
-// {"credits": 50}); Supersonic.showOfferWall raises the show failure itself when no handler is set.
-// Reset() drops the subscribers.
+// events. The credit and show failure events fire only when a run or test calls the matching Raise* method (e.g.
+// RaiseOWAdCredited with {"credits": 50}); Supersonic.showOfferWall raises the show failure itself when no handler
+// is set. The others never fire. Reset() drops the subscribers.
 using System;
 using System.Collections.Generic;
 
@@ -21,35 +21,11 @@ public static class SupersonicEvents
 		}
 	}
 
-	public static void RaiseOWDidClose()
-	{
-		if (onOWDidCloseEvent != null)
-		{
-			onOWDidCloseEvent();
-		}
-	}
-
 	public static void RaiseOWShowFail(string error)
 	{
 		if (onOWShowFailEvent != null)
 		{
 			onOWShowFailEvent(error);
-		}
-	}
-
-	public static void RaiseOWShowSuccess()
-	{
-		if (onOWShowSuccessEvent != null)
-		{
-			onOWShowSuccessEvent();
-		}
-	}
-
-	public static void RaiseGetOWCreditsFailed(string error)
-	{
-		if (onGetOWCreditsFailedEvent != null)
-		{
-			onGetOWCreditsFailedEvent(error);
 		}
 	}
 

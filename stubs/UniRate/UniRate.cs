@@ -4,8 +4,8 @@
 //
 // Run/test controls: UniRate.s_bNetworkAvailable; Instance.m_iPromptsShown / m_bPromptShowing / m_aPromptTexts
 // (title, message, rate, cancel, remind of each prompt shown); the player's answer to the showing prompt:
-// Instance.PressRate() (raises OnUserAttemptToRate), PressCancel() (OnUserDeclinedToRate), PressRemind() (closes
-// it, nothing raised). UniRate.Reset() drops the instance with its subscribers and records.
+// Instance.PressRate() (raises OnUserAttemptToRate), PressCancel() (OnUserDeclinedToRate). UniRate.Reset() drops
+// the instance with its subscribers and records.
 using System.Collections.Generic;
 
 public class UniRate
@@ -80,10 +80,5 @@ public class UniRate
 		{
 			OnUserDeclinedToRate();
 		}
-	}
-
-	public void PressRemind()
-	{
-		m_bPromptShowing = false;
 	}
 }

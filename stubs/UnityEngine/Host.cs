@@ -82,6 +82,7 @@ namespace UnityEngine
 			Screen.height = 720;
 			SystemInfo.s_iSystemMemoryMB = 0;
 			Application.Reset();
+			AndroidJavaClass.s_Handler = null;
 			PlayerPrefs.Reload();
 		}
 

@@ -9,15 +9,13 @@ namespace UnityEngine
 		internal static readonly List<KeyCode> s_aPending = new List<KeyCode>();
 		static readonly List<KeyCode> s_aDown = new List<KeyCode>();
 		internal static bool s_bPendingMouse;
-		static bool s_bMouse, s_bMouseDown, s_bMouseUp;
+		static bool s_bMouse, s_bMouseDown;
 
 		public static Vector3 mousePosition { get; internal set; }
 
 		public static bool GetKeyDown(KeyCode eKey) { return s_aDown.Contains(eKey); }
-		public static bool GetKey(KeyCode eKey) { return s_aDown.Contains(eKey); }
 		public static bool GetMouseButton(int i) { return i == 0 && s_bMouse; }
 		public static bool GetMouseButtonDown(int i) { return i == 0 && s_bMouseDown; }
-		public static bool GetMouseButtonUp(int i) { return i == 0 && s_bMouseUp; }
 
 		internal static void BeginFrame()
 		{
@@ -25,7 +23,6 @@ namespace UnityEngine
 			s_aDown.AddRange(s_aPending);
 			s_aPending.Clear();
 			s_bMouseDown = s_bPendingMouse && !s_bMouse;
-			s_bMouseUp = !s_bPendingMouse && s_bMouse;
 			s_bMouse = s_bPendingMouse;
 		}
 
@@ -33,7 +30,7 @@ namespace UnityEngine
 		{
 			s_aPending.Clear();
 			s_aDown.Clear();
-			s_bPendingMouse = s_bMouse = s_bMouseDown = s_bMouseUp = false;
+			s_bPendingMouse = s_bMouse = s_bMouseDown = false;
 			mousePosition = Vector3.zero;
 		}
 	}

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Profiler, LayerMask and AndroidJavaClass (UnityEngine), written for this project. Profiler
 // reports this process's GC heap; layer names are Unity's built-in ones; AndroidJavaClass is a plain stand-in whose
-// calls return the default value.
+// calls answer from AndroidJavaClass.s_Handler, else the default value.
 using System;
 
 namespace UnityEngine
@@ -19,9 +19,12 @@ namespace UnityEngine
 
 	public class AndroidJavaClass
 	{
-		public AndroidJavaClass(string sClass) { }
+		// What the device's Java side answers (class, method -> value), set by a run or test; none: the default value.
+		public static Func<string, string, object> s_Handler;
+		readonly string m_sClass;
+		public AndroidJavaClass(string sClass) { m_sClass = sClass; }
 		public void CallStatic(string sMethod, params object[] aArgs) { }
-		public T CallStatic<T>(string sMethod, params object[] aArgs) { return default(T); }
+		public T CallStatic<T>(string sMethod, params object[] aArgs) { return s_Handler == null ? default(T) : (T)s_Handler(m_sClass, sMethod); }
 		public T GetStatic<T>(string sField) { return default(T); }
 	}
 }

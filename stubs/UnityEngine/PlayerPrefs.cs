@@ -44,9 +44,6 @@ namespace UnityEngine
 		public static float GetFloat(string sKey, float fDefault) { return Values.TryGetValue(sKey, out object o) && o is float f ? f : fDefault; }
 		public static string GetString(string sKey) { return GetString(sKey, ""); }
 		public static string GetString(string sKey, string sDefault) { return Values.TryGetValue(sKey, out object o) && o is string s ? s : sDefault; }
-		public static bool HasKey(string sKey) { return Values.ContainsKey(sKey); }
-		public static void DeleteKey(string sKey) { Values.Remove(sKey); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		public static void Save()
 		{

@@ -94,7 +94,8 @@ public class BackEndTests
 			+ "\"platforms\":{\"android\":{\"Energy.Max\":7}},\"regions\":{\"GB\":{\"Facebook.ShareLink\":\"http://gb\"}}}");
 		Assert.Equal(7, Settings().GetInt("Energy.Max", 0));
 		Assert.Equal("http://default", Settings().GetString("Facebook.ShareLink", null));
-		Assert.Equal("http://gb", Settings().GetCurrentSettings().GetString("Facebook.ShareLink", null, "android", "GB"));
+		AndroidJavaClass.s_Handler = (strClass, strMethod) => strMethod == "_locale" ? "GB" : null;
+		Assert.Equal("http://gb", Settings().GetString("Facebook.ShareLink", null));
 		Assert.Equal(TimeSpan.FromMinutes(10), PTBackEnd.GetRefreshInterval(PTBackEnd.ERefreshInterval.Rewards));
 		Assert.True(Settings().IsUpdateAvailable());
 		Assert.True(PTBackEnd.IsLoggedIn());

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -116,7 +115,6 @@ public class WidgetTests
 	{
 		HudTests.Build();
 		Assert.Equal(0.0f, Make<UIPanel>(p => p.gameObject.AddComponent<ZeroPanelAlpha>()).GetComponent<UIPanel>().alpha);
-		File.WriteAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "Bravadex_Splash_Screen_Android.png"), new byte[0]);
 		UITexture splash = Make<UITexture>(t => t.gameObject.AddComponent<PlatformSplashScreen>()).GetComponent<UITexture>();
 		Renderer plain = new GameObject("Zombie").AddComponent<Renderer>(), kept = new GameObject("Hero").AddComponent<Renderer>(), floor = new GameObject("Floor").AddComponent<Renderer>();
 		kept.gameObject.tag = "DontDisableShadows";
