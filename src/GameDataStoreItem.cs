@@ -2,6 +2,7 @@
 	Store and Delivery Classes
 ###########################################################*/
 using UnityEngine;
+using System.Collections.Generic;
 
 public enum EStoreItemType
 {
@@ -19,6 +20,8 @@ public class GameDataStoreItem
 	protected string m_strStoreDescription;
 	protected string m_strIcon;
 	protected EStoreItemType m_eItemType;
+	// the deliveries of the levels of an item bought level by level (upgrades and perks)
+	protected List<GameDataStoreDelivery> m_aLevelDeliveries = new List<GameDataStoreDelivery>();
 
 	public GameDataStoreItem(PTXmlNode node)
 	{
@@ -50,14 +53,26 @@ public class GameDataStoreItem
 
 	public virtual void ResetProgress()
 	{
+		foreach (GameDataStoreDelivery delivery in m_aLevelDeliveries)
+		{
+			delivery.ResetProgress();
+		}
 	}
 
 	public virtual void Load()
 	{
+		foreach (GameDataStoreDelivery delivery in m_aLevelDeliveries)
+		{
+			delivery.Load();
+		}
 	}
 
 	public virtual void Save()
 	{
+		foreach (GameDataStoreDelivery delivery in m_aLevelDeliveries)
+		{
+			delivery.Save();
+		}
 	}
 
 	public virtual string GetStoreDescription()
@@ -90,21 +105,27 @@ public class GameDataStoreItem
 	{
 	}
 
-	// levels (upgrades and perks)
-	public virtual int GetCurrentLevel()
+	// levels (upgrades and perks): the current level is the number of levels delivered
+	public int GetCurrentLevel()
 	{
-		return 0;
+		int iLevel = 0;
+		while (iLevel < m_aLevelDeliveries.Count && m_aLevelDeliveries[iLevel].IsDelivered())
+		{
+			iLevel++;
+		}
+		return iLevel;
 	}
 
-	public virtual int GetNumLevels()
+	public int GetNumLevels()
 	{
-		return 0;
+		return m_aLevelDeliveries.Count;
 	}
 
-	// timed delivery of what was bought
+	// timed delivery of what was bought (for levels: the next level's)
 	protected virtual GameDataStoreDelivery GetPendingDelivery()
 	{
-		return null;
+		int iLevel = GetCurrentLevel();
+		return (iLevel < m_aLevelDeliveries.Count) ? m_aLevelDeliveries[iLevel] : null;
 	}
 
 	public bool IsAwaitingDelivery()

@@ -39,6 +39,7 @@ public class GameDataStorePerkItem : GameDataStoreItem
 		foreach (PTXmlNode nodeLevel in node.SelectNodes("Level"))
 		{
 			m_Levels.Add(new GameDataStorePerkUpgradeLevel(this, iLevel, nodeLevel));
+			m_aLevelDeliveries.Add(m_Levels[iLevel].m_Delivery);
 			iLevel++;
 		}
 	}
@@ -53,55 +54,10 @@ public class GameDataStorePerkItem : GameDataStoreItem
 		return m_iReqdLevel;
 	}
 
-	public override void ResetProgress()
-	{
-		foreach (GameDataStorePerkUpgradeLevel lvl in m_Levels)
-		{
-			lvl.m_Delivery.ResetProgress();
-		}
-	}
-
-	public override void Load()
-	{
-		foreach (GameDataStorePerkUpgradeLevel lvl in m_Levels)
-		{
-			lvl.Load();
-		}
-	}
-
-	public override void Save()
-	{
-		foreach (GameDataStorePerkUpgradeLevel lvl in m_Levels)
-		{
-			lvl.Save();
-		}
-	}
-
-	public override int GetCurrentLevel()
-	{
-		int iLevel = 0;
-		while (iLevel < m_Levels.Count && m_Levels[iLevel].m_Delivery.IsDelivered())
-		{
-			iLevel++;
-		}
-		return iLevel;
-	}
-
-	public override int GetNumLevels()
-	{
-		return m_Levels.Count;
-	}
-
 	GameDataStorePerkUpgradeLevel GetNextLevel()
 	{
 		int iLevel = GetCurrentLevel();
 		return (iLevel < m_Levels.Count) ? m_Levels[iLevel] : null;
-	}
-
-	protected override GameDataStoreDelivery GetPendingDelivery()
-	{
-		GameDataStorePerkUpgradeLevel lvl = GetNextLevel();
-		return (lvl != null) ? lvl.m_Delivery : null;
 	}
 
 	public override int GetStorePrice(ECurrencyType eCurr)

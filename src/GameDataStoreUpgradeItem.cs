@@ -23,6 +23,7 @@ public class GameDataStoreUpgradeItem : GameDataStoreItem
 		foreach (PTXmlNode nodeLevel in node.SelectNodes("Level"))
 		{
 			m_Levels.Add(new GameDataStoreUpgradeLevel(this, iLevel, nodeLevel));
+			m_aLevelDeliveries.Add(m_Levels[iLevel].m_Delivery);
 			iLevel++;
 		}
 	}
@@ -42,55 +43,10 @@ public class GameDataStoreUpgradeItem : GameDataStoreItem
 		return "StoreData." + m_Weapon.GetID() + "." + m_strID;
 	}
 
-	public override void ResetProgress()
-	{
-		foreach (GameDataStoreUpgradeLevel lvl in m_Levels)
-		{
-			lvl.m_Delivery.ResetProgress();
-		}
-	}
-
-	public override void Load()
-	{
-		foreach (GameDataStoreUpgradeLevel lvl in m_Levels)
-		{
-			lvl.Load();
-		}
-	}
-
-	public override void Save()
-	{
-		foreach (GameDataStoreUpgradeLevel lvl in m_Levels)
-		{
-			lvl.Save();
-		}
-	}
-
-	public override int GetCurrentLevel()
-	{
-		int iLevel = 0;
-		while (iLevel < m_Levels.Count && m_Levels[iLevel].m_Delivery.IsDelivered())
-		{
-			iLevel++;
-		}
-		return iLevel;
-	}
-
-	public override int GetNumLevels()
-	{
-		return m_Levels.Count;
-	}
-
 	GameDataStoreUpgradeLevel GetNextLevel()
 	{
 		int iLevel = GetCurrentLevel();
 		return (iLevel < m_Levels.Count) ? m_Levels[iLevel] : null;
-	}
-
-	protected override GameDataStoreDelivery GetPendingDelivery()
-	{
-		GameDataStoreUpgradeLevel lvl = GetNextLevel();
-		return (lvl != null) ? lvl.m_Delivery : null;
 	}
 
 	protected override void OnDelivered()
