@@ -68,6 +68,7 @@ public class OnlineChallengePanel_CoopChallenge : MonoBehaviour
 		{
 			m_PlayButton.isEnabled = m_PlayImageButton.isEnabled = false;
 
+			m_ButtonText.text = Text.Get("STR_ONLINECHALLENGES_PLAY");
 			m_Status.text = Text.Get("STR_ONLINECHALLENGE_NOTAVAILABLE");
 			m_Status.color = Text.ColorOrange;
         }

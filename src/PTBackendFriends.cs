@@ -132,7 +132,7 @@ public class PTBackEndFriends
 					f.strFacebookID = PTBackEndUtil.GetString(gsFriend, "facebookId", f.strFacebookID);
 					f.strGameCenterID = PTBackEndUtil.GetString(gsFriend, "gameCenterId", f.strGameCenterID);
 					f.iProgressChallenge = PTBackEndUtil.GetInt(gsFriend, "progressChallenge", f.iProgressChallenge);
-					f.iProgressLevel = PTBackEndUtil.GetInt(gsFriend, "progressChallenge", f.iProgressLevel);
+					f.iProgressLevel = PTBackEndUtil.GetInt(gsFriend, "progressLevel", f.iProgressLevel);
 					f.iDefaultAvatar = PTBackEndUtil.GetInt(gsFriend, "avatar", f.iDefaultAvatar);
 					f.bIsLocalPlayer = false;
 					f.AssignDefaultAvatar();

@@ -126,7 +126,7 @@ public class PTGPGServicesManager {
         } 
 
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		dictionary.Add( "Service", "GameCenter" );
+		dictionary.Add( "Service", "GPGServices" );
         dictionary.Add( "Action", s_LastAction );
         dictionary.Add( "Result", "Failed" );
 

@@ -57,7 +57,7 @@ public class OnlineTests
 	public void CoopPanel_ShowsStateAndPlaysOnlyWhileActive(int iStartMinutes, int iEndMinutes, bool bActive, string strStatus)
 	{
 		DateTime dtServer = DateTime.Parse(Online.c_strServerTime).ToUniversalTime();
-		Online.Start("{}", () => Online.s_Answers["GetCoopChallenge"] = p => Online.Dict("scriptData", Online.Dict("coopChallenge", Online.Dict(
+		Online.Start("{\"BackEnd.RefreshInterval.CoopChallenge\":\"00:00:00\"}", () => Online.s_Answers["GetCoopChallenge"] = p => Online.Dict("scriptData", Online.Dict("coopChallenge", Online.Dict(
 			"type", "Headshots", "description", "STR_ONLINECHALLENGES_PLAY", "target", 1000, "progress", 250,
 			"start", dtServer.AddMinutes(iStartMinutes).ToString("yyyy-MM-ddTHH:mm:ss"), "end", dtServer.AddMinutes(iEndMinutes).ToString("yyyy-MM-ddTHH:mm:ss")))));
 		Online.OpenOnlineChallenges();
@@ -70,6 +70,15 @@ public class OnlineTests
 		Coop().gameObject.SendMessage("OnPlayPressed");
 		TestGame.Frames(45);
 		Assert.Equal(bActive ? "CoopChallenge" : "OnlineChallenges", TestGame.Screen());
+		if (bActive)
+		{
+			// The challenge and its results window end while the player is away.
+			iStartMinutes = -180; iEndMinutes = -60;
+			UIScreenManager.GetInstance().Back();
+			TestGame.Frames(45);
+			Assert.Equal(Text.Get("STR_ONLINECHALLENGE_NOTAVAILABLE"), Coop().m_Status.text);
+			Assert.Equal(Text.Get("STR_ONLINECHALLENGES_PLAY"), Coop().m_ButtonText.text);
+		}
 	}
 
 	[Fact]

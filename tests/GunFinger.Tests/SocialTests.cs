@@ -116,6 +116,7 @@ public class SocialTests
 		PlayGameServices.s_AuthenticateHandler = () => GPGManager.RaiseAuthenticationFailed("sign-in cancelled");
 		TestGame.Tap("OptionsButtonPressed");
 		TestGame.Tap("GPConnectPressed");
+		Assert.Equal("GPGServices", PTAnalytics.GetLoggedEvents().Last(e => e.m_strName == "S_Connection").m_dictParameters["Service"]);
 		PTLeaderboards.SubmitScore("TotalZombieKills", 120);
 		Assert.Empty(PlayGameServices.s_aSubmittedScores);
 		GameData.GetInstance().Save();
