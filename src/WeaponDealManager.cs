@@ -4,11 +4,6 @@ public enum DealType
 	None,
 }
 
-// WeaponEntryOrder.cs names this namespace in a using directive; nothing else lives in it
-namespace SBSGameModel
-{
-}
-
 // Weapon deals: the game offered the next tier weapon of a mission's weapon class at a reduced gold price. Nothing in
 // this project shows, buys or turns down such a deal, so there is none to work out.
 public static class WeaponDealManager
