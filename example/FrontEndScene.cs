@@ -10,6 +10,8 @@ using UnityEngine;
 /// Builds the front-end scene as Unity would load it: a UI root (UIRoot + FrontEnd) with one child per screen,
 /// named by its screen name, and the screens' serialized fields filled with child objects holding the field's
 /// component (tweeners are real TweenAlpha fades). The root is activated last, so Awake runs with the fields set.
+/// The managers that live for the app (DontDestroyOnLoad in the game) sit outside the root and stay when the front
+/// end is loaded again (Reload, as when the player comes back from a mission).
 /// Also the host's tap (a button or method name sent to the current modal or screen) and a text description.
 /// </summary>
 public static class FrontEndScene
@@ -59,14 +61,21 @@ public static class FrontEndScene
 		{ "SelectButton",					"UIScreenButton" },
 	};
 
+	// Buttons the scene wires to a method of their screen.
+	static readonly Dictionary<string, string> s_ButtonFunctions = new Dictionary<string, string>
+	{
+		{ "m_MoreGamesButton", "MoreGamesButtonPressed" },
+	};
+
 	// Components that need another one beside them (ShopPanel finds its button on its own object).
 	static readonly Dictionary<string, string> s_CompanionComponents = new Dictionary<string, string>
 	{
 		{ "ShopPanel", "UIScreenButton" },
 	};
 
-	// The scene's service objects (MonoBehaviours that take their instance or start up in Awake/Start).
-	static readonly string[] s_Managers = { "SoundManager", "PTInAppPurchasing", "PTNotifications", "PTSupersonicOfferWall", "PTMemoryManager", "PTRating", "PTLeaderboards", "FPSCounter", "PTGlobalInfoBar" };
+	// The service objects (MonoBehaviours that take their instance or start up in Awake/Start): the app's, then the front end's.
+	static readonly string[] s_AppManagers = { "SoundManager", "PTInAppPurchasing", "PTNotifications", "PTMemoryManager", "PTRating", "PTLeaderboards", "FPSCounter" };
+	static readonly string[] s_FrontEndManagers = { "PTSupersonicOfferWall", "PTGlobalInfoBar" };
 
 	const int		c_iArrayLength		= 4;
 	const int		c_iMaxDepth			= 3;
@@ -74,7 +83,26 @@ public static class FrontEndScene
 
 	static readonly Assembly s_GameAssembly = typeof(UIScreen).Assembly;
 
+	// The app's start: its managers, then the front end.
 	public static GameObject Build()
+	{
+		GameObject managers = new GameObject("[Managers]");
+		managers.SetActive(false);
+		AddManagers(managers, s_AppManagers, null);
+		// Awake after FrontEnd's load of the save (SoundManager, awake at the load, would apply a saved mute twice).
+		GameObject root = BuildFrontEnd();
+		managers.SetActive(true);
+		return root;
+	}
+
+	// The front-end scene loaded again: the old one goes, the app's managers and every static stay.
+	public static GameObject Reload()
+	{
+		UnityEngine.Object.DestroyImmediate(GameObject.Find("[FrontEnd]"));
+		return BuildFrontEnd();
+	}
+
+	static GameObject BuildFrontEnd()
 	{
 		GameObject root = new GameObject("[FrontEnd]");
 		root.SetActive(false);
@@ -83,25 +111,7 @@ public static class FrontEndScene
 
 		// The UI camera (screens look it up by name).
 		NewChild(root, "Global_Camera_2D").AddComponent<Camera>();
-
-		GameObject managers = NewChild(root, "Managers");
-		foreach (string strManager in s_Managers)
-		{
-			Type type = FindType(strManager);
-			if (type != null)
-			{
-				GameObject obj = NewChild(managers, strManager);
-				if (strManager == "SoundManager")
-				{
-					// Music, tune and effects sources (SoundManager takes the third for effects).
-					for (int i = 0; i < 3; ++i)
-					{
-						obj.AddComponent<AudioSource>();
-					}
-				}
-				AddFilled(obj, type, root, 0);
-			}
-		}
+		AddManagers(NewChild(root, "Managers"), s_FrontEndManagers, root);
 
 		foreach (Type type in s_GameAssembly.GetTypes().Where(t => typeof(UIScreen).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(UIScreen) && t != typeof(UIScreen_PanelBase)).OrderBy(t => t.Name))
 		{
@@ -132,6 +142,27 @@ public static class FrontEndScene
 
 		root.SetActive(true);
 		return root;
+	}
+
+	static void AddManagers(GameObject parent, string[] aManagers, GameObject root)
+	{
+		foreach (string strManager in aManagers)
+		{
+			Type type = FindType(strManager);
+			if (type != null)
+			{
+				GameObject obj = NewChild(parent, strManager);
+				if (strManager == "SoundManager")
+				{
+					// Music, tune and effects sources (SoundManager takes the third for effects).
+					for (int i = 0; i < 3; ++i)
+					{
+						obj.AddComponent<AudioSource>();
+					}
+				}
+				AddFilled(obj, type, root, 0);
+			}
+		}
 	}
 
 	static UIScreen AddScreen(GameObject root, string strName, Type type)
@@ -228,6 +259,13 @@ public static class FrontEndScene
 			if (s_TemplateComponents.TryGetValue(ownerComp.GetType().Name + "." + strName, out strTemplateComponent) || s_TemplateComponents.TryGetValue(strName, out strTemplateComponent))
 			{
 				AddFilled(child, FindType(strTemplateComponent), root, iDepth);
+			}
+			string strFunction;
+			if (s_ButtonFunctions.TryGetValue(strName, out strFunction))
+			{
+				UIScreenButton button = (UIScreenButton)AddFilled(child, typeof(UIScreenButton), root, iDepth);
+				button.onClickTarget = owner;
+				button.onClickFunctionName = strFunction;
 			}
 			return child;
 		}

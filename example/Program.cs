@@ -1,7 +1,8 @@
 using System;
 
 // The host: builds the front-end scene, runs frames and takes typed lines as taps (a button or method name sent
-// to the current modal or screen; "Escape" is the hardware back key), printing what is on screen after each.
+// to the current modal or screen; "Escape" is the hardware back key; "Reload" loads the front end again, as on the
+// way back from a mission), printing what is on screen after each.
 class Program
 {
 	const int c_iFramesPerTap = 45;
@@ -21,7 +22,11 @@ class Program
 				continue;
 			}
 			Console.WriteLine("> " + strLine);
-			if (!FrontEndScene.Tap(strLine))
+			if (strLine == "Reload")
+			{
+				FrontEndScene.Reload();
+			}
+			else if (!FrontEndScene.Tap(strLine))
 			{
 				Console.WriteLine("(no screen takes input now)");
 			}

@@ -49,6 +49,11 @@ public class PTSupersonicOfferWall : MonoBehaviour
 		SupersonicEvents.onGetOWCreditsFailedEvent += new Action<string>(this.OWGetCreditsFailed);
 	}
 
+	private void OnDestroy()
+	{
+		this.Disable();
+	}
+
 	public void Disable()
 	{
 		SupersonicEvents.onOWAdCreditedEvent -= new Action<Dictionary<string, object>>(this.OWAdCredited);

@@ -75,6 +75,7 @@ public class FreeGoldTests
 		Assert.Empty(Supersonic.s_aOfferWallRequests);
 
 		Online.Start();
+		TestGame.Reload();
 		TestGame.Tap("MoreGamesButtonPressed");
 		Assert.Equal("me", Assert.Single(Supersonic.s_aOfferWallRequests).m_sUserId);
 		int iGold = Shop.Gold();

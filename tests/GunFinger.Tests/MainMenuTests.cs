@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -97,9 +98,9 @@ public class MainMenuTests
 	}
 
 	[Theory]
-	[InlineData(true, 1)]
-	[InlineData(false, 0)]
-	public void MoreGames_OpensOfferWallOnlyWhenLoggedIn(bool bOnline, int iRequests)
+	[InlineData(true)]
+	[InlineData(false)]
+	public void MoreGames_ShownAfterLoginAndReload_OpensOfferWall(bool bOnline)
 	{
 		if (bOnline)
 		{
@@ -109,9 +110,11 @@ public class MainMenuTests
 		{
 			TestGame.Start();
 		}
-		TestGame.Tap("MoreGamesButtonPressed");
-		Assert.Equal(iRequests, Supersonic.s_aOfferWallRequests.Count);
-		Assert.True(iRequests == 0 || Supersonic.s_aOfferWallRequests[0].m_sUserId == "me");
+		TestGame.Reload();
+		GameObject button = ((UIScreen_MainMenu)UIScreenManager.GetInstance().GetCurrentScreen()).m_MoreGamesButton;
+		Assert.Equal(bOnline, button.activeInHierarchy);
+		button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		Assert.Equal(bOnline ? "me" : null, Supersonic.s_aOfferWallRequests.SingleOrDefault()?.m_sUserId);
 		Assert.Empty(Host.s_aExceptions);
 	}
 }

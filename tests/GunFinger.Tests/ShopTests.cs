@@ -89,6 +89,19 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void J07_ShopSelect_OffersFreeGoldWallAfterLoginAndReload()
+	{
+		Online.Start("{\"OfferWall.Active\":true}");
+		TestGame.Reload();
+		Shop.OpenStore();
+		Shop.Enter();
+		Assert.Contains("FREE GOLD", Shop.Labels(3));
+		Shop.Press(3, "TriggerOfferWall");
+		Assert.Equal("me", Assert.Single(Supersonic.s_aOfferWallRequests).m_sUserId);
+		Shop.NoExceptions();
+	}
+
+	[Fact]
 	public void J07_ShopSelect_WithoutDealShowsTheShopsFirst()
 	{
 		TestGame.Start();

@@ -62,6 +62,13 @@ static class TestGame
 		}
 	}
 
+	// Back from a mission: the front-end scene loaded again; the app's managers and every static stay.
+	public static void Reload()
+	{
+		FrontEndScene.Reload();
+		Frames(60);
+	}
+
 	public static void Frames(int iFrames)
 	{
 		FrontEndScene.RunFrames(iFrames);
