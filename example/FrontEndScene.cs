@@ -14,7 +14,7 @@ using UnityEngine;
 /// end is loaded again (Reload, as when the player comes back from a mission).
 /// Also the host's tap (a button or method name sent to the current modal or screen) and a text description.
 /// </summary>
-public static class FrontEndScene
+public static partial class FrontEndScene
 {
 	// Screen classes whose screen name is not the class name without "UIScreen_".
 	static readonly Dictionary<string, string[]> s_ScreenNames = new Dictionary<string, string[]>
@@ -41,6 +41,7 @@ public static class FrontEndScene
 	{
 		{ "OnlineChallenges",		new[] { "OnlineChallengePanel_DailyChallenge", "OnlineChallengePanel_CoopChallenge" } },
 		{ "ChallengeMap",			new[] { "OnlineChallengesButton" } },
+		{ "DevMenu",				new[] { "PTBackEndAuthDebug" } },
 	};
 
 	// GameObject fields whose object carries a component the code looks up (templates are instantiated at run time).
@@ -52,6 +53,7 @@ public static class FrontEndScene
 		{ "PerkItemTemplate",				"PerkPanel" },
 		{ "m_PerformancePanel",				"PerformancePanel" },
 		{ "m_ItemGameObject",				"ShopPanelAssetOveride" },
+		{ "m_PinTemplate",					"UIScreenButton" },
 		{ "m_AchievementsButton",			"UIScreenButton" },
 		{ "m_LeaderboardsButton",			"UIScreenButton" },
 		{ "m_OKButton",						"UIScreenButton" },
@@ -61,17 +63,53 @@ public static class FrontEndScene
 		{ "SelectButton",					"UIScreenButton" },
 	};
 
-	// Buttons the scene wires to a method of their screen.
+	// Buttons the scene wires to a method of their owner (the screen or panel holding the field), by "Owner.field" or field.
 	static readonly Dictionary<string, string> s_ButtonFunctions = new Dictionary<string, string>
 	{
-		{ "m_MoreGamesButton", "MoreGamesButtonPressed" },
+		{ "m_MoreGamesButton",								"MoreGamesButtonPressed" },
+		{ "MiniShopPanel.m_MainButton",						"PurchasePressed" },
+		{ "OnlineChallengePanel_DailyChallenge.m_PlayButton",	"OnPlayPressed" },
+		{ "OnlineChallengePanel_DailyChallenge.m_PlayImageButton",	"OnPlayPressed" },
+		{ "OnlineChallengePanel_CoopChallenge.m_PlayButton",	"OnPlayPressed" },
+		{ "OnlineChallengePanel_CoopChallenge.m_PlayImageButton",	"OnPlayPressed" },
+		{ "ShopDealPanel.m_StandardElements",				"GetMorePressed" },
+		{ "ShopDealPanel.m_ImageButton",					"PurchasePressed" },
+		{ "PerkPanel.SelectButton",							"SelectButtonPressed" },
+		{ "PerkPanel.DeselectButton",						"DeselectButtonPressed" },
+		{ "UIScreen_Dialog_PerkSelect.Button_LetsGo",		"ContinueButtonPressed" },
+		{ "UIScreen_Dialog_PerkSelect.Button_OhNo",			"ContinueButtonPressed" },
 	};
 
-	// Components that need another one beside them (ShopPanel finds its button on its own object).
-	static readonly Dictionary<string, string> s_CompanionComponents = new Dictionary<string, string>
+	// Buttons a screen holds that no field names, wired to a method of the screen.
+	static readonly Dictionary<string, string[]> s_ScreenButtons = new Dictionary<string, string[]>
 	{
-		{ "ShopPanel", "UIScreenButton" },
+		{ "GetMoreCurrency",	new[] { "CancelButton", "CancelButtonPressed" } },
 	};
+
+	// Fields whose object sits under another field's object in the prefab (the deal's image button shows with the deal's
+	// elements, the panel's own image button with the standard ones).
+	static readonly Dictionary<string, string> s_FieldParents = new Dictionary<string, string>
+	{
+		{ "ShopDealPanel.m_Sprite",			"m_StandardElements" },
+		{ "ShopDealPanel.m_DealSprite",		"m_ImageButton" },
+		{ "ShopDealPanel.m_ImageButton",	"m_DealElements" },
+	};
+
+	// Components that the scene holds beside another one (the scroll views the screens look up carry their anchor).
+	static readonly Dictionary<Type, Type> s_CompanionComponents = new Dictionary<Type, Type>
+	{
+		{ typeof(UIScrollView),			typeof(FrontEndScrollViewAnchor) },
+		{ typeof(PTBackEndAuthDebug),	typeof(UILabel) },
+	};
+
+	// Arrays the scene fills with fewer than c_iArrayLength objects.
+	static readonly Dictionary<string, int> s_ArrayLengths = new Dictionary<string, int>
+	{
+		{ "m_aShopPanels", 2 },
+	};
+
+	// A shop panel is its own image button (the parent of m_Sprite): a pack's panel buys it.
+	const string	c_strShopPanelFunction	= "PurchasePressed";
 
 	// The service objects (MonoBehaviours that take their instance or start up in Awake/Start): the app's, then the front end's.
 	static readonly string[] s_AppManagers = { "SoundManager", "PTInAppPurchasing", "PTNotifications", "PTMemoryManager", "PTRating", "PTLeaderboards", "FPSCounter" };
@@ -83,11 +121,12 @@ public static class FrontEndScene
 
 	static readonly Assembly s_GameAssembly = typeof(UIScreen).Assembly;
 
-	// The app's start: its managers, then the front end.
+	// The boot scene ("BootScene"): the app's managers, which stay for the app (DontDestroyOnLoad), then the front end.
 	public static GameObject Build()
 	{
 		GameObject managers = new GameObject("[Managers]");
 		managers.SetActive(false);
+		UnityEngine.Object.DontDestroyOnLoad(managers);
 		AddManagers(managers, s_AppManagers, null);
 		// Awake after FrontEnd's load of the save (SoundManager, awake at the load, would apply a saved mute twice).
 		GameObject root = BuildFrontEnd();
@@ -95,10 +134,10 @@ public static class FrontEndScene
 		return root;
 	}
 
-	// The front-end scene loaded again: the old one goes, the app's managers and every static stay.
+	// The front-end level loaded again: the scene goes, the app's managers and every static stay.
 	public static GameObject Reload()
 	{
-		UnityEngine.Object.DestroyImmediate(GameObject.Find("[FrontEnd]"));
+		Host.UnloadScene();
 		return BuildFrontEnd();
 	}
 
@@ -106,13 +145,18 @@ public static class FrontEndScene
 	{
 		GameObject root = new GameObject("[FrontEnd]");
 		root.SetActive(false);
-		root.AddComponent<UIRoot>();
 		root.AddComponent<FrontEnd>();
-
-		// The UI camera (screens look it up by name).
-		NewChild(root, "Global_Camera_2D").AddComponent<Camera>();
 		AddManagers(NewChild(root, "Managers"), s_FrontEndManagers, root);
+		AddScreens(root, strName => true);
+		root.SetActive(true);
+		return root;
+	}
 
+	// A UI root (UIRoot and the UI camera, which screens look up by name) with the screens that strName picks, one child each.
+	static void AddScreens(GameObject root, Func<string, bool> picks)
+	{
+		root.AddComponent<UIRoot>();
+		NewChild(root, "Global_Camera_2D").AddComponent<Camera>();
 		foreach (Type type in s_GameAssembly.GetTypes().Where(t => typeof(UIScreen).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(UIScreen) && t != typeof(UIScreen_PanelBase)).OrderBy(t => t.Name))
 		{
 			string[] aNames;
@@ -120,7 +164,7 @@ public static class FrontEndScene
 			{
 				aNames = new[] { type.Name.StartsWith("UIScreen_") ? type.Name.Substring("UIScreen_".Length) : type.Name };
 			}
-			foreach (string strName in aNames)
+			foreach (string strName in aNames.Where(picks))
 			{
 				UIScreen screen = AddScreen(root, strName, type);
 				if (type.Name == "UIScreen_CurrencyShop")
@@ -135,13 +179,10 @@ public static class FrontEndScene
 				}
 			}
 		}
-		foreach (string strName in s_PlainScreens)
+		foreach (string strName in s_PlainScreens.Where(picks))
 		{
 			AddScreen(root, strName, typeof(UIScreen));
 		}
-
-		root.SetActive(true);
-		return root;
 	}
 
 	static void AddManagers(GameObject parent, string[] aManagers, GameObject root)
@@ -178,6 +219,11 @@ public static class FrontEndScene
 				NewChild(obj, strLabel).AddComponent<UILabel>();
 			}
 		}
+		string[] aButton;
+		if (s_ScreenButtons.TryGetValue(strName, out aButton))
+		{
+			Wire((UIScreenButton)AddFilled(NewChild(obj, aButton[0]), typeof(UIScreenButton), root, 0), obj, aButton[1]);
+		}
 		string[] aPanels;
 		if (s_ScreenPanels.TryGetValue(strName, out aPanels))
 		{
@@ -207,7 +253,8 @@ public static class FrontEndScene
 				{
 					if (value == null || (value is UnityEngine.Object o && !o))
 					{
-						f.SetValue(comp, (f.Name == "m_FrontEnd" && ft == typeof(GameObject)) ? root : Make(comp, owner, f.Name, ft, root, iDepth));
+						// The front end and the UI root are the scene's own.
+						f.SetValue(comp, (f.Name == "m_FrontEnd" && ft == typeof(GameObject)) ? root : (ft == typeof(UIRoot) && root != null && root.GetComponent<UIRoot>() != null) ? root.GetComponent<UIRoot>() : Make(comp, owner, f.Name, ft, root, iDepth));
 					}
 				}
 				else if (ft == typeof(AudioClip) && value == null)
@@ -219,7 +266,8 @@ public static class FrontEndScene
 				{
 					if (value == null || ((Array)value).Length == 0)
 					{
-						Array a = Array.CreateInstance(ft.GetElementType(), c_iArrayLength);
+						int iLength;
+						Array a = Array.CreateInstance(ft.GetElementType(), s_ArrayLengths.TryGetValue(f.Name, out iLength) ? iLength : c_iArrayLength);
 						for (int i = 0; i < a.Length; ++i)
 						{
 							a.SetValue(Make(comp, owner, f.Name + i, ft.GetElementType(), root, iDepth), i);
@@ -260,20 +308,25 @@ public static class FrontEndScene
 			{
 				AddFilled(child, FindType(strTemplateComponent), root, iDepth);
 			}
-			string strFunction;
-			if (s_ButtonFunctions.TryGetValue(strName, out strFunction))
-			{
-				UIScreenButton button = (UIScreenButton)AddFilled(child, typeof(UIScreenButton), root, iDepth);
-				button.onClickTarget = owner;
-				button.onClickFunctionName = strFunction;
-			}
-			return child;
 		}
-		if (type == typeof(Transform))
+		object made = (type == typeof(GameObject)) ? child : (type == typeof(Transform)) ? child.transform : (object)AddFilled(child, Concrete(type), root, iDepth);
+		string strFunction;
+		if (s_ButtonFunctions.TryGetValue(ownerComp.GetType().Name + "." + strName, out strFunction) || s_ButtonFunctions.TryGetValue(strName, out strFunction))
 		{
-			return child.transform;
+			Wire(child.GetComponent<UIScreenButton>() ?? (UIScreenButton)AddFilled(child, typeof(UIScreenButton), root, iDepth), owner, strFunction);
 		}
-		return AddFilled(child, Concrete(type), root, iDepth);
+		return made;
+	}
+
+	static void Wire(UIScreenButton button, GameObject target, string strFunction)
+	{
+		button.onClickTarget = target;
+		button.onClickFunctionName = strFunction;
+	}
+
+	static GameObject Of(object o)
+	{
+		return (o as GameObject) ?? ((Component)o).gameObject;
 	}
 
 	static Component AddFilled(GameObject obj, Type type, GameObject root, int iDepth)
@@ -283,12 +336,14 @@ public static class FrontEndScene
 			obj.AddComponent<UIPanel>();
 		}
 		Component comp = obj.AddComponent(type);
-		foreach (KeyValuePair<string, string> companion in s_CompanionComponents)
+		Type companion;
+		if (s_CompanionComponents.TryGetValue(type, out companion))
 		{
-			if (FindType(companion.Key).IsAssignableFrom(type))
-			{
-				obj.AddComponent(FindType(companion.Value));
-			}
+			AddFilled(obj, companion, root, iDepth);
+		}
+		if (type == typeof(ShopPanel))
+		{
+			Wire(obj.AddComponent<UIScreenButton>(), obj, c_strShopPanelFunction);
 		}
 		if (comp is UITexture texture)
 		{
@@ -311,6 +366,10 @@ public static class FrontEndScene
 		if (iDepth < c_iMaxDepth && type.Assembly == s_GameAssembly)
 		{
 			Fill(comp, obj, root, iDepth + 1);
+			foreach (KeyValuePair<string, string> parent in s_FieldParents.Where(p => p.Key.StartsWith(type.Name + ".")))
+			{
+				Of(GetField(comp, parent.Key.Substring(type.Name.Length + 1))).transform.parent = Of(GetField(comp, parent.Value)).transform;
+			}
 		}
 		return comp;
 	}
@@ -334,6 +393,11 @@ public static class FrontEndScene
 		return s_GameAssembly.GetType(strName) ?? typeof(UITweener).Assembly.GetType(strName);
 	}
 
+	static object GetField(object obj, string strField)
+	{
+		return obj.GetType().GetField(strField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(obj);
+	}
+
 	static void SetField(object obj, string strField, object value)
 	{
 		FieldInfo f = obj.GetType().GetField(strField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
@@ -351,31 +415,87 @@ public static class FrontEndScene
 	}
 
 	//-----------------------------------------------------
-	// The host's part: frames, taps and what is on screen.
+	// The host's part: frames with the level loads they ask for, taps and what is on screen.
 
+	// Frames until the game quits; after each, the level Application.LoadLevel asked for is loaded, and objects cloned from a template get
+	// names a user can type.
 	public static void RunFrames(int iFrames, float fDeltaTime = 1.0f / 30.0f)
 	{
 		for (int i = 0; i < iFrames; ++i)
 		{
 			Host.Frame(fDeltaTime);
+			if (Host.s_bQuit)
+			{
+				// The app ends with the frame in which the game quits.
+				break;
+			}
+			if (Host.s_sLevelToLoad != null)
+			{
+				LoadLevel();
+			}
+		}
+		NameClones();
+	}
+
+	static readonly HashSet<object> s_aClones = new HashSet<object>(ReferenceEqualityComparer.Instance);
+
+	// "X(Clone)" or "XTemplate(Clone)" becomes X1, X2... among its siblings (the shop panels Panel1..., the perks PerkItem1...).
+	static void NameClones()
+	{
+		foreach (Transform t in AllTransforms().Where(t => t.name.EndsWith("(Clone)")))
+		{
+			string strBase = t.name.Substring(0, t.name.Length - "(Clone)".Length);
+			strBase = strBase.EndsWith("Template") ? strBase.Substring(0, strBase.Length - "Template".Length) : strBase;
+			IEnumerable<string> aSiblings = (t.parent != null) ? t.parent.Cast<Transform>().Select(c => c.name) : AllTransforms().Where(r => r.parent == null).Select(r => r.name);
+			int iIndex = 1;
+			while (aSiblings.Contains(strBase + iIndex))
+			{
+				++iIndex;
+			}
+			t.name = strBase + iIndex;
+			s_aClones.Add(t);
 		}
 	}
 
-	// A tap on a button of the current modal dialog (or, without one, the current screen), as NGUI's OnClick
-	// reaches it: a public method of that name on the screen is called by SendMessage, any other name goes to the
-	// screen's ButtonPressed. Escape is the hardware back key. Returns false when the screen takes no input now.
-	public static bool Tap(string strName)
+	// Every object under the active scene roots, hidden ones too.
+	static List<Transform> AllTransforms()
+	{
+		return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).SelectMany(t => t.GetComponentsInChildren<Transform>(true)).ToList();
+	}
+
+	// A tap, as NGUI's touch reaches a button: a button object of that name under the current modal dialog, or else
+	// under the current screen, or else outside the screens (the HUD, the boot scene). The touch reaches the first active
+	// button on or under that object, which gets OnClick; a hidden or disabled button takes no tap. A name that is no
+	// object: a public method of that name on the modal or screen, else its ButtonPressed. Escape is the hardware back
+	// key. Returns null, or why the tap reached nothing.
+	public static string Tap(string strName)
 	{
 		if (strName == "Escape")
 		{
 			Host.PressKey(KeyCode.Escape);
-			return true;
+			return null;
 		}
 		UIScreenManager screenManager = UIScreenManager.GetInstance();
 		UIScreen screen = screenManager.GetCurrentModalDialog() ?? screenManager.GetCurrentScreen();
+		List<Transform> aNamed = ((screen != null) ? screen.GetComponentsInChildren<Transform>(true).ToList() : new List<Transform>())
+			.Concat(AllTransforms().Where(t => !UnderScreen(t))).Where(t => t.name == strName).ToList();
+		if (aNamed.Any(t => t.GetComponentsInChildren<MonoBehaviour>(true).Any(IsButton)))
+		{
+			MonoBehaviour button = aNamed.SelectMany(t => t.GetComponentsInChildren<MonoBehaviour>()).FirstOrDefault(IsButton);
+			if (button == null)
+			{
+				return strName + " is hidden: it takes no tap";
+			}
+			if (button is UIButton uiButton && !uiButton.isEnabled)
+			{
+				return strName + " is disabled: it takes no tap";
+			}
+			button.gameObject.SendMessage("OnClick");
+			return null;
+		}
 		if (screen == null || !screen.CanProcessInput())
 		{
-			return false;
+			return "no screen takes input now";
 		}
 		MethodInfo m = screen.GetType().GetMethod(strName, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
 		if (m != null && m.GetBaseDefinition().DeclaringType != typeof(UIScreen) && typeof(UIScreen).IsAssignableFrom(m.DeclaringType))
@@ -386,7 +506,17 @@ public static class FrontEndScene
 		{
 			screenManager.ButtonPressed(string.Empty, strName);
 		}
-		return true;
+		return null;
+	}
+
+	static bool UnderScreen(Transform t)
+	{
+		return t != null && (t.GetComponent<UIScreen>() != null || UnderScreen(t.parent));
+	}
+
+	static bool IsButton(MonoBehaviour m)
+	{
+		return m.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null;
 	}
 
 	public static string Describe()
@@ -395,6 +525,10 @@ public static class FrontEndScene
 		StringBuilder sb = new StringBuilder();
 		Describe(sb, "Screen", screenManager.GetCurrentScreen());
 		Describe(sb, "Modal", screenManager.GetCurrentModalDialog());
+		if (screenManager.GetCurrentScreen() == null && screenManager.GetCurrentModalDialog() == null)
+		{
+			DescribeLevel(sb);
+		}
 		return sb.ToString();
 	}
 
@@ -406,12 +540,26 @@ public static class FrontEndScene
 			return;
 		}
 		sb.AppendLine(strWhat + ": " + screen.GetName() + " (" + screen.GetState() + ")");
-		foreach (UILabel label in screen.GetComponentsInChildren<UILabel>())
+		DescribeLabels(sb, screen.GetComponentsInChildren<UILabel>());
+	}
+
+	// Label texts; those of a named clone (a panel) under its name.
+	static void DescribeLabels(StringBuilder sb, IEnumerable<UILabel> aLabels)
+	{
+		Transform lastClone = null;
+		foreach (UILabel label in aLabels.Where(l => !string.IsNullOrEmpty(l.text)))
 		{
-			if (!string.IsNullOrEmpty(label.text))
+			Transform clone = label.transform;
+			while (clone != null && !s_aClones.Contains(clone))
 			{
-				sb.AppendLine("  " + label.name + ": " + label.text);
+				clone = clone.parent;
 			}
+			if (clone != null && clone != lastClone)
+			{
+				sb.AppendLine("  [" + clone.name + "]");
+			}
+			lastClone = clone;
+			sb.AppendLine("  " + label.name + ": " + label.text);
 		}
 	}
 }

@@ -1,20 +1,22 @@
 using System;
+using UnityEngine;
 
-// The host: builds the front-end scene, runs frames and takes typed lines as taps (a button or method name sent
-// to the current modal or screen; "Escape" is the hardware back key; "Reload" loads the front end again, as on the
-// way back from a mission), printing what is on screen after each.
+// The host: starts in the OBB boot scene, runs frames (loading each level the game asks for) and takes typed lines
+// as taps (a button object, or a method or button name sent to the current modal or screen; "Escape" is the hardware
+// back key; "Reload" loads the front end again, as on the way back from a mission), printing what is on screen after
+// each. At the end of input, or when the game quits, the player has left the app: Android pauses it.
 class Program
 {
 	const int c_iFramesPerTap = 45;
 
 	static void Main()
 	{
-		FrontEndScene.Build();
+		FrontEndScene.Boot();
 		FrontEndScene.RunFrames(c_iFramesPerTap);
 		Console.Write(FrontEndScene.Describe());
 
 		string strLine;
-		while ((strLine = Console.ReadLine()) != null)
+		while (!Host.s_bQuit && (strLine = Console.ReadLine()) != null)
 		{
 			strLine = strLine.Trim();
 			if (strLine.Length == 0)
@@ -22,16 +24,23 @@ class Program
 				continue;
 			}
 			Console.WriteLine("> " + strLine);
+			string strRefused = null;
 			if (strLine == "Reload")
 			{
 				FrontEndScene.Reload();
 			}
-			else if (!FrontEndScene.Tap(strLine))
+			else
 			{
-				Console.WriteLine("(no screen takes input now)");
+				strRefused = FrontEndScene.Tap(strLine);
+			}
+			if (strRefused != null)
+			{
+				Console.WriteLine("(" + strRefused + ")");
 			}
 			FrontEndScene.RunFrames(c_iFramesPerTap);
 			Console.Write(FrontEndScene.Describe());
 		}
+		Console.WriteLine(Host.s_bQuit ? "(the game quit: the app is paused)" : "(end of input: the player leaves, the app is paused)");
+		Host.Pause(true);
 	}
 }

@@ -1,10 +1,11 @@
 using UnityEngine;
 
-// the mission being played: owns the HUD, the camera and the entity manager; pauses and exits
+// the mission being played: owns the HUD, the camera, the entity manager and the in-game UI; pauses and exits
 public class Gameplay : MonoBehaviour
 {
 	public HUD m_HUD;
 	public Camera m_Camera;
+	public GameObject m_UIRoot;
 	public string m_strFrontEndLevel = "FrontEnd";
 
 	private static Gameplay s_Instance = null;
@@ -40,9 +41,22 @@ public class Gameplay : MonoBehaviour
 	}
 
 	//-------------------------------------------------------------------------------
+	// the in-game UI's screens are registered as the front end's are; the intro waits, paused, behind the perk selection
+	void Start()
+	{
+		UIScreenManager screenManager = UIScreenManager.GetInstance();
+		screenManager.Init();
+		screenManager.AddScreens(m_UIRoot);
+		SetPaused(true);
+		screenManager.ActivateScreen("Dialog_PerkSelect", EUIScreenActivate.Normal);
+	}
+
+	//-------------------------------------------------------------------------------
 	void Update()
 	{
 		UpdateUnpausableDeltaTime();
+		UIScreenManager.GetInstance().Process(m_fUnpausableDeltaTime);
+		PTAchievements.GetInstance().Update();
 	}
 
 	//-------------------------------------------------------------------------------

@@ -2,11 +2,14 @@
 // GameSparksSender.addParameter/sendAsync. The event goes to the handler a run or test registers.
 // Controls (set by a run or test):
 //   GameSparksApi.s_Handler   answers an event: (eventKey, parameters) -> response (scriptData etc.); no handler -> an error response.
+//                             A run sets it with GUNFINGER_GAMESPARKS, a folder: an event is answered by <eventKey>.json there,
+//                             an error where there is no such file.
 //   GameSparksApi.s_aSent     every event sent (key and parameters), in order. Reset() clears handler, records, listener.
 //   GameSparksApi.RaiseScriptMessage(message)  the server pushes a script message ({"extCode": ..., "data": {...}})
 //                             to the game's ScriptMessageListener.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace GameSparks
 {
@@ -20,9 +23,18 @@ namespace GameSparks
 
 	public static class GameSparksApi
 	{
-		public static GameSparksEventHandler s_Handler = null;
+		public static GameSparksEventHandler s_Handler = Folder(Environment.GetEnvironmentVariable("GUNFINGER_GAMESPARKS"));
 		public static List<GameSparksSentEvent> s_aSent = new List<GameSparksSentEvent>();
 		public static Action<IDictionary<string, object>> ScriptMessageListener = null;
+
+		static GameSparksEventHandler Folder(string strFolder)
+		{
+			if (string.IsNullOrEmpty(strFolder))
+			{
+				return null;
+			}
+			return (strEventKey, dictParams) => File.Exists(Path.Combine(strFolder, strEventKey + ".json")) ? (IDictionary<string, object>)Facebook.MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(strFolder, strEventKey + ".json"))) : null;
+		}
 
 		public static void Reset()
 		{

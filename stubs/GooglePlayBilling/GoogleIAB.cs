@@ -2,6 +2,7 @@
 // written for this project: the billing plugin that PTGooglePlayStore sits on.
 // Controls (set by a run or test):
 //   GoogleIAB.s_aCatalogue          product details the store holds; null -> queryInventory fails (store unreachable).
+//                                   A run sets it with GUNFINGER_BILLING_CATALOGUE, a JSON file: a list of GoogleSkuInfo.
 //   GoogleIAB.s_bNextPurchasePays   a test sets it to make the NEXT purchase pay (consumed by that purchase);
 //                                   otherwise a purchase answers unpaid with GoogleIAB.s_iUnpaidResponse
 //                                   (1 = user cancelled (default), any other = failed).
@@ -12,6 +13,8 @@
 //   GoogleIAB.Reset() clears all of it and the GoogleIABManager subscribers.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 public class GoogleSkuInfo
 {
@@ -86,7 +89,7 @@ public static class GoogleIAB
 {
 	public const int BILLING_RESPONSE_RESULT_USER_CANCELED = 1;
 
-	public static List<GoogleSkuInfo> s_aCatalogue = null;
+	public static List<GoogleSkuInfo> s_aCatalogue = Catalogue(Environment.GetEnvironmentVariable("GUNFINGER_BILLING_CATALOGUE"));
 	public static bool s_bNextPurchasePays = false;
 	public static int s_iUnpaidResponse = BILLING_RESPONSE_RESULT_USER_CANCELED;
 	public static List<GooglePurchase> s_aOwned = new List<GooglePurchase>();
@@ -96,6 +99,11 @@ public static class GoogleIAB
 	public static string s_strPublicKey = null;
 	public static bool s_bHoldPurchases = false;
 	public static List<string> s_aHeldPurchases = new List<string>();
+
+	static List<GoogleSkuInfo> Catalogue(string strFile)
+	{
+		return string.IsNullOrEmpty(strFile) ? null : JsonSerializer.Deserialize<List<GoogleSkuInfo>>(File.ReadAllText(strFile), new JsonSerializerOptions { IncludeFields = true });
+	}
 
 	public static void Reset()
 	{

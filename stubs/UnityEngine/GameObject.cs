@@ -13,6 +13,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> s_aAll = new List<GameObject>();
 		internal readonly List<Component> m_aComponents = new List<Component>();
 		internal bool m_bActiveSelf = true;
+		internal bool m_bDontDestroyOnLoad;
 		internal Transform m_Transform;
 
 		public int layer;

@@ -2,7 +2,9 @@
 // program drives the game with it: Frame(fDeltaTime) runs one frame (Start, Update, Invoke, coroutines, LateUpdate,
 // then due Destroys); Reset() clears every object and engine static; PressKey/SetMouse feed Input; SetDataPath sets
 // Application.persistentDataPath; Pause(bool) sends OnApplicationPause; s_aLevels lists the levels in the build
-// (null: all); s_bQuietLog mutes Debug.Log. Records: s_sLoadedLevel, s_bQuit, s_aOpenedURLs, s_aExceptions
+// (null: all); s_bQuietLog mutes Debug.Log; s_sLevelToLoad is the level Application.LoadLevel asked for, which the
+// host carries out after the frame: UnloadScene() destroys every object but the DontDestroyOnLoad ones, then the host
+// builds the level. Records: s_sLoadedLevel, s_bQuit, s_aOpenedURLs, s_aExceptions
 // (exceptions thrown by game callbacks: Unity logs these and carries on, so does this).
 using System;
 using System.Collections;
@@ -16,6 +18,7 @@ namespace UnityEngine
 	public static class Host
 	{
 		public static string s_sLoadedLevel = "";
+		public static string s_sLevelToLoad;
 		public static bool s_bQuit;
 		public static readonly List<string> s_aOpenedURLs = new List<string>();
 		public static readonly List<Exception> s_aExceptions = new List<Exception>();
@@ -74,6 +77,7 @@ namespace UnityEngine
 			s_aExceptions.Clear();
 			s_aOpenedURLs.Clear();
 			s_sLoadedLevel = "";
+			s_sLevelToLoad = null;
 			s_bQuit = false;
 			s_aLevels = null;
 			Time.Reset();
@@ -92,6 +96,12 @@ namespace UnityEngine
 		public static void Pause(bool bPause)
 		{
 			foreach (MonoBehaviour m in Live()) Call(m, "OnApplicationPause", bPause);
+		}
+
+		public static void UnloadScene()
+		{
+			foreach (GameObject g in GameObject.s_aAll.ToArray())
+				if (g.transform.parent == null && !g.m_bDontDestroyOnLoad) DestroyNow(g);
 		}
 
 		static List<MonoBehaviour> Live()

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Object (UnityEngine), written for this project: name, null/destroyed test, Instantiate
-// (clones a GameObject hierarchy with its components, remapping references inside it), Destroy, FindObjectsOfType.
+// (clones a GameObject hierarchy with its components, remapping references inside it), Destroy, DontDestroyOnLoad,
+// FindObjectsOfType.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,7 +40,13 @@ namespace UnityEngine
 			Host.s_aDestroyQueue.Add((o, Time.time + fDelay));
 		}
 		public static void DestroyImmediate(Object o) { Host.DestroyNow(o); }
-		public static void DontDestroyOnLoad(Object o) { }
+		// Marks the object's root to stay when the host loads another level (Host.UnloadScene).
+		public static void DontDestroyOnLoad(Object o)
+		{
+			Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
+			while (t.parent != null) t = t.parent;
+			t.gameObject.m_bDontDestroyOnLoad = true;
+		}
 
 		public static Object[] FindObjectsOfType(Type type)
 		{

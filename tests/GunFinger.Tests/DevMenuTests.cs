@@ -36,8 +36,8 @@ public class DevMenuTests
 		TestGame.Tap("NextChallenge");
 		TestGame.Tap("NextChallenge");
 		TestGame.Tap("Start");
-		Assert.False(UIScreenManager.GetInstance().IsActive());
 		Assert.Equal(chal.GetLevelID(), Host.s_sLoadedLevel);
+		Assert.Equal("Dialog_PerkSelect", TestGame.Screen());
 		Assert.Same(chal, GameData.GetInstance().GetCurrentChallenge());
 		Assert.Empty(Host.s_aExceptions);
 	}

@@ -63,42 +63,34 @@ public class DeviceTests
 		Assert.Empty(Host.s_aExceptions);
 	}
 
-	static PTOBBManager BootOBB(string strStorage, string strOBB)
+	// The app's first scene on a new install, with the downloader's storage and expansion file as given.
+	static void BootOBB(string strStorage, string strOBB)
 	{
-		Host.Reset();
-		GooglePlayDownloader.Reset();
-		GooglePlayDownloader.s_strExpansionFilePath = strStorage;
-		GooglePlayDownloader.s_strMainOBBPath = strOBB;
-		GameObject boot = new GameObject("OBB");
-		boot.SetActive(false);
-		PTOBBManager manager = boot.AddComponent<PTOBBManager>();
-		GameObject[] aScreens = { new GameObject("Loading"), new GameObject("Prompt"), new GameObject("Restart") };
-		Array.ForEach(aScreens, screen => screen.SetActive(false));
-		(manager.m_LoadingOBBScreen, manager.m_PromptOBBScreen, manager.m_PromptRestartScreen) = (aScreens[0], aScreens[1], aScreens[2]);
-		boot.SetActive(true);
+		TestGame.Start();
+		TestGame.Reset();
+		(GooglePlayDownloader.s_strExpansionFilePath, GooglePlayDownloader.s_strMainOBBPath) = (strStorage, strOBB);
+		FrontEndScene.Boot();
 		TestGame.Frames(5);
-		return manager;
 	}
 
 	[Fact]
 	public void J35_OBBBoot_MissingExpansionDownloadedThenRestart()
 	{
-		PTOBBManager manager = BootOBB("/sdcard/Android/obb", null);
-		Assert.True(manager.m_PromptOBBScreen.activeSelf);
+		BootOBB("/sdcard/Android/obb", null);
+		Assert.Contains("Boot: PromptOBBScreen\nButtons: DownloadButton", TestGame.Shown());
 		Assert.Equal(0, GooglePlayDownloader.s_iFetchCount);
 
-		manager.OnDownloadObbButtonClicked();
+		Assert.Null(FrontEndScene.Tap("DownloadButton"));
 		TestGame.Frames(3);
 		Assert.Equal(1, GooglePlayDownloader.s_iFetchCount);
-		Assert.True(manager.m_LoadingOBBScreen.activeSelf);
-		Assert.False(manager.m_PromptOBBScreen.activeSelf);
+		Assert.Contains("Boot: LoadingOBBScreen\n", TestGame.Shown());
 		TestGame.Frames(40);
-		Assert.True(manager.m_PromptRestartScreen.activeSelf);
+		Assert.Contains("Boot: PromptRestartScreen\nButtons: RestartButton", TestGame.Shown());
 		Assert.False(Host.s_bQuit);
 
-		manager.OnPromptRestartOBBButtonClicked();
-		TestGame.Frames(3);
+		TestGame.Tap("RestartButton");
 		Assert.True(Host.s_bQuit);
+		Assert.Null(TestGame.Screen());
 		Assert.Empty(Host.s_aExceptions);
 	}
 
@@ -107,9 +99,9 @@ public class DeviceTests
 	[InlineData("/sdcard/Android/obb", "/sdcard/Android/obb/main.1.com.gunfinger.obb")]
 	public void OBBBoot_NoStorageOrExpansionPresent_GoesStraightToBoot(string strStorage, string strOBB)
 	{
-		PTOBBManager manager = BootOBB(strStorage, strOBB);
+		BootOBB(strStorage, strOBB);
 		Assert.Equal("BootScene", Host.s_sLoadedLevel);
-		Assert.False(manager.m_PromptOBBScreen.activeSelf);
+		Assert.Equal("MainMenu", TestGame.Screen());
 		Assert.Equal(0, GooglePlayDownloader.s_iFetchCount);
 	}
 }

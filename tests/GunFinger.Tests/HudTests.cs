@@ -4,31 +4,15 @@ using Xunit;
 
 public class HudTests
 {
-	// The mission scene on the started game: Gameplay with its camera (at the origin, looking down +z) and the HUD.
-	internal static HUD Build()
+	// The first mission as the host loads it (Gameplay with its camera at the origin, looking down +z, the HUD and the
+	// in-game UI), the perks picked on the perk select, the intro running.
+	internal static HUD Build(params string[] aPerks)
 	{
 		TestGame.Start();
-		GameObject root = new GameObject("Gameplay");
-		root.SetActive(false);
-		Gameplay game = root.AddComponent<Gameplay>();
-		game.m_Camera = new GameObject("Camera").AddComponent<Camera>();
-		HUD hud = Child(root, "HUD").AddComponent<HUD>();
-		hud.m_3DRoot = Child(hud.gameObject, "HUD3D");
-		hud.m_3DRoot.AddComponent<UIRoot>();
-		GameObject panel = Child(Child(hud.m_3DRoot, "HUD_PopUpMessage"), "HUD_Panel_PopUpMessage");
-		panel.AddComponent<UIPanel>();
-		Child(panel, "Label_PopUpMessage").AddComponent<UILabel>();
-		Child(panel, "PopUpMessageFrame").AddComponent<UISprite>();
-		hud.m_PausePanel = Child(hud.m_3DRoot, "PausePanel");
-		GameObject floater = new GameObject("ScoreFloater");
-		floater.SetActive(false);
-		floater.AddComponent<HUDScoreFloater>().m_LabelObj = Child(floater, "Label");
-		floater.transform.GetChild(0).gameObject.AddComponent<UILabel>();
-		hud.m_ScoreFloaterPrefab = floater;
-		game.m_HUD = hud;
-		root.SetActive(true);
-		Host.Frame(0.02f);
-		return hud;
+		TestGame.Tap("StartButtonPressed");
+		Array.ForEach(aPerks, TestGame.Tap);
+		TestGame.Tap("ContinueButtonPressed");
+		return Gameplay.GetInstance().GetHUD();
 	}
 
 	internal static GameObject Child(GameObject parent, string strName)
@@ -102,6 +86,11 @@ public class HudTests
 	public void J40_ScoreFloater_RisesFromItsWorldPoint_FadesAndReturnsToThePool()
 	{
 		HUD hud = Build();
+		GameObject prefab = new GameObject("ScoreFloater");
+		prefab.SetActive(false);
+		prefab.AddComponent<HUDScoreFloater>().m_LabelObj = Child(prefab, "Label");
+		prefab.transform.GetChild(0).gameObject.AddComponent<UILabel>();
+		hud.m_ScoreFloaterPrefab = prefab;
 		HUDScoreFloater floater = hud.ShowScoreFloater(new Vector3(1, 0, 5), "+100");
 		UILabel label = floater.m_LabelObj.GetComponent<UILabel>();
 		Assert.Equal("+100", label.text);
@@ -198,11 +187,12 @@ public class HudTests
 		return zombie;
 	}
 
-	// Aims at the zombie under the pointer and throws; the test lets the grenade land where it aims (no physics here).
+	// Aims at the zombie under the pointer and taps the grenade button; the test lets the grenade land where it aims
+	// (no physics here).
 	static Grenade Throw(PTShootableGameObject target)
 	{
 		Host.SetMouse(Gameplay.GetInstance().GetCamera().WorldToScreenPoint(target.transform.position), false);
-		Assert.True(new GrenadeAimingSystem().ThrowGrenade());
+		Assert.Null(FrontEndScene.Tap("GrenadeButton"));
 		Grenade grenade = Assert.Single(UnityEngine.Object.FindObjectsOfType<Grenade>());
 		Vector3 vAim = target.transform.position - grenade.transform.position, vVelocity = grenade.rigidbody.velocity;
 		Assert.Equal(vAim.x / vAim.z, vVelocity.x / vVelocity.z, 3);
@@ -215,20 +205,12 @@ public class HudTests
 	[Fact]
 	public void J43_Grenade_AimedAtTheZombieUnderThePointer_ExplodesWithThePerksDamage_BackToThePool()
 	{
-		HUD hud = Build();
-		GameObject prefab = new GameObject("Grenade");
-		prefab.SetActive(false);
-		prefab.AddComponent<Rigidbody>();
-		prefab.AddComponent<Renderer>();
-		prefab.AddComponent<Collider>();
-		GameObject boom = Child(prefab, "Explosion");
-		boom.SetActive(false);
-		prefab.AddComponent<Grenade>().m_BoomAudioSource = boom.AddComponent<AudioSource>();
-		Child(hud.gameObject, "GlobalPrefabs").AddComponent<GlobalPrefabs>().m_Prefabs = new[] { prefab };
+		HUD hud = Build("PerkItem2");
 		float fDamage = GameData.GetInstance().GetPerkStatValue(EPerk.Grenades, EPerkStat.Damage);
 		PTShootableGameObject hit = Zombie(0.0f, fDamage), near = Zombie(-5.5f, fDamage * 0.6f), far = Zombie(6.25f, fDamage * 0.6f);
 		Host.Frame(0.02f);
 		Grenade grenade = Throw(hit);
+		Assert.Equal(1, hud.GetPerkCount(EPerk.Grenades));
 		Run(0.7f);
 		Assert.True(hit.gameObject.activeSelf);
 		Run(0.2f);
@@ -243,6 +225,7 @@ public class HudTests
 		Assert.True(grenade.renderer.enabled);
 		Run(1.0f);
 		Assert.False(far.gameObject.activeSelf);
+		Assert.Equal(0, hud.GetPerkCount(EPerk.Grenades));
 		Assert.Empty(Host.s_aExceptions);
 	}
 
@@ -270,18 +253,17 @@ public class HudTests
 	public void J44_PauseButton_PausesAndResumes_NotWhileAModalDialogIsUp()
 	{
 		HUD hud = Build();
-		GameObject button = Child(hud.Get3DRoot(), "PauseButton");
-		button.AddComponent<PauseButtonPressed>();
-		button.SendMessage("OnClick");
+		TestGame.Tap("PauseButton");
+		Assert.True(Gameplay.GetInstance().IsPaused());
 		Assert.Equal(0.0f, Time.timeScale);
 		Assert.True(hud.m_PausePanel.activeSelf);
-		button.SendMessage("OnClick");
+		TestGame.Tap("PauseButton");
 		Assert.Equal(1.0f, Time.timeScale);
 		Assert.False(hud.m_PausePanel.activeSelf);
 		UIScreen_Dialog_MessageBox.GetInstance().ShowMessageBox("T", "B", EMessageBoxButtons.OkOnly, null, SoundManager.ESound.UI_Navigate);
 		TestGame.Frames(30);
 		Assert.Equal("MessageBox", TestGame.Modal());
-		button.SendMessage("OnClick");
+		TestGame.Tap("PauseButton");
 		Assert.Equal(1.0f, Time.timeScale);
 		Assert.False(hud.m_PausePanel.activeSelf);
 		Assert.Empty(Host.s_aExceptions);

@@ -15,8 +15,8 @@ public class MainMenuTests
 		TestGame.Start();
 		GameDataChallenge first = GameData.GetInstance().GetCurrentChallenge();
 		TestGame.Tap("StartButtonPressed");
-		Assert.False(UIScreenManager.GetInstance().IsActive());
 		Assert.Equal(first.GetLevelID(), Host.s_sLoadedLevel);
+		Assert.Equal("Dialog_PerkSelect", TestGame.Screen());
 		Assert.Equal("ChallengeMap", Globals.GetFirstFrontEndScreen());
 		Assert.False(TestGame.Player().IsNewGame());
 		Assert.Empty(Host.s_aExceptions);

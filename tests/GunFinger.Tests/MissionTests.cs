@@ -9,35 +9,28 @@ public class MissionTests
 		return GameData.GetInstance().GetEnergy();
 	}
 
-	static void OpenMap()
+	static void OpenMap(params string[] aUnlocked)
 	{
 		TestGame.Start();
 		TestGame.Player().SetNewGame(false);
+		foreach (string strChallenge in aUnlocked)
+		{
+			GameData.GetInstance().FindChallengeByID(strChallenge, false).SetUnlocked(true);
+		}
 		TestGame.Tap("StartButtonPressed");
 	}
 
-	// Play on a mission's details, then the mission scene (Gameplay and its HUD) whose intro waits behind perk select.
+	// Play on a mission's details: the host loads the mission scene, whose intro waits behind the perk select.
 	static HUD PlayToPerkSelect(string strChallenge)
 	{
 		TestGame.Tap(strChallenge);
 		TestGame.Tap("PlayButtonPressed");
-		Assert.Null(TestGame.Screen());
-		Gameplay game = new GameObject("Gameplay").AddComponent<Gameplay>();
-		GameObject hud = new GameObject("HUD");
-		hud.SetActive(false);
-		game.m_HUD = hud.AddComponent<HUD>();
-		game.SetPaused(true);
-		UIScreenManager.GetInstance().ActivateScreen("Dialog_PerkSelect", EUIScreenActivate.Normal);
-		TestGame.Frames(45);
+		Assert.Equal("Barn", Host.s_sLoadedLevel);
 		Assert.Equal("Dialog_PerkSelect", TestGame.Screen());
-		return game.m_HUD;
+		Assert.True(Gameplay.GetInstance().IsPaused());
+		return Gameplay.GetInstance().GetHUD();
 	}
 
-	static void TapPerk(int iPerk, string strButton)
-	{
-		UIScreen_Dialog_PerkSelect.GetInstance().GetComponentsInChildren<PerkPanel>()[iPerk].gameObject.SendMessage(strButton);
-		TestGame.Frames(5);
-	}
 
 	[Fact]
 	public void J14_PerkSelect_SelectsUpToTheLimitAndStartsTheMission()
@@ -45,15 +38,15 @@ public class MissionTests
 		OpenMap();
 		HUD hud = PlayToPerkSelect("BarnI");
 		Assert.Contains("NameLabel: GRENADES\n  Label: 300\n  Quantity: x2", TestGame.Shown());
-		TapPerk(0, "SelectButtonPressed");
-		TapPerk(1, "SelectButtonPressed");
-		TapPerk(2, "SelectButtonPressed");
+		TestGame.Tap("PerkItem1");
+		TestGame.Tap("PerkItem2");
+		Assert.Equal("PerkItem3 is disabled: it takes no tap", FrontEndScene.Tap("PerkItem3"));
 		Assert.Contains("SelectedPerkCount: 2/2 selected", TestGame.Shown());
-		TapPerk(0, "DeselectButtonPressed");
+		TestGame.Tap("PerkItem1");
 		Assert.Contains("SelectedPerkCount: 1/2 selected", TestGame.Shown());
-		TapPerk(2, "SelectButtonPressed");
+		TestGame.Tap("PerkItem3");
 		Assert.Contains("SelectedPerkCount: 2/2 selected", TestGame.Shown());
-		TestGame.Tap("ContinueButtonPressed");
+		TestGame.Tap("Button_LetsGo");
 		Assert.Null(TestGame.Screen());
 		Assert.False(Gameplay.GetInstance().IsPaused());
 		Assert.Equal(4, Energy().GetCurrentEnergy());
@@ -67,9 +60,11 @@ public class MissionTests
 	{
 		OpenMap();
 		PlayToPerkSelect("BarnI");
-		TapPerk(0, "SelectButtonPressed");
+		TestGame.Tap("PerkItem1");
 		TestGame.Tap("Back");
 		Assert.Equal("FrontEnd", Host.s_sLoadedLevel);
+		Assert.Equal("ChallengeMap", TestGame.Screen());
+		Assert.Null(Gameplay.GetInstance());
 		Assert.Equal(5, Energy().GetCurrentEnergy());
 		Assert.Equal(2000, TestGame.Player().GetCurrentCurrency(ECurrencyType.Cash));
 		Assert.False(GameData.GetInstance().GetPerkData().IsEquipped(EPerk.EnergyDrinks));
@@ -78,8 +73,7 @@ public class MissionTests
 	[Fact]
 	public void PerkSelect_BannedPerk_CannotBeSelected()
 	{
-		OpenMap();
-		GameData.GetInstance().UnlockAll();
+		OpenMap("BarnIII");
 		PlayToPerkSelect("BarnIII");
 		PerkPanel grenades = UIScreen_Dialog_PerkSelect.GetInstance().GetComponentsInChildren<PerkPanel>()[1];
 		Assert.Contains("GRENADES", grenades.NameLabel.text);
@@ -101,7 +95,7 @@ public class MissionTests
 		Assert.Contains("Label: 800", strShown);
 		Assert.Contains("StaminaRequired: :NRG:x1", strShown);
 		TestGame.Tap("PlayButtonPressed");
-		Assert.Null(TestGame.Screen());
+		Assert.Equal("Dialog_PerkSelect", TestGame.Screen());
 		Assert.Equal("BarnI", Globals.GetNextLevel().GetID());
 		Assert.Empty(Host.s_aExceptions);
 	}
@@ -121,8 +115,7 @@ public class MissionTests
 	[Fact]
 	public void ChallengeDetails_Requirement_UpgradeJumpsToTheWeapon()
 	{
-		OpenMap();
-		GameData.GetInstance().FindChallengeByID("BarnIII", false).SetUnlocked(true);
+		OpenMap("BarnIII");
 		TestGame.Tap("BarnIII");
 		Assert.Contains("RequiredText: Required: Pistol", TestGame.Shown());
 		TestGame.Tap("UpgradeButtonPressed");

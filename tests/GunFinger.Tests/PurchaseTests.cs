@@ -8,7 +8,7 @@ public class PurchaseTests
 		TestGame.Start();
 		Shop.OpenStore(strPrice);
 		Shop.Enter();
-		Shop.Press(1, "GetMorePressed");
+		Shop.Tap(1);
 		Assert.Equal("GoldShop", TestGame.Screen());
 	}
 
@@ -19,7 +19,7 @@ public class PurchaseTests
 		Assert.Equal("GOLD 2|:GOLD:195|£0.79|20% EXTRA|MOST POPULAR", Shop.Labels(2));
 		int iGold = Shop.Gold();
 		GoogleIAB.s_bNextPurchasePays = true;
-		Shop.Press(1, "PurchasePressed");
+		Shop.Tap(1);
 		Assert.Equal(new[] { "gunfinger_gold_small" }, GoogleIAB.s_aPurchaseRequests);
 		Assert.Equal(new[] { "gunfinger_gold_small" }, GoogleIAB.s_aConsumed);
 		Assert.Null(TestGame.Modal());
@@ -41,7 +41,7 @@ public class PurchaseTests
 		{
 			Shop.GoOffline();
 		}
-		Shop.Press(0, "PurchasePressed");
+		Shop.Tap(0);
 		Assert.Equal(bOnline ? 1 : 0, GoogleIAB.s_aPurchaseRequests.Count);
 		Assert.Equal(iGold, Shop.Gold());
 		Assert.Equal(strMessage == null ? null : "Dialog_MessageBoxMedium", TestGame.Modal());
@@ -91,9 +91,9 @@ public class PurchaseTests
 		EnterGoldShop();
 		int iGold = Shop.Gold();
 		GoogleIAB.s_bHoldPurchases = true;
-		Shop.Press(0, "PurchasePressed");
+		Shop.Tap(0);
 		Assert.Equal(PTInAppPurchasing.EPurchasingState.Purchasing, PTInAppPurchasing.GetState());
-		Shop.Press(1, "PurchasePressed");
+		Shop.Tap(1);
 		Assert.Single(GoogleIAB.s_aPurchaseRequests);
 
 		Host.Pause(true);

@@ -14,7 +14,7 @@ public class ScreenFlowTests
 		TestGame.Start();
 		TestGame.Player().SetNewGame(false);
 		TestGame.Tap("StartButtonPressed");
-		Assert.True(FrontEndScene.Tap("GotoShop"));
+		Assert.Null(FrontEndScene.Tap("GotoShop"));
 		TestGame.Frames(1);
 		UIScreen map = Find("ChallengeMap");
 		Assert.Equal(EUIScreenState.FadingOut, map.GetState());

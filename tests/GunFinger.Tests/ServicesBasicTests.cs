@@ -82,16 +82,18 @@ public class ServicesBasicTests
 		TestGame.Tap("Escape");
 		TestGame.Tap("NoButtonPressed");
 		Assert.Equal(0, effects.m_iOneShots);
-		TestGame.Tap("Escape");
-		TestGame.Tap("YesButtonPressed");
-		Assert.Equal(1, effects.m_iOneShots);
 
 		SoundManager.SetSoundEffectsVolume(0.5f);
 		SoundManager.MuteSoundEffects();
 		SoundManager.MuteTune();
 		Assert.Equal(0.0f, AudioListener.volume);
 		Assert.True(ThemeTune.Muted());
-		GameData.GetInstance().Save();
+		// The quit prompt's Yes: the app quits and Android pauses it.
+		TestGame.Tap("Escape");
+		TestGame.Tap("YesButtonPressed");
+		Assert.Equal(1, effects.m_iOneShots);
+		Assert.True(Host.s_bQuit);
+		Host.Pause(true);
 		TestGame.Restart();
 		Assert.True(SoundManager.SoundEffectsMuted() && ThemeTune.Muted());
 		Assert.Equal(0.0f, AudioListener.volume);
@@ -122,24 +124,23 @@ public class ServicesBasicTests
 		Assert.True(fps.parent.activeSelf);
 	}
 
-	static UILabel BackEndDebugLabel()
+	// The back end's debug overlay on the dev menu.
+	static string BackEndDebugLabel()
 	{
-		GameObject obj = new GameObject("BackEndDebug");
-		UILabel label = obj.AddComponent<UILabel>();
-		obj.AddComponent<PTBackEndAuthDebug>();
-		TestGame.Frames(2);
-		return label;
+		TestGame.Tap("DevMenuButtonPressed");
+		return UIScreenManager.GetInstance().GetCurrentScreen().GetComponentInChildren<PTBackEndAuthDebug>().GetComponent<UILabel>().text;
 	}
 
 	[Fact]
 	public void J38_BackEndDebugLabel_ShowsLoginState()
 	{
 		TestGame.Start();
-		Assert.StartsWith("PTBackEnd - GameSparks Not", BackEndDebugLabel().text);
+		Assert.StartsWith("PTBackEnd - GameSparks Not", BackEndDebugLabel());
 		Online.Start();
-		UILabel label = BackEndDebugLabel();
-		Assert.StartsWith("LOGGED IN, UID=me (DEVICE AUTH)", label.text);
-		Assert.Contains("Device Region: ", label.text);
+		TestGame.Tap("Back");
+		string strLabel = BackEndDebugLabel();
+		Assert.StartsWith("LOGGED IN, UID=me (DEVICE AUTH)", strLabel);
+		Assert.Contains("Device Region: ", strLabel);
 		Assert.Empty(Host.s_aExceptions);
 	}
 }

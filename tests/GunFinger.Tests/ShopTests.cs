@@ -42,6 +42,12 @@ static class Shop
 		return string.Join("|", Panel(iPanel).GetComponentsInChildren<UILabel>().Select(l => l.text).Where(s => !string.IsNullOrEmpty(s)));
 	}
 
+	// A tap on the panel: the touch reaches its image button.
+	public static void Tap(int iPanel)
+	{
+		TestGame.Tap("Panel" + (iPanel + 1));
+	}
+
 	// The panel's image button calls this on the panel.
 	public static void Press(int iPanel, string strFunction)
 	{
@@ -75,7 +81,7 @@ public class ShopTests
 		UIScreen_ShopSelect select = (UIScreen_ShopSelect)UIScreenManager.GetInstance().GetCurrentScreen();
 		Assert.True(select.m_ShopBar.gameObject.activeSelf);
 
-		Shop.Press(1, "GetMorePressed");
+		Shop.Tap(1);
 		Assert.Equal("GoldShop", TestGame.Screen());
 		TestGame.Tap("Back");
 		Assert.Equal("ShopSelect", TestGame.Screen());
@@ -96,7 +102,7 @@ public class ShopTests
 		Shop.OpenStore();
 		Shop.Enter();
 		Assert.Contains("FREE GOLD", Shop.Labels(3));
-		Shop.Press(3, "TriggerOfferWall");
+		Shop.Tap(3);
 		Assert.Equal("me", Assert.Single(Supersonic.s_aOfferWallRequests).m_sUserId);
 		Shop.NoExceptions();
 	}
@@ -111,7 +117,7 @@ public class ShopTests
 		Assert.Contains("GOLD SHOP", Shop.Labels(0));
 		Assert.Contains("COIN SHOP", Shop.Labels(1));
 		Assert.False(Shop.Panel(2).activeSelf);
-		Shop.Press(1, "GetMorePressed");
+		Shop.Tap(1);
 		Assert.Equal("CoinShop", TestGame.Screen());
 		Shop.NoExceptions();
 	}
@@ -137,8 +143,8 @@ public class ShopTests
 		int iGold = Shop.Gold();
 		int iCoins = TestGame.Player().GetCurrentCurrency(ECurrencyType.Cash);
 		GoogleIAB.s_bNextPurchasePays = true;
-		Shop.Press(0, "PurchasePressed");
-		Shop.Press(0, "PurchasePressed");
+		Shop.Tap(0);
+		Shop.Tap(0);
 		Assert.Equal(new[] { "gunfinger_pack_1" }, GoogleIAB.s_aPurchaseRequests);
 		Assert.Empty(GoogleIAB.s_aConsumed);
 		TestGame.Restart();

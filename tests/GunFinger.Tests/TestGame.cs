@@ -77,7 +77,7 @@ static class TestGame
 	// A tap as the player makes it, then time for the screens to fade.
 	public static void Tap(string strButton)
 	{
-		Assert.True(FrontEndScene.Tap(strButton), "no screen takes input for " + strButton);
+		Assert.Null(FrontEndScene.Tap(strButton));
 		Frames(45);
 	}
 

@@ -23,7 +23,7 @@ public class WidgetTests
 	[Fact]
 	public void J46_GlowPulse_Sparkle_NewOverlay_Animate()
 	{
-		HudTests.Build();
+		TestGame.Start();
 		UIWidget parent = new GameObject("Parent").AddComponent<UIWidget>();
 		parent.alpha = 0.5f;
 		UIWidget glow = Make<UIWidget>(w => w.gameObject.AddComponent<UIGlowPulse>().ParentWidget = parent).GetComponent<UIWidget>();
@@ -66,7 +66,7 @@ public class WidgetTests
 	[Fact]
 	public void J46_InheritColor_And_ProgressBarHandle_FollowTheirSource()
 	{
-		HudTests.Build();
+		TestGame.Start();
 		UIWidget parent = new GameObject("Parent").AddComponent<UIWidget>();
 		UIWidget child = Make<UIWidget>(w => { UIInheritColor c = w.gameObject.AddComponent<UIInheritColor>(); c.ParentWidget = parent; c.BaseColor = new Color(1, 0.5f, 0.5f, 1); c.m_fInheritPercent = 0.5f; }).GetComponent<UIWidget>();
 		parent.color = new Color(0, 1, 0, 1);
@@ -91,7 +91,7 @@ public class WidgetTests
 	[Fact]
 	public void J46_ScrollViewAnchor_FitsTheClipRangeToTheScreenAndTheGrid()
 	{
-		HudTests.Build();
+		TestGame.Start();
 		UIRoot root = new GameObject("Root").AddComponent<UIRoot>();
 		GameObject go = Make<UIPanel>(p => p.gameObject.AddComponent<FrontEndScrollViewAnchor>().m_UIRoot = root);
 		go.GetComponent<FrontEndScrollViewAnchor>().m_bResizeY = true;
@@ -113,7 +113,7 @@ public class WidgetTests
 	[Fact]
 	public void J46_ZeroPanelAlpha_SplashTexture_ShadowSetup_OnLoad()
 	{
-		HudTests.Build();
+		TestGame.Start();
 		Assert.Equal(0.0f, Make<UIPanel>(p => p.gameObject.AddComponent<ZeroPanelAlpha>()).GetComponent<UIPanel>().alpha);
 		UITexture splash = Make<UITexture>(t => t.gameObject.AddComponent<PlatformSplashScreen>()).GetComponent<UITexture>();
 		Renderer plain = new GameObject("Zombie").AddComponent<Renderer>(), kept = new GameObject("Hero").AddComponent<Renderer>(), floor = new GameObject("Floor").AddComponent<Renderer>();
@@ -132,7 +132,7 @@ public class WidgetTests
 	[InlineData(4096, true)]
 	public void J46_DisableOnLowPerformanceDevices_HidesItsObjectBelowItsGPULevel(int iMemoryMB, bool bShown)
 	{
-		HudTests.Build();
+		TestGame.Start();
 		SystemInfo.s_iSystemMemoryMB = iMemoryMB;
 		GameObject go = Make<DisableOnLowPerformanceDevices>(d => d.MinGPUPerformance = PerformanceManager.EPerformanceLevel.High);
 		Assert.Equal(bShown, go.activeSelf);
@@ -142,7 +142,7 @@ public class WidgetTests
 	[Fact]
 	public void J46_HoldableButton_And_UIButtonPressedNotifier()
 	{
-		HudTests.Build();
+		TestGame.Start();
 		GameObject go = Make<HoldableButton>(b => { });
 		go.SendMessage("OnPress", true);
 		Assert.True(go.GetComponent<HoldableButton>().Held);
@@ -157,7 +157,7 @@ public class WidgetTests
 	[Fact]
 	public void J46_TutorialPopupAnim_PlaysInRealTimeOnceTheScreenHasFadedIn()
 	{
-		HudTests.Build();
+		TestGame.Start();
 		UIScreenManager.GetInstance().ActivateScreen("Options", EUIScreenActivate.Normal);
 		Host.Frame(0.02f);
 		AnimationState state = new AnimationState();
