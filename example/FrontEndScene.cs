@@ -24,9 +24,6 @@ public static class FrontEndScene
 		{ "UIScreen_CurrencyShop",				new[] { "GoldShop", "CoinShop" } },
 	};
 
-	// Screen names src activates that have no class of their own in src: plain screens.
-	static readonly string[] s_PlainScreens = { "WeaponSelect", "DevShop", "DailyChallenge", "CoopChallenge" };
-
 	// Children found by name (SetUILabelText, SetUIObjectActive, SceneUtil.FindChildGameObject).
 	static readonly Dictionary<string, string[]> s_NamedLabels = new Dictionary<string, string[]>
 	{
@@ -134,10 +131,6 @@ public static class FrontEndScene
 					SetField(screen, "m_NumPanels", 4);
 				}
 			}
-		}
-		foreach (string strName in s_PlainScreens)
-		{
-			AddScreen(root, strName, typeof(UIScreen));
 		}
 
 		root.SetActive(true);

@@ -967,14 +967,14 @@ public class UIScreen_WeaponDetails : UIScreen {
 		a.Unlock();
 		PTAchievements.GetInstance().UpdateWeaponUpgradeAchievements();	//'new toys' achievements get reinitialized when switching weapons
 
-		m_ScreenManager.ActivateScreen("WeaponSelect", EUIScreenActivate.Normal);
+		m_ScreenManager.ActivateScreen("WeaponSelect", EUIScreenActivate.DoNotAddToBackStack);
 	}
 	
 	//User presses no weapon on the confirm box
 	public void NoBuyWeaponPressed()
 	{
 		//back to weaponselect
-		m_ScreenManager.ActivateScreen("WeaponSelect", EUIScreenActivate.Normal);
+		m_ScreenManager.ActivateScreen("WeaponSelect", EUIScreenActivate.DoNotAddToBackStack);
 	}
 	
 	//udpate the weapon stats by recalcing and asking the widgets
@@ -1111,7 +1111,7 @@ public class UIScreen_WeaponDetails : UIScreen {
 		UpdateWeaponPreviewState();
 	}
 	
-	private void PreviewBuyButtonPressed()
+	public void PreviewBuyButtonPressed()
 	{
 		GameDataPlayer player = GameData.GetInstance().GetPlayerData();
 		if( player.GetCurrentCurrency( m_ePreviewCurrency ) >= m_Weapon.GetStorePrice( m_ePreviewCurrency ) )
