@@ -17,9 +17,12 @@ public class MissionTests
 	}
 
 	// Play on a mission's details, then the mission scene (Gameplay and its HUD) whose intro waits behind perk select.
-	static HUD PlayToPerkSelect(string strChallenge)
+	public static HUD PlayToPerkSelect(string strChallenge)
 	{
-		TestGame.Tap(strChallenge);
+		if (strChallenge != null)
+		{
+			TestGame.Tap(strChallenge);
+		}
 		TestGame.Tap("PlayButtonPressed");
 		Assert.Null(TestGame.Screen());
 		Gameplay game = new GameObject("Gameplay").AddComponent<Gameplay>();
@@ -148,13 +151,17 @@ public class MissionTests
 		Assert.Equal(2000, GameData.GetInstance().FindChallengeByID("BarnI", false).GetBestScore());
 	}
 
+	// The co-op challenge's Scan; the co-op runs from 11:00 to 13:00, server time.
 	static void OpenScan()
 	{
-		OpenMap();
+		Online.Start("{}", () => Online.s_Answers["GetCoopChallenge"] = p => Online.Dict("scriptData", Online.Dict("coopChallenge", Online.Dict(
+			"description", "STR_COOP_DESC_KILLS", "target", 1000, "progress", 250, "start", "2026-01-01T11:00:00", "end", "2026-01-01T13:00:00"))));
 		GameData.GetInstance().FindChallengeByID("BarnII", false).SetUnlocked(true);
 		GameData.GetInstance().FindChallengeByID("StreetI", false).SetUnlocked(true);
-		UIScreenManager.GetInstance().ActivateScreen("ScanForPriorityMissions", EUIScreenActivate.ActivateModalDialog);
+		Online.OpenOnlineChallenges();
+		UIScreen_OnlineChallenges.GetInstance().GetComponentInChildren<OnlineChallengePanel_CoopChallenge>().gameObject.SendMessage("OnPlayPressed");
 		TestGame.Frames(45);
+		TestGame.Tap("ScanButtonPressed");
 		Assert.Equal("ScanForPriorityMissions", TestGame.Modal());
 	}
 
@@ -165,7 +172,7 @@ public class MissionTests
 		Assert.Contains("ScanButtonText: Scan now :GOLD:5", TestGame.Shown());
 		Assert.Contains("NextMissionTimer: 03:59:5", TestGame.Shown());
 		TestGame.Tap("ScanButtonPressed");
-		Assert.Equal(15, TestGame.Player().GetCurrentCurrency(ECurrencyType.Gold));
+		Assert.Equal(20, TestGame.Player().GetCurrentCurrency(ECurrencyType.Gold));
 		Assert.Contains("ScanningLabel: Scanning...", TestGame.Shown());
 		TestGame.Tap("Back");
 		TestGame.Frames(120);
@@ -174,9 +181,13 @@ public class MissionTests
 		Assert.Equal(3, TestGame.Shown().Split("NameLabel: '").Length - 1);
 		TestGame.Tap("OKButtonPressed");
 		Assert.Null(TestGame.Modal());
+		Assert.Contains("DescriptionLabel: Together, kill 1000 zombies!\n  GlobalProgressLabel: 250 / 1,000", TestGame.Shown());
+		Assert.Equal(3, TestGame.Shown().Split("Label: '").Length - 1);
+		TestGame.Tap(GameData.GetInstance().GetPriorityMissions()[0].GetID());
+		Assert.Equal("ChallengeDetails", TestGame.Screen());
 		TestGame.Restart();
 		Assert.Equal(3, GameData.GetInstance().GetPriorityMissions().Count);
-		Assert.Equal(15, TestGame.Player().GetCurrentCurrency(ECurrencyType.Gold));
+		Assert.Equal(20, TestGame.Player().GetCurrentCurrency(ECurrencyType.Gold));
 		Assert.Empty(Host.s_aExceptions);
 	}
 

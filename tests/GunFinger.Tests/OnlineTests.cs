@@ -25,11 +25,13 @@ public class OnlineTests
 		Assert.True(Daily().m_PlayButton.isEnabled);
 		Daily().gameObject.SendMessage("OnPlayPressed");
 		TestGame.Frames(45);
-		Assert.Equal("DailyChallenge", TestGame.Screen());
+		Assert.Contains("NameLabel: DAILY CHALLENGE\n  TimeLeftLabel: Ends in 11:5", TestGame.Shown());
 
-		GameData.GetInstance().GetDailyData().OnChallengeStarted();
-		UIScreenManager.GetInstance().Back();
-		TestGame.Frames(45);
+		MissionTests.PlayToPerkSelect(null);
+		Assert.Equal("Barn", Host.s_sLoadedLevel);
+		TestGame.Tap("ContinueButtonPressed");
+		TestGame.Reload();
+		TestGame.Tap("OnlineChallenges");
 		Assert.Equal(Text.Get("STR_ONLINECHALLENGES_VIEWSCORES"), Daily().m_ButtonText.text);
 		Assert.StartsWith(Text.Get("STR_DAILYCHALLENGE_NEXTCHALLENGE"), Daily().m_Status.text);
 		Assert.Empty(Host.s_aExceptions);

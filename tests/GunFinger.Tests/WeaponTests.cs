@@ -98,27 +98,38 @@ public class WeaponTests
 		Assert.Equal(1, GameData.GetInstance().GetStoreData().GetWeapon("ShotgunTier1").GetModStats()[0].iPoints);
 	}
 
+	// After the first mission, the weapon-mods snippet leads to the weapon select.
 	[Fact]
-	public void WeaponDetails_PreviewLockedThenBuyForGold()
+	public void WeaponSelect_PreviewLockedThenBuyForGold()
 	{
-		OpenShotgun();
-		TestGame.Tap("Back");
-		GameDataStoreWeaponItem premium = GameData.GetInstance().GetStoreData().GetWeapon("PistolTier1Premium_1");
-		Details().DoPreviewWeapon(premium);
-		TestGame.Frames(45);
-		Assert.Contains("Available for :GOLD:40 at rank 2", TestGame.Shown());
-		TestGame.Player().PlayerLevelCheat(2);
+		TestGame.Start();
+		TestGame.Player().SetNewGame(false);
 		GameData.GetInstance().FindChallengeByID("BarnI", false).SkipChallenge();
-		TestGame.Player().AddCurrency(ECurrencyType.Gold, 30, false);
-		Details().DoPreviewWeapon(premium);
-		TestGame.Frames(45);
-		Assert.Contains(":GOLD:40", TestGame.Shown());
-		Details().gameObject.SendMessage("PreviewBuyButtonPressed");
-		TestGame.Frames(45);
+		TestGame.Player().PlayerLevelCheat(-1);
+		TestGame.Tap("StartButtonPressed");
+		TestGame.Tap("ContinueButtonPressed");
+		Assert.Contains("Label: SERVICE PISTOL\n  Label: GOLDEN PISTOL\n  Label: PUMP SHOTGUN", TestGame.Shown());
+		TestGame.Tap("PistolTier1");
+		Assert.Contains("WeaponName: SERVICE PISTOL\n  UpgradeDesc", TestGame.Shown());
+		TestGame.Tap("Back");
+		TestGame.Tap("PistolTier1Premium_1");
+		Assert.Contains("Available for :GOLD:40 at rank 2", TestGame.Shown());
+		TestGame.Tap("Back");
+		TestGame.Player().PlayerLevelCheat(1);
+		TestGame.Tap("PistolTier1Premium_1");
+		TestGame.Tap("PreviewBuyButtonPressed");
+		Assert.Equal("GetMoreCurrency", TestGame.Modal());
+		TestGame.Tap("Escape");
+		TestGame.Player().AddCurrency(ECurrencyType.Gold, 15, false);
+		TestGame.Tap("PreviewBuyButtonPressed");
 		Assert.Contains("ConfirmWeaponPurchaseTitle", TestGame.Shown());
 		TestGame.Tap("BuyWeaponPressed");
-		Assert.Equal(10, TestGame.Player().GetCurrentCurrency(ECurrencyType.Gold));
-		Assert.True(premium.IsAwaitingDelivery());
+		Assert.Contains("Label: GOLDEN PISTOL 00:59:5", TestGame.Shown());
+		TestGame.Tap("Back");
+		Assert.Equal("ChallengeMap", TestGame.Screen());
+		TestGame.Restart();
+		Assert.Equal(0, TestGame.Player().GetCurrentCurrency(ECurrencyType.Gold));
+		Assert.True(GameData.GetInstance().GetStoreData().GetWeapon("PistolTier1Premium_1").IsAwaitingDelivery());
 		Assert.Empty(Host.s_aExceptions);
 	}
 }
