@@ -24,9 +24,6 @@ public static partial class FrontEndScene
 		{ "UIScreen_CurrencyShop",				new[] { "GoldShop", "CoinShop" } },
 	};
 
-	// Screen names src activates that have no class of their own in src: plain screens.
-	static readonly string[] s_PlainScreens = { "WeaponSelect", "DevShop", "DailyChallenge", "CoopChallenge" };
-
 	// Children found by name (SetUILabelText, SetUIObjectActive, SceneUtil.FindChildGameObject).
 	static readonly Dictionary<string, string[]> s_NamedLabels = new Dictionary<string, string[]>
 	{
@@ -76,6 +73,7 @@ public static partial class FrontEndScene
 		{ "ShopDealPanel.m_ImageButton",					"PurchasePressed" },
 		{ "PerkPanel.SelectButton",							"SelectButtonPressed" },
 		{ "PerkPanel.DeselectButton",						"DeselectButtonPressed" },
+		{ "UIScreen_WeaponDetails.m_PreviewAvailablePanel",	"PreviewBuyButtonPressed" },
 		{ "UIScreen_Dialog_PerkSelect.Button_LetsGo",		"ContinueButtonPressed" },
 		{ "UIScreen_Dialog_PerkSelect.Button_OhNo",			"ContinueButtonPressed" },
 	};
@@ -178,10 +176,6 @@ public static partial class FrontEndScene
 					SetField(screen, "m_NumPanels", 4);
 				}
 			}
-		}
-		foreach (string strName in s_PlainScreens.Where(picks))
-		{
-			AddScreen(root, strName, typeof(UIScreen));
 		}
 	}
 
