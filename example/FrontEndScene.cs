@@ -91,6 +91,8 @@ public static partial class FrontEndScene
 		{ "ShopDealPanel.m_Sprite",			"m_StandardElements" },
 		{ "ShopDealPanel.m_DealSprite",		"m_ImageButton" },
 		{ "ShopDealPanel.m_ImageButton",	"m_DealElements" },
+		{ "FPSCounter.label",				"parent" },
+		{ "FPSCounter.labelHeap",			"parent" },
 	};
 
 	// Components that the scene holds beside another one (the scroll views the screens look up carry their anchor).
@@ -519,6 +521,10 @@ public static partial class FrontEndScene
 		StringBuilder sb = new StringBuilder();
 		Describe(sb, "Screen", screenManager.GetCurrentScreen());
 		Describe(sb, "Modal", screenManager.GetCurrentModalDialog());
+		if (screenManager.IsAchievementDialogActive())
+		{
+			Describe(sb, "Pop-up", Dialog_Achievement.GetInstance());
+		}
 		if (screenManager.GetCurrentScreen() == null && screenManager.GetCurrentModalDialog() == null)
 		{
 			DescribeLevel(sb);

@@ -3,7 +3,8 @@
 // Controls (set by a run or test):
 //   GameSparksApi.s_Handler   answers an event: (eventKey, parameters) -> response (scriptData etc.); no handler -> an error response.
 //                             A run sets it with GUNFINGER_GAMESPARKS, a folder: an event is answered by <eventKey>.json there,
-//                             an error where there is no such file.
+//                             an error where there is no such file; <eventKey>.push.json, if there, is a script message the
+//                             server pushes once, after answering that event.
 //   GameSparksApi.s_aSent     every event sent (key and parameters), in order. Reset() clears handler, records, listener.
 //   GameSparksApi.RaiseScriptMessage(message)  the server pushes a script message ({"extCode": ..., "data": {...}})
 //                             to the game's ScriptMessageListener.
@@ -23,17 +24,31 @@ namespace GameSparks
 
 	public static class GameSparksApi
 	{
-		public static GameSparksEventHandler s_Handler = Folder(Environment.GetEnvironmentVariable("GUNFINGER_GAMESPARKS"));
+		public static GameSparksEventHandler s_Handler = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GUNFINGER_GAMESPARKS")) ? null : FromFolder;
+		static readonly HashSet<string> s_aPushed = new HashSet<string>();
 		public static List<GameSparksSentEvent> s_aSent = new List<GameSparksSentEvent>();
 		public static Action<IDictionary<string, object>> ScriptMessageListener = null;
 
-		static GameSparksEventHandler Folder(string strFolder)
+		// The run's folder: <eventKey>.json answers an event; <eventKey>.push.json is a script message the server pushes,
+		// once, after answering that event.
+		static string Answer(string strEventKey, string strKind)
 		{
-			if (string.IsNullOrEmpty(strFolder))
+			string strFile = Path.Combine(Environment.GetEnvironmentVariable("GUNFINGER_GAMESPARKS"), strEventKey + strKind);
+			return File.Exists(strFile) ? File.ReadAllText(strFile) : null;
+		}
+
+		static IDictionary<string, object> FromFolder(string strEventKey, IDictionary<string, object> dictParams)
+		{
+			return (IDictionary<string, object>)Facebook.MiniJSON.Json.Deserialize(Answer(strEventKey, ".json"));
+		}
+
+		internal static void Pushed(string strEventKey)
+		{
+			string strPush = (s_Handler == FromFolder) ? Answer(strEventKey, ".push.json") : null;
+			if (strPush != null && s_aPushed.Add(strEventKey))
 			{
-				return null;
+				RaiseScriptMessage((IDictionary<string, object>)Facebook.MiniJSON.Json.Deserialize(strPush));
 			}
-			return (strEventKey, dictParams) => File.Exists(Path.Combine(strFolder, strEventKey + ".json")) ? (IDictionary<string, object>)Facebook.MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(strFolder, strEventKey + ".json"))) : null;
 		}
 
 		public static void Reset()
@@ -96,6 +111,7 @@ namespace GameSparks
 			{
 				callback(response);
 			}
+			GameSparksApi.Pushed(m_Event.m_strEventKey);
 		}
 	}
 }

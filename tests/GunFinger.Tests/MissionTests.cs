@@ -151,8 +151,7 @@ public class MissionTests
 		GameData.GetInstance().FindChallengeByID("BarnII", false).SetUnlocked(true);
 		GameData.GetInstance().FindChallengeByID("StreetI", false).SetUnlocked(true);
 		Online.OpenOnlineChallenges();
-		UIScreen_OnlineChallenges.GetInstance().GetComponentInChildren<OnlineChallengePanel_CoopChallenge>().gameObject.SendMessage("OnPlayPressed");
-		TestGame.Frames(45);
+		TestGame.Tap("OnlineChallengePanel_CoopChallenge");
 		TestGame.Tap("ScanButtonPressed");
 		Assert.Equal("ScanForPriorityMissions", TestGame.Modal());
 	}

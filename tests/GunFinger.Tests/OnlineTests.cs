@@ -22,9 +22,7 @@ public class OnlineTests
 		Online.OpenOnlineChallenges();
 		Assert.Equal("OnlineChallenges", TestGame.Screen());
 		Assert.StartsWith(Text.Get("STR_ONLINECHALLENGE_ENDSIN") + " 11:5", Daily().m_Status.text);
-		Assert.True(Daily().m_PlayButton.isEnabled);
-		Daily().gameObject.SendMessage("OnPlayPressed");
-		TestGame.Frames(45);
+		TestGame.Tap("OnlineChallengePanel_DailyChallenge");
 		Assert.Contains("NameLabel: DAILY CHALLENGE\n  TimeLeftLabel: Ends in 11:5", TestGame.Shown());
 
 		MissionTests.PlayToPerkSelect(null);
@@ -45,9 +43,7 @@ public class OnlineTests
 		Online.Start("{}", () => Online.s_Answers["DeviceAuthentication"] = p => strServerTime == null ? Online.Dict("error", "down") : Online.Login(strServerTime));
 		Online.OpenOnlineChallenges();
 		Assert.StartsWith(Text.Get(strStatus), Daily().m_Status.text);
-		Assert.False(Daily().m_PlayButton.isEnabled);
-		Daily().gameObject.SendMessage("OnPlayPressed");
-		TestGame.Frames(45);
+		Assert.Equal("OnlineChallengePanel_DailyChallenge is disabled: it takes no tap", FrontEndScene.Tap("OnlineChallengePanel_DailyChallenge"));
 		Assert.Equal("OnlineChallenges", TestGame.Screen());
 	}
 
@@ -69,7 +65,7 @@ public class OnlineTests
 		{
 			Assert.Equal("250 / 1,000", Coop().m_GlobalProgress.text);
 		}
-		Coop().gameObject.SendMessage("OnPlayPressed");
+		Assert.Equal(bActive ? null : "OnlineChallengePanel_CoopChallenge is disabled: it takes no tap", FrontEndScene.Tap("OnlineChallengePanel_CoopChallenge"));
 		TestGame.Frames(45);
 		Assert.Equal(bActive ? "CoopChallenge" : "OnlineChallenges", TestGame.Screen());
 		if (bActive)
