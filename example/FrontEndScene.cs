@@ -36,6 +36,12 @@ public static class FrontEndScene
 		{ "MainMenu",				new[] { "DevMenuButton", "DevMenuLabel" } },
 	};
 
+	// Texts the prefabs give labels that the code never sets.
+	static readonly Dictionary<string, string> s_Captions = new Dictionary<string, string>
+	{
+		{ "DevMenuLabel", "DEV MENU" },
+	};
+
 	// Children of a screen that carry a script of their own (panels and buttons with their own Update).
 	static readonly Dictionary<string, string[]> s_ScreenPanels = new Dictionary<string, string[]>
 	{
@@ -175,7 +181,9 @@ public static class FrontEndScene
 		{
 			foreach (string strLabel in aLabels)
 			{
-				NewChild(obj, strLabel).AddComponent<UILabel>();
+				UILabel label = NewChild(obj, strLabel).AddComponent<UILabel>();
+				s_Captions.TryGetValue(strLabel, out string strCaption);
+				label.text = strCaption ?? label.text;
 			}
 		}
 		string[] aPanels;

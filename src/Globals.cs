@@ -8,7 +8,7 @@ public static class Globals
 {
 	public static bool			s_bNGUIEnabled				= true;
 
-	static bool					s_bDebugInfoEnabled			= false;
+	static bool					s_bDebugInfoEnabled			= Debug.isDebugBuild;
 	static bool					s_bDebugRenderingEnabled	= false;
 	static bool					s_bCheatEnabled				= false;
 	static bool					s_bObjectPoolingEnabled		= true;

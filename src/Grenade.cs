@@ -104,7 +104,7 @@ public class Grenade : PTPoolable
 		
 		float v1 = Mathf.Sqrt(-2.0f * gravity * startHeight);
 		
-		float c = -(v1 * v1 + 2.0f * gravity*(heightDifference - startHeight));
+		float c = -(v1 * v1 + 2.0f * gravity*heightDifference);
 		
 		DebugUtil.Assert(c < 0.0f, "Velocity calc failed, can't hit target, initial y-speed is too low!");
 		

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class PTMemoryManager : MonoBehaviour
 {
-	private static DateTime s_TimeLastWarningFlagged = DateTime.Now;
+	private static DateTime s_TimeLastWarningFlagged = DateTime.MinValue;
 
 	private void Start()
 	{

@@ -243,7 +243,6 @@ public class PTNotifications : MonoBehaviour
 
 	void OnApplicationPause(bool bPaused)
 	{
-		ClearLocalNotifications ();
 		if (bPaused)
 		{
     UpdateGunFingerTimedCallbacks();

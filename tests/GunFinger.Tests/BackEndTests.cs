@@ -135,7 +135,7 @@ public class BackEndTests
 		Online.Start();
 		Online.s_Answers["GetFriends"] = p => Online.Dict("scriptData", Online.Dict("friends", new List<object>
 		{
-			Online.Dict("userId", "f1", "userName", "Ann", "facebookId", "", "progressChallenge", 2, "progressLevel", 7, "avatar", 1),
+			Online.Dict("userId", "f1", "userName", "Ann", "facebookId", "", "progressChallenge", 2, "progressLevel", 7, "avatar", 0),
 			Online.Dict("userId", "f2", "userName", "Bob", "facebookId", "555", "progressChallenge", 3),
 		}));
 		PTBackEnd.GetFriends().RefreshFriendsList();
@@ -148,6 +148,7 @@ public class BackEndTests
 		Assert.Equal(new[] { "Me", "Ann", "Bob" }, friends.Select(f => f.strDisplayName));
 		Assert.True(friends[0].bIsLocalPlayer);
 		Assert.Equal(7, friends[1].iProgressLevel);
+		Assert.NotNull(friends[1].texAvatar);
 		Assert.Equal("Ann", PTBackEnd.GetFriends().GetFriendsAtScene(2).Single().m_Friend.strDisplayName);
 		Assert.Null(PTBackEnd.GetFriends().GetFriendsAtScene(1));
 

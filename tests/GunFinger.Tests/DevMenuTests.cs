@@ -62,8 +62,8 @@ public class DevMenuTests
 		{
 			TestGame.Tap(strToggle);
 		}
-		Assert.True(Globals.IsCheatEnabled() && Globals.DebugRenderingEnabled() && Globals.DebugInfoEnabled() && !Globals.ObjectPoolingEnabled());
-		Assert.Equal("Invincibility: On|Debug Rendering: On|DevMenu / FPS: On|Object Pooling: Off",
+		Assert.True(Globals.IsCheatEnabled() && Globals.DebugRenderingEnabled() && !Globals.DebugInfoEnabled() && !Globals.ObjectPoolingEnabled());
+		Assert.Equal("Invincibility: On|Debug Rendering: On|DevMenu / FPS: Off|Object Pooling: Off",
 			string.Join("|", Label("Label_Invincibility"), Label("Label_DebugRendering"), Label("Label_DebugInfo"), Label("Label_ObjectPooling")));
 		Assert.Equal(PerformanceManager.GetInstance().GetLowResSceneRenderEnable() ? "LO-RES 3D: ON" : "LO-RES 3D: OFF", Label("Label_LoRes"));
 		TestGame.Tap("EnergyRefill");

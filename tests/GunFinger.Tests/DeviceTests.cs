@@ -15,18 +15,22 @@ public class DeviceTests
 		Assert.Equal("tok1", push.m_dictParams["pushId"]);
 		Assert.Equal("tok1", PTNotifications.GetCachedDeviceToken());
 
+		GameDataStore store = GameData.GetInstance().GetStoreData();
+		Assert.True(store.PurchaseItem(store.GetWeapon("ShotgunTier1").GetUpgrade("Body"), ECurrencyType.Cash));
 		Host.Pause(true);
 		long[] aSeconds = EtceteraAndroid.s_aScheduledNotifications.Select(n => n.m_lSecondsFromNow).OrderBy(l => l).ToArray();
-		// Deal_1 (unlocked on the main menu, 24 h): reminders 4 h and 1 h before it ends; then the comeback reminders.
-		Assert.Equal(4, aSeconds.Length);
-		Assert.InRange(aSeconds[0], 20 * 3600 - 60, 20 * 3600);
-		Assert.InRange(aSeconds[1], 23 * 3600 - 60, 23 * 3600);
-		Assert.InRange(aSeconds[2], 2 * 86400 - 5, 2 * 86400);
-		Assert.InRange(aSeconds[3], 7 * 86400 - 5, 7 * 86400);
-		Assert.Equal(Text.Get("STR_NOTIFICATION_AN_48HRS_T"), EtceteraAndroid.s_aScheduledNotifications.First(n => n.m_lSecondsFromNow == aSeconds[2]).m_sTitle);
+		// The upgrade's delivery (20 min); Deal_1 (unlocked on the main menu, 24 h): reminders 4 h and 1 h before it ends; then the comeback reminders.
+		Assert.Equal(5, aSeconds.Length);
+		Assert.InRange(aSeconds[0], 20 * 60 - 10, 20 * 60);
+		Assert.InRange(aSeconds[1], 20 * 3600 - 60, 20 * 3600);
+		Assert.InRange(aSeconds[2], 23 * 3600 - 60, 23 * 3600);
+		Assert.InRange(aSeconds[3], 2 * 86400 - 5, 2 * 86400);
+		Assert.InRange(aSeconds[4], 7 * 86400 - 5, 7 * 86400);
+		Assert.Equal(Text.Get("STR_NOTIFICATION_AN_48HRS_T"), EtceteraAndroid.s_aScheduledNotifications.First(n => n.m_lSecondsFromNow == aSeconds[3]).m_sTitle);
 
 		Host.Pause(false);
-		Assert.Empty(EtceteraAndroid.s_aScheduledNotifications);
+		Host.Pause(true);
+		Assert.Equal(5, EtceteraAndroid.s_aScheduledNotifications.Count);
 		Assert.Empty(Host.s_aExceptions);
 	}
 
@@ -50,16 +54,16 @@ public class DeviceTests
 	{
 		TestGame.Start();
 		MemoryManager().SendMessage("ReceivedMemoryWarning", "low");
-		Assert.DoesNotContain(PTAnalytics.GetLoggedEvents(), e => e.m_strName == "S_LowMemory");
+		MemoryManager().SendMessage("ReceivedMemoryWarning", "low");
+		PTAnalytics.Event warning = PTAnalytics.GetLoggedEvents().Single(e => e.m_strName == "S_LowMemory");
+		Assert.Equal(SystemInfo.systemMemorySize.ToString(), warning.m_dictParameters["DeviceMemoryMB"]);
+		Assert.Contains("MB", warning.m_dictParameters["MemoryUsed"]);
 
 		// A minute goes by.
 		FieldInfo last = typeof(PTMemoryManager).GetField("s_TimeLastWarningFlagged", BindingFlags.Static | BindingFlags.NonPublic);
 		last.SetValue(null, DateTime.Now.AddMinutes(-1.1));
 		MemoryManager().SendMessage("ReceivedMemoryWarning", "low");
-		MemoryManager().SendMessage("ReceivedMemoryWarning", "low");
-		PTAnalytics.Event warning = PTAnalytics.GetLoggedEvents().Single(e => e.m_strName == "S_LowMemory");
-		Assert.Equal(SystemInfo.systemMemorySize.ToString(), warning.m_dictParameters["DeviceMemoryMB"]);
-		Assert.Contains("MB", warning.m_dictParameters["MemoryUsed"]);
+		Assert.Equal(2, PTAnalytics.GetLoggedEvents().Count(e => e.m_strName == "S_LowMemory"));
 		Assert.Empty(Host.s_aExceptions);
 	}
 

@@ -266,6 +266,31 @@ public class HudTests
 		Assert.InRange(aim.m_vTarget.z, 12.0f, 16.0f);
 	}
 
+	// Throw's velocity under Unity's gravity, stepped frame by frame (no physics here): the grenade comes down on its target.
+	[Theory]
+	[InlineData(8.0f, 0.0f)]
+	[InlineData(18.0f, 0.0f)]
+	[InlineData(8.0f, 2.0f)]
+	public void GrenadeThrow_LandsOnItsTarget_LevelOrAbove(float fDistance, float fHeight)
+	{
+		Host.Reset();
+		Grenade grenade = new GameObject("Grenade").AddComponent<Grenade>();
+		grenade.gameObject.AddComponent<Rigidbody>();
+		Vector3 vAt = new Vector3(1.0f, fHeight, fDistance), vPos = Vector3.zero, vLast;
+		grenade.Throw(vPos, vAt);
+		Vector3 vVelocity = grenade.rigidbody.velocity;
+		float fStep = Time.fixedDeltaTime;
+		do
+		{
+			vLast = vPos;
+			vPos += vVelocity * fStep + Physics.gravity * (0.5f * fStep * fStep);
+			vVelocity += Physics.gravity * fStep;
+		}
+		while (vVelocity.y > 0.0f || vPos.y > fHeight);
+		Vector3 vLanding = vLast + (vPos - vLast) * ((vLast.y - fHeight) / (vLast.y - vPos.y));
+		Assert.InRange((vLanding - vAt).magnitude, 0.0f, 0.03f);
+	}
+
 	[Fact]
 	public void J44_PauseButton_PausesAndResumes_NotWhileAModalDialogIsUp()
 	{

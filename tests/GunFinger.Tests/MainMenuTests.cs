@@ -13,6 +13,9 @@ public class MainMenuTests
 	public void J03_MainMenu_StartOnNewGameLaunchesFirstMission()
 	{
 		TestGame.Start();
+		Assert.True(DevMenuButton().activeSelf);
+		// As in a release build: no debug info.
+		Globals.SetDebugInfoEnabled(false);
 		GameDataChallenge first = GameData.GetInstance().GetCurrentChallenge();
 		TestGame.Tap("StartButtonPressed");
 		Assert.False(UIScreenManager.GetInstance().IsActive());
@@ -40,7 +43,7 @@ public class MainMenuTests
 	public void OptionsAndDevMenuButtons_OpenTheirScreens_DevButtonShownWithDebugInfo()
 	{
 		TestGame.Start();
-		Assert.False(DevMenuButton().activeSelf);
+		Assert.True(DevMenuButton().activeSelf);
 		TestGame.Tap("OptionsButtonPressed");
 		Assert.Equal("Options", TestGame.Screen());
 		TestGame.Tap("Back");
@@ -48,7 +51,7 @@ public class MainMenuTests
 		Assert.Equal("DevMenu", TestGame.Screen());
 		TestGame.Tap("ToggleDebugInfo");
 		TestGame.Tap("Back");
-		Assert.True(DevMenuButton().activeSelf);
+		Assert.False(DevMenuButton().activeSelf);
 		Assert.Empty(Host.s_aExceptions);
 	}
 

@@ -12,6 +12,8 @@ public class MissionTests
 	static void OpenMap()
 	{
 		TestGame.Start();
+		// As in a release build: missions cost energy.
+		Globals.SetDebugInfoEnabled(false);
 		TestGame.Player().SetNewGame(false);
 		TestGame.Tap("StartButtonPressed");
 	}

@@ -107,7 +107,7 @@ public class ServicesBasicTests
 	{
 		TestGame.Start();
 		FPSCounter fps = FPSCounter.GetInstance();
-		Assert.False(fps.parent.activeSelf);
+		Assert.True(fps.parent.activeSelf);
 		FrontEndScene.RunFrames(41, 1.0f / 40.0f);
 		Assert.Equal("40", fps.label.text);
 		Assert.Equal(Color.green, fps.label.color);
@@ -119,7 +119,7 @@ public class ServicesBasicTests
 		Assert.EndsWith("MB", fps.labelHeap.text);
 		TestGame.Tap("DevMenuButtonPressed");
 		TestGame.Tap("ToggleDebugInfo");
-		Assert.True(fps.parent.activeSelf);
+		Assert.False(fps.parent.activeSelf);
 	}
 
 	static UILabel BackEndDebugLabel()

@@ -143,7 +143,7 @@ public class ShopTests
 		Assert.Empty(GoogleIAB.s_aConsumed);
 		TestGame.Restart();
 		Assert.Null(PTInAppPurchasing.GetAvailableDeal());
-		Assert.True(GameData.GetInstance().GetStoreData().GetWeapon("PistolTier1Premium_1").IsOwned());
+		Assert.All(new[] { "PistolTier1Premium_1", "ShotgunTier1Premium_1", "MachineGunTier1Premium_1" }, strID => Assert.True(GameData.GetInstance().GetStoreData().GetWeapon(strID).IsOwned()));
 		Assert.Equal(iGold + 30, Shop.Gold());
 		Assert.Equal(iCoins + 15000, TestGame.Player().GetCurrentCurrency(ECurrencyType.Cash));
 		Assert.True(GameData.GetInstance().IsSpecialAgent());
