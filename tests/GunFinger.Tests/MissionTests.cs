@@ -12,6 +12,8 @@ public class MissionTests
 	static void OpenMap(params string[] aUnlocked)
 	{
 		TestGame.Start();
+		// As in a release build: missions cost energy.
+		Globals.SetDebugInfoEnabled(false);
 		TestGame.Player().SetNewGame(false);
 		foreach (string strChallenge in aUnlocked)
 		{

@@ -109,7 +109,7 @@ public class ServicesBasicTests
 	{
 		TestGame.Start();
 		FPSCounter fps = FPSCounter.GetInstance();
-		Assert.False(fps.parent.activeSelf);
+		Assert.True(fps.parent.activeSelf);
 		FrontEndScene.RunFrames(41, 1.0f / 40.0f);
 		Assert.Equal("40", fps.label.text);
 		Assert.Equal(Color.green, fps.label.color);
@@ -121,7 +121,7 @@ public class ServicesBasicTests
 		Assert.EndsWith("MB", fps.labelHeap.text);
 		TestGame.Tap("DevMenuButtonPressed");
 		TestGame.Tap("ToggleDebugInfo");
-		Assert.True(fps.parent.activeSelf);
+		Assert.False(fps.parent.activeSelf);
 	}
 
 	// The back end's debug overlay on the dev menu.
