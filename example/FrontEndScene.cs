@@ -551,17 +551,18 @@ public static partial class FrontEndScene
 		DescribeLabels(sb, screen.GetComponentsInChildren<UILabel>());
 	}
 
-	// Label texts; those of a named clone (a panel) under its name.
+	// Label texts; those on a button or a named clone (a panel) under its name, which a tap can name.
 	static void DescribeLabels(StringBuilder sb, IEnumerable<UILabel> aLabels)
 	{
 		Transform lastClone = null;
 		foreach (UILabel label in aLabels.Where(l => !string.IsNullOrEmpty(l.text)))
 		{
 			Transform clone = label.transform;
-			while (clone != null && !s_aClones.Contains(clone))
+			while (clone != null && clone.GetComponent<UIScreen>() == null && !s_aClones.Contains(clone) && !clone.GetComponents<MonoBehaviour>().Any(IsButton))
 			{
 				clone = clone.parent;
 			}
+			clone = (clone != null && clone.GetComponent<UIScreen>() == null) ? clone : null;
 			if (clone != null && clone != lastClone)
 			{
 				sb.AppendLine("  [" + clone.name + "]");

@@ -5,10 +5,11 @@ using Xunit;
 public class HudTests
 {
 	// The first mission as the host loads it (Gameplay with its camera at the origin, looking down +z, the HUD and the
-	// in-game UI), the perks picked on the perk select, the intro running.
+	// in-game UI) of a release build, the perks picked on the perk select, the intro running.
 	internal static HUD Build(params string[] aPerks)
 	{
 		TestGame.Start();
+		Globals.SetDebugInfoEnabled(false);
 		TestGame.Tap("StartButtonPressed");
 		Array.ForEach(aPerks, TestGame.Tap);
 		TestGame.Tap("ContinueButtonPressed");

@@ -108,7 +108,7 @@ public class WeaponTests
 		TestGame.Player().PlayerLevelCheat(-1);
 		TestGame.Tap("StartButtonPressed");
 		TestGame.Tap("ContinueButtonPressed");
-		Assert.Contains("Label: SERVICE PISTOL\n  Label: GOLDEN PISTOL\n  Label: PUMP SHOTGUN", TestGame.Shown());
+		Assert.Contains("[PistolTier1]\n  Label: SERVICE PISTOL\n  [PistolTier1Premium_1]\n  Label: GOLDEN PISTOL", TestGame.Shown());
 		TestGame.Tap("PistolTier1");
 		Assert.Contains("WeaponName: SERVICE PISTOL\n  UpgradeDesc", TestGame.Shown());
 		TestGame.Tap("Back");
