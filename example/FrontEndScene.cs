@@ -79,6 +79,8 @@ public static partial class FrontEndScene
 		{ "ShopDealPanel.m_ImageButton",					"PurchasePressed" },
 		{ "PerkPanel.SelectButton",							"SelectButtonPressed" },
 		{ "PerkPanel.DeselectButton",						"DeselectButtonPressed" },
+		{ "UIScreen_Options.m_MusicToggle",					"MuteMusic" },
+		{ "UIScreen_Options.m_SoundToggle",					"MuteSound" },
 		{ "UIScreen_WeaponDetails.m_PreviewAvailablePanel",	"PreviewBuyButtonPressed" },
 		{ "UIScreen_Dialog_PerkSelect.Button_LetsGo",		"ContinueButtonPressed" },
 		{ "UIScreen_Dialog_PerkSelect.Button_OhNo",			"ContinueButtonPressed" },

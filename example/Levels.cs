@@ -20,6 +20,7 @@ public static partial class FrontEndScene
 		string strLevel = Host.s_sLevelToLoad;
 		Host.s_sLevelToLoad = null;
 		Host.UnloadScene();
+		Debug.Log("Host: loading level '" + strLevel + "'");
 		if (strLevel == "BootScene")
 		{
 			Build();

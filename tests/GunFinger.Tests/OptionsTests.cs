@@ -21,8 +21,9 @@ public class OptionsTests
 	public void J04_Options_MuteTogglesAreKeptInTheSave()
 	{
 		Open();
-		TestGame.Tap("MuteMusic");
-		TestGame.Tap("MuteSound");
+		TestGame.Tap("MusicToggle");
+		TestGame.Tap("SoundToggle");
+		Assert.Contains("[MusicToggle]\n  Label: OFF\n  [SoundToggle]\n  Label: OFF", TestGame.Shown());
 		Assert.True(SoundManager.TuneMuted());
 		Assert.Equal(0.0f, AudioListener.volume);
 		TestGame.Tap("Back");
