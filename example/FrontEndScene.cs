@@ -531,6 +531,11 @@ public static partial class FrontEndScene
 		StringBuilder sb = new StringBuilder();
 		Describe(sb, "Screen", screenManager.GetCurrentScreen());
 		Describe(sb, "Modal", screenManager.GetCurrentModalDialog());
+		// The bar across the top of the front end: energy, cash and gold.
+		foreach (UILabel[] aBar in UnityEngine.Object.FindObjectsOfType<PTGlobalInfoBar>().Select(b => b.GetComponentsInChildren<UILabel>().Where(l => !string.IsNullOrEmpty(l.text)).ToArray()).Where(a => a.Length > 0))
+		{
+			sb.AppendLine("Bar: " + string.Join(", ", aBar.Select(l => l.name + " " + l.text)));
+		}
 		if (screenManager.IsAchievementDialogActive())
 		{
 			Describe(sb, "Pop-up", Dialog_Achievement.GetInstance());
