@@ -10,9 +10,10 @@ using UnityEngine;
 /// Builds the front-end scene as Unity would load it: a UI root (UIRoot + FrontEnd) with one child per screen,
 /// named by its screen name, and the screens' serialized fields filled with child objects holding the field's
 /// component (tweeners are real TweenAlpha fades). The root is activated last, so Awake runs with the fields set.
-/// The managers that live for the app (DontDestroyOnLoad in the game) sit outside the root and stay when the front
-/// end is loaded again (Reload, as when the player comes back from a mission).
-/// Also the host's tap (a button or method name sent to the current modal or screen) and a text description.
+/// The managers that live for the app (DontDestroyOnLoad) sit outside the root and stay when another level loads.
+/// Buttons are wired to their targets as the prefabs wire them. Also the host's frames (with the level loads they ask
+/// for), its taps (NGUI's click on a button object, or a method or button name sent to the current modal or screen)
+/// and a text description of what is on screen. The other levels are in Levels.cs.
 /// </summary>
 public static partial class FrontEndScene
 {
