@@ -8,7 +8,7 @@ public enum EGameMode
 	EndlessChallenge,
 }
 
-// what makes a loading tip eligible (the level XML's <Tip Trigger="...">)
+// what makes a loading tip eligible
 public enum ETipTrigger
 {
 	None,
@@ -29,7 +29,7 @@ public enum ETipTiming
 }
 
 // The game's data and save: areas, levels and challenges (Resources/LevelXML), the store (Resources/StoreXML),
-// the player, energy, perks, online challenges, rewards, dialog snippets and loading tips.
+// the player, energy, perks, online challenges, rewards and dialog snippets.
 // Everything is kept through the save game (PTKeyValueStoreSaveGame over PTKeyValueStore).
 public class GameData
 {
@@ -42,7 +42,6 @@ public class GameData
 	List<GameDataArea> m_Areas = new List<GameDataArea>();
 	List<GameDataChallenge> m_AllChallenges = new List<GameDataChallenge>();
 	HashSet<GameDataChallenge> m_DevOnlyChallenges = new HashSet<GameDataChallenge>();
-	List<LoadingTip> m_LoadingTips = new List<LoadingTip>();
 	List<GameDataDialogSnippet> m_DialogSnippets = new List<GameDataDialogSnippet>();
 
 	GameDataPlayer m_Player = new GameDataPlayer();
@@ -256,7 +255,6 @@ public class GameData
 	// <Levels>
 	//   <Area Name="..."> <Level Name="..." DisplayName="STR_..." LevelID="..." Challenges="file" Endless="file" /> </Area>
 	//   <Lockout Type="OnlineChallenges" Challenge="ID" />
-	//   <Tip Text="STR_..." Char="..." Weight="1" Trigger="None" Timing="Loading" Challenge="" />
 	//   <Snippet ID="..." ...> <Page .../> </Snippet>
 	// </Levels>
 	void LoadLevelsXML(string strPath)
@@ -300,14 +298,6 @@ public class GameData
 		{
 			EPlayerLockouts eLockout = (EPlayerLockouts)System.Enum.Parse(typeof(EPlayerLockouts), XmlUtil.GetString(node, "Type", string.Empty));
 			m_Player.SetLockout(eLockout, new GameDataPlayerLockout(XmlUtil.GetString(node, "Challenge", string.Empty)));
-		}
-
-		foreach (PTXmlNode node in root.SelectNodes("Tip"))
-		{
-			m_LoadingTips.Add(new LoadingTip(XmlUtil.GetString(node, "Text", string.Empty), XmlUtil.GetString(node, "Char", string.Empty), XmlUtil.GetFloat(node, "Weight", 1.0f),
-				(ETipTrigger)System.Enum.Parse(typeof(ETipTrigger), XmlUtil.GetString(node, "Trigger", "None")),
-				(ETipTiming)System.Enum.Parse(typeof(ETipTiming), XmlUtil.GetString(node, "Timing", "Loading")),
-				XmlUtil.GetString(node, "Challenge", string.Empty)));
 		}
 
 		foreach (PTXmlNode node in root.SelectNodes("Snippet"))
@@ -665,51 +655,6 @@ public class GameData
 		m_bSpecialAgent = true;
 	}
 
-	// Loading tips ------
-
-	// a tip for the timing whose conditions hold, picked at random by weight (tips shown lately weigh less); null when none
-	public LoadingTip GetLoadingTip(ETipTiming eTiming, GameDataChallenge chal)
-	{
-		List<LoadingTip> candidates = new List<LoadingTip>();
-		float fTotal = 0.0f;
-		foreach (LoadingTip tip in m_LoadingTips)
-		{
-			if (tip.GetTipTiming() == eTiming && tip.CheckConditions(chal) && tip.GetRandomWeight() > 0.0f)
-			{
-				candidates.Add(tip);
-				fTotal += tip.GetRandomWeight();
-			}
-		}
-
-		LoadingTip chosen = null;
-		float fPick = Random.Range(0.0f, fTotal);
-		foreach (LoadingTip tip in candidates)
-		{
-			fPick -= tip.GetRandomWeight();
-			if (chosen == null && fPick <= 0.0f)
-			{
-				chosen = tip;
-			}
-		}
-		if (chosen == null && candidates.Count > 0)
-		{
-			chosen = candidates[candidates.Count - 1];
-		}
-
-		foreach (LoadingTip tip in m_LoadingTips)
-		{
-			if (tip == chosen)
-			{
-				tip.MarkAsSeen();
-			}
-			else
-			{
-				tip.IncrementTipsSinceSeen();
-			}
-		}
-		return chosen;
-	}
-
 	// Dialog snippets ------
 
 	// after a challenge: unlocks the next challenges and the snippets whose challenge is now completed
@@ -728,18 +673,6 @@ public class GameData
 		foreach (GameDataDialogSnippet snippet in m_DialogSnippets)
 		{
 			if (snippet.IsPending())
-			{
-				return snippet;
-			}
-		}
-		return null;
-	}
-
-	public GameDataDialogSnippet FindDialogSnippet(string strID)
-	{
-		foreach (GameDataDialogSnippet snippet in m_DialogSnippets)
-		{
-			if (snippet.GetID() == strID)
 			{
 				return snippet;
 			}

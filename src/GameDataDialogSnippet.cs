@@ -120,11 +120,6 @@ public class GameDataDialogSnippet
 		return m_bUnlocked;
 	}
 
-	public bool IsSeen()
-	{
-		return m_bSeen;
-	}
-
 	// unlocked, not yet shown
 	public bool IsPending()
 	{

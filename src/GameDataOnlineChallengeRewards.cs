@@ -39,17 +39,6 @@ public class GameDataOnlineChallengeRewards
 		}
 	}
 
-	// the tiers of a challenge type (empty when none came)
-	public List<GameDataRewardTier> GetRewardTiers(string strType)
-	{
-		List<GameDataRewardTier> tiers;
-		if (m_Tiers.TryGetValue(strType, out tiers))
-		{
-			return tiers;
-		}
-		return new List<GameDataRewardTier>();
-	}
-
 	// shows the reward pop-up for a pending reward (which credits it once consumed); false when it holds nothing to show
 	public bool ProcessReward(PTBackEndRewardRecord rec)
 	{

@@ -199,11 +199,6 @@ public class GameDataPlayer
 		return m_iZombiesKilled;
 	}
 
-	public void AddZombiesKilled(int iCount)
-	{
-		m_iZombiesKilled += iCount;
-	}
-
 	// the positional ID of the furthest unlocked challenge
 	public int GetHighestLevelUnlocked()
 	{

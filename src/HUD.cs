@@ -1,16 +1,12 @@
 using UnityEngine;
 
-// the in-game HUD: pop-up messages, reticles, score floaters, the equipped perks and the pause button
+// the in-game HUD: pop-up messages, the equipped perks and the pause button
 public class HUD : MonoBehaviour
 {
 	public GameObject m_3DRoot;
-	public GameObject m_CrosshairRoot;
-	public GameObject m_ScoreFloaterPrefab;
-	public int m_iNumScoreFloaters = 8;
 	public GameObject m_PausePanel;
 
 	private HUDPopUpMessages m_PopUpMessages;
-	private HUDCrosshairManager m_CrosshairManager;
 	private GrenadeAimingSystem m_GrenadeAimingSystem;
 	private int[] m_aPerkCounts = new int[(int)EPerk.Count];
 
@@ -49,25 +45,6 @@ public class HUD : MonoBehaviour
 	public void ShowMessage(string strMessage, string strMsgID = null)
 	{
 		m_PopUpMessages.ShowMessage(strMessage, strMsgID);
-	}
-
-	//-------------------------------------------------------------------------------
-	public HUDCrosshairManager GetCrosshairManager()
-	{
-		if (m_CrosshairManager == null)
-		{
-			m_CrosshairManager = new HUDCrosshairManager((m_CrosshairRoot != null) ? m_CrosshairRoot : Get3DRoot());
-		}
-		return m_CrosshairManager;
-	}
-
-	//-------------------------------------------------------------------------------
-	public HUDScoreFloater ShowScoreFloater(Vector3 vWorldPos, string strText)
-	{
-		PTPool pool = PTPoolManager.GetPool(m_ScoreFloaterPrefab, m_iNumScoreFloaters, Get3DRoot().transform);
-		HUDScoreFloater floater = pool.Alloc(Vector3.zero, Quaternion.identity).GetComponent<HUDScoreFloater>();
-		floater.Init(vWorldPos, strText);
-		return floater;
 	}
 
 	//-------------------------------------------------------------------------------

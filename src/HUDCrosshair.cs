@@ -1,10 +1,10 @@
 using UnityEngine;
 
-// base of the HUD reticles: the manager adds one at full life; the reticle fades its life away when it is no
-// longer kept up by UpdateState, and hands itself back to the manager with RemoveCrosshair
+// base of the HUD reticles: a reticle starts at full life, fades its life away when it is no longer kept up by
+// UpdateState, and then hands itself to the manager with RemoveCrosshair
 public class HUDCrosshair : MonoBehaviour
 {
-	protected HUDCrosshairManager m_CrosshairManager;
+	protected HUDCrosshairManager m_CrosshairManager = new HUDCrosshairManager();
 
 	protected float m_fLife = 1.0f;
 	protected float m_fAlpha = 1.0f;
@@ -17,12 +17,8 @@ public class HUDCrosshair : MonoBehaviour
 	}
 
 	//-------------------------------------------------------------------------------
-	// called by the manager as the crosshair is added
-	public void OnAdded(HUDCrosshairManager manager)
+	void Start()
 	{
-		m_CrosshairManager = manager;
-		m_fLife = 1.0f;
-		m_fAlpha = 1.0f;
 		Init();
 	}
 

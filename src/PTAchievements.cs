@@ -89,11 +89,6 @@ public class PTAchievements
 		m_aPopUps.Enqueue(p);
 	}
 
-	public int GetNumPendingPopUps()
-	{
-		return m_aPopUps.Count;
-	}
-
 	// Weapons fully upgraded: two and three of them unlock their achievements.
 	public void UpdateWeaponUpgradeAchievements()
 	{

@@ -5,7 +5,7 @@
 //                             A run sets it with GUNFINGER_GAMESPARKS, a folder: an event is answered by <eventKey>.json there,
 //                             an error where there is no such file; <eventKey>.push.json, if there, is a script message the
 //                             server pushes once, after answering that event.
-//   GameSparksApi.s_aSent     every event sent (key and parameters), in order. Reset() clears handler, records, listener.
+//   GameSparksApi.s_aSent     every event sent (key and parameters), in order.
 //   GameSparksApi.RaiseScriptMessage(message)  the server pushes a script message ({"extCode": ..., "data": {...}})
 //                             to the game's ScriptMessageListener.
 using System;
@@ -49,13 +49,6 @@ namespace GameSparks
 			{
 				RaiseScriptMessage((IDictionary<string, object>)Facebook.MiniJSON.Json.Deserialize(strPush));
 			}
-		}
-
-		public static void Reset()
-		{
-			s_Handler = null;
-			s_aSent.Clear();
-			ScriptMessageListener = null;
 		}
 
 		public static void RaiseScriptMessage(IDictionary<string, object> message)

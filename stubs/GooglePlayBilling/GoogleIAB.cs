@@ -10,7 +10,6 @@
 //                                   answers the oldest one by the rules above.
 //   GoogleIAB.s_aOwned              purchases the account owns (paid here and not consumed, or given by a test); restore reads it.
 //   GoogleIAB.s_aPurchaseRequests / s_aConsumed / s_iQueryCount record what the game asked.
-//   GoogleIAB.Reset() clears all of it and the GoogleIABManager subscribers.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,14 +44,6 @@ public static class GoogleIABManager
 	public static event Action<string> queryInventoryFailedEvent;
 	public static event Action<GooglePurchase> purchaseSucceededEvent;
 	public static event Action<string, int> purchaseFailedEvent;
-
-	public static void Reset()
-	{
-		queryInventorySucceededEvent = null;
-		queryInventoryFailedEvent = null;
-		purchaseSucceededEvent = null;
-		purchaseFailedEvent = null;
-	}
 
 	internal static void RaiseQueryInventory(List<GooglePurchase> aOwned, List<GoogleSkuInfo> aSkus, string strError)
 	{
@@ -96,7 +87,6 @@ public static class GoogleIAB
 	public static List<string> s_aPurchaseRequests = new List<string>();
 	public static List<string> s_aConsumed = new List<string>();
 	public static int s_iQueryCount = 0;
-	public static string s_strPublicKey = null;
 	public static bool s_bHoldPurchases = false;
 	public static List<string> s_aHeldPurchases = new List<string>();
 
@@ -105,23 +95,8 @@ public static class GoogleIAB
 		return string.IsNullOrEmpty(strFile) ? null : JsonSerializer.Deserialize<List<GoogleSkuInfo>>(File.ReadAllText(strFile), new JsonSerializerOptions { IncludeFields = true });
 	}
 
-	public static void Reset()
-	{
-		s_aCatalogue = null;
-		s_bNextPurchasePays = false;
-		s_iUnpaidResponse = BILLING_RESPONSE_RESULT_USER_CANCELED;
-		s_aOwned.Clear();
-		s_aPurchaseRequests.Clear();
-		s_aConsumed.Clear();
-		s_iQueryCount = 0;
-		s_bHoldPurchases = false;
-		s_aHeldPurchases.Clear();
-		GoogleIABManager.Reset();
-	}
-
 	public static void init(string strPublicKey)
 	{
-		s_strPublicKey = strPublicKey;
 	}
 
 	public static void queryInventory(string[] aSkus)

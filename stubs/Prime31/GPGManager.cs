@@ -2,7 +2,6 @@
 // They fire only when a run or test raises them through the Raise* methods below (RaiseAuthenticationSucceeded
 // also signs the player in, RaiseUserSignedOut signs them out); PlayGameServices raises authenticationFailedEvent
 // itself when authenticate() is called with no handler set. The load player and profile image events never fire.
-// Reset() drops every subscriber.
 using System;
 
 public static class GPGManager
@@ -44,14 +43,5 @@ public static class GPGManager
 		{
 			userSignedOutEvent();
 		}
-	}
-
-	public static void Reset()
-	{
-		loadPlayerCompletedEvent = null;
-		authenticationSucceededEvent = null;
-		authenticationFailedEvent = null;
-		userSignedOutEvent = null;
-		profileImageLoadedAtPathEvent = null;
 	}
 }

@@ -4,7 +4,7 @@
 // - s_RegisterHandler(senderId): called by register(); it decides, now or later, by calling
 //   GoogleCloudMessagingManager.RaiseRegistrationSucceeded(deviceToken) or RaiseRegistrationFailed(error).
 //   No handler: register() raises registrationFailedEvent("no register handler") at once.
-// - Records: s_aRegisteredSenderIds. Reset() clears all (and GoogleCloudMessagingManager's subscribers).
+// - Records: s_aRegisteredSenderIds.
 using System;
 using System.Collections.Generic;
 
@@ -12,13 +12,6 @@ public static class GoogleCloudMessaging
 {
 	public static Action<string> s_RegisterHandler;
 	public static List<string> s_aRegisteredSenderIds = new List<string>();
-
-	public static void Reset()
-	{
-		s_RegisterHandler = null;
-		s_aRegisteredSenderIds.Clear();
-		GoogleCloudMessagingManager.Reset();
-	}
 
 	public static void register(string gcmSenderId)
 	{

@@ -1,6 +1,6 @@
 // Stand-in for Prime31's GoogleCloudMessagingManager, written for this project: the registration events. They fire
 // only when a run or test calls RaiseRegistrationSucceeded(deviceToken) / RaiseRegistrationFailed(error)
-// (GoogleCloudMessaging.register raises the failure itself when no handler is set). Reset() drops the subscribers.
+// (GoogleCloudMessaging.register raises the failure itself when no handler is set).
 using System;
 
 public static class GoogleCloudMessagingManager
@@ -22,11 +22,5 @@ public static class GoogleCloudMessagingManager
 		{
 			registrationFailedEvent(error);
 		}
-	}
-
-	public static void Reset()
-	{
-		registrationSucceededEvent = null;
-		registrationFailedEvent = null;
 	}
 }

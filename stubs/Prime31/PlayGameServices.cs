@@ -7,9 +7,8 @@
 //   raises authenticationFailedEvent("no authenticate handler") at once.
 // - s_bSignedIn (isSignedIn), s_LocalPlayerInfo (getLocalPlayerInfo; null until set or signed in).
 // - signOut() signs out and raises userSignedOutEvent, as the plugin does.
-// - Records: s_iAuthenticateCount, s_iSignOutCount, s_eToastPlacement, s_iToastOffset, s_bDebugLog,
-//   s_aProfileImageUris, s_aUnlockedAchievements, s_aIncrementedAchievements, s_iShowLeaderboardsCount,
-//   s_aShownLeaderboards, s_aSubmittedScores. Reset() clears all (and GPGManager's subscribers).
+// - Records: s_iAuthenticateCount, s_aUnlockedAchievements, s_aIncrementedAchievements, s_iShowLeaderboardsCount,
+//   s_aSubmittedScores.
 using System;
 using System.Collections.Generic;
 
@@ -39,45 +38,17 @@ public static class PlayGameServices
 	public static GPGPlayerInfo s_LocalPlayerInfo;
 
 	public static int s_iAuthenticateCount;
-	public static int s_iSignOutCount;
-	public static GPGToastPlacement s_eToastPlacement;
-	public static int s_iToastOffset;
-	public static bool s_bDebugLog;
-	public static List<string> s_aProfileImageUris = new List<string>();
 	public static List<string> s_aUnlockedAchievements = new List<string>();
 	public static List<AchievementIncrement> s_aIncrementedAchievements = new List<AchievementIncrement>();
 	public static int s_iShowLeaderboardsCount;
-	public static List<string> s_aShownLeaderboards = new List<string>();
 	public static List<SubmittedScore> s_aSubmittedScores = new List<SubmittedScore>();
-
-	public static void Reset()
-	{
-		s_AuthenticateHandler = null;
-		s_bSignedIn = false;
-		s_LocalPlayerInfo = null;
-		s_iAuthenticateCount = 0;
-		s_iSignOutCount = 0;
-		s_eToastPlacement = GPGToastPlacement.Top;
-		s_iToastOffset = 0;
-		s_bDebugLog = false;
-		s_aProfileImageUris.Clear();
-		s_aUnlockedAchievements.Clear();
-		s_aIncrementedAchievements.Clear();
-		s_iShowLeaderboardsCount = 0;
-		s_aShownLeaderboards.Clear();
-		s_aSubmittedScores.Clear();
-		GPGManager.Reset();
-	}
 
 	public static void setAchievementToastSettings(GPGToastPlacement placement, int offset)
 	{
-		s_eToastPlacement = placement;
-		s_iToastOffset = offset;
 	}
 
 	public static void enableDebugLog(bool shouldEnable)
 	{
-		s_bDebugLog = shouldEnable;
 	}
 
 	public static void authenticate()
@@ -100,7 +71,6 @@ public static class PlayGameServices
 
 	public static void signOut()
 	{
-		s_iSignOutCount++;
 		GPGManager.RaiseUserSignedOut();
 	}
 
@@ -111,7 +81,6 @@ public static class PlayGameServices
 
 	public static void loadProfileImageForUri(string uri)
 	{
-		s_aProfileImageUris.Add(uri);
 	}
 
 	public static void unlockAchievement(string achievementId, bool showsCompletionNotification = true)
@@ -131,7 +100,6 @@ public static class PlayGameServices
 
 	public static void showLeaderboard(string leaderboardId)
 	{
-		s_aShownLeaderboards.Add(leaderboardId);
 	}
 
 	public static void submitScore(string leaderboardId, long score)

@@ -4,7 +4,7 @@
 // - s_ShowOfferWallHandler(request): called by showOfferWall; it decides, now or later, through SupersonicEvents'
 //   Raise* methods (show success or fail, credits, close). No handler: onOWShowFailEvent("no offer wall handler")
 //   is raised at once.
-// - Records: s_aOfferWallRequests. Reset() clears all (and SupersonicEvents' subscribers).
+// - Records: s_aOfferWallRequests (the user id of each).
 using System;
 using System.Collections.Generic;
 
@@ -12,24 +12,15 @@ public static class Supersonic
 {
 	public class OfferWallRequest
 	{
-		public string m_sAppKey;
 		public string m_sUserId;
-		public Dictionary<string, object> m_ExtraParameters;
 	}
 
 	public static Action<OfferWallRequest> s_ShowOfferWallHandler;
 	public static List<OfferWallRequest> s_aOfferWallRequests = new List<OfferWallRequest>();
 
-	public static void Reset()
-	{
-		s_ShowOfferWallHandler = null;
-		s_aOfferWallRequests.Clear();
-		SupersonicEvents.Reset();
-	}
-
 	public static void showOfferWall(string appKey, string userId, Dictionary<string, object> extraParameters)
 	{
-		OfferWallRequest request = new OfferWallRequest { m_sAppKey = appKey, m_sUserId = userId, m_ExtraParameters = extraParameters };
+		OfferWallRequest request = new OfferWallRequest { m_sUserId = userId };
 		s_aOfferWallRequests.Add(request);
 		if (s_ShowOfferWallHandler != null)
 		{

@@ -1,7 +1,7 @@
 // Stand-in for the Supersonic (ironSource) plugin's SupersonicEvents, written for this project: the offer wall
 // events. The credit and show failure events fire only when a run or test calls the matching Raise* method (e.g.
 // RaiseOWAdCredited with {"credits": 50}); Supersonic.showOfferWall raises the show failure itself when no handler
-// is set. The others never fire. Reset() drops the subscribers.
+// is set. The others never fire.
 using System;
 using System.Collections.Generic;
 
@@ -27,14 +27,5 @@ public static class SupersonicEvents
 		{
 			onOWShowFailEvent(error);
 		}
-	}
-
-	public static void Reset()
-	{
-		onOWAdCreditedEvent = null;
-		onOWDidCloseEvent = null;
-		onOWShowFailEvent = null;
-		onOWShowSuccessEvent = null;
-		onGetOWCreditsFailedEvent = null;
 	}
 }

@@ -2,10 +2,9 @@
 // shown. PromptIfNetworkAvailable does nothing without a network (s_bNetworkAvailable, false unless a run or test
 // sets it), asks ShouldUniRatePromptForRating when subscribed, then records the prompt with its texts.
 //
-// Run/test controls: UniRate.s_bNetworkAvailable; Instance.m_iPromptsShown / m_bPromptShowing / m_aPromptTexts
-// (title, message, rate, cancel, remind of each prompt shown); the player's answer to the showing prompt:
-// Instance.PressRate() (raises OnUserAttemptToRate), PressCancel() (OnUserDeclinedToRate). UniRate.Reset() drops
-// the instance with its subscribers and records.
+// Run/test controls: UniRate.s_bNetworkAvailable; Instance.m_iPromptsShown / m_aPromptTexts
+// (title, message, rate, cancel, remind of each prompt shown); the player's answer to the prompt:
+// Instance.PressRate() (raises OnUserAttemptToRate), PressCancel() (OnUserDeclinedToRate).
 using System.Collections.Generic;
 
 public class UniRate
@@ -40,14 +39,7 @@ public class UniRate
 	public string remindButtonLabel;
 
 	public int m_iPromptsShown;
-	public bool m_bPromptShowing;
 	public List<string[]> m_aPromptTexts = new List<string[]>();
-
-	public static void Reset()
-	{
-		s_bNetworkAvailable = false;
-		s_Instance = null;
-	}
 
 	public void PromptIfNetworkAvailable()
 	{
@@ -60,13 +52,11 @@ public class UniRate
 			return;
 		}
 		m_iPromptsShown++;
-		m_bPromptShowing = true;
 		m_aPromptTexts.Add(new string[] { messageTitle, message, rateButtonLabel, cancelButtonLabel, remindButtonLabel });
 	}
 
 	public void PressRate()
 	{
-		m_bPromptShowing = false;
 		if (OnUserAttemptToRate != null)
 		{
 			OnUserAttemptToRate();
@@ -75,7 +65,6 @@ public class UniRate
 
 	public void PressCancel()
 	{
-		m_bPromptShowing = false;
 		if (OnUserDeclinedToRate != null)
 		{
 			OnUserDeclinedToRate();

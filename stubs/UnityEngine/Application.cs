@@ -1,5 +1,5 @@
-// Stand-in for Unity's Application (UnityEngine), written for this project: platform Android; LoadLevel, Quit and
-// OpenURL are recorded in Host (s_sLoadedLevel, s_bQuit, s_aOpenedURLs; the host carries out s_sLevelToLoad); internetReachability is settable by a test;
+// Stand-in for Unity's Application (UnityEngine), written for this project: platform Android; LoadLevel and Quit
+// are recorded in Host (s_sLoadedLevel, s_bQuit; the host carries out s_sLevelToLoad); OpenURL opens nothing; internetReachability is settable by a test;
 // CanStreamedLevelBeLoaded answers from Host.s_aLevels (null: every level is in the build).
 // persistentDataPath: Host.SetDataPath, else env GUNFINGER_DATA_PATH, else ~/.gunfinger.
 using System;
@@ -11,11 +11,9 @@ namespace UnityEngine
 	{
 		internal static string s_sDataPath;
 		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static bool isEditor = false;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static string bundleIdentifier = "com.gunfinger";
-		public static string loadedLevelName { get { return Host.s_sLoadedLevel; } }
 
 		public static string persistentDataPath
 		{
@@ -34,7 +32,7 @@ namespace UnityEngine
 		public static void LoadLevel(string sLevel) { Host.s_sLoadedLevel = Host.s_sLevelToLoad = sLevel; }
 		public static bool CanStreamedLevelBeLoaded(string sLevel) { return Host.s_aLevels == null || Host.s_aLevels.Contains(sLevel); }
 		public static void Quit() { Host.s_bQuit = true; }
-		public static void OpenURL(string sUrl) { Host.s_aOpenedURLs.Add(sUrl); }
+		public static void OpenURL(string sUrl) { }
 
 		internal static void Reset()
 		{

@@ -4,7 +4,7 @@
 // Application.persistentDataPath; Pause(bool) sends OnApplicationPause; s_aLevels lists the levels in the build
 // (null: all); s_bQuietLog mutes Debug.Log; s_sLevelToLoad is the level Application.LoadLevel asked for, which the
 // host carries out after the frame: UnloadScene() destroys every object but the DontDestroyOnLoad ones, then the host
-// builds the level. Records: s_sLoadedLevel, s_bQuit, s_aOpenedURLs, s_aExceptions
+// builds the level. Records: s_sLoadedLevel, s_bQuit, s_aExceptions
 // (exceptions thrown by game callbacks: Unity logs these and carries on, so does this).
 using System;
 using System.Collections;
@@ -20,7 +20,6 @@ namespace UnityEngine
 		public static string s_sLoadedLevel = "";
 		public static string s_sLevelToLoad;
 		public static bool s_bQuit;
-		public static readonly List<string> s_aOpenedURLs = new List<string>();
 		public static readonly List<Exception> s_aExceptions = new List<Exception>();
 		public static bool s_bQuietLog;
 		public static List<string> s_aLevels;
@@ -75,7 +74,6 @@ namespace UnityEngine
 			GameObject.s_aAll.Clear();
 			s_aDestroyQueue.Clear();
 			s_aExceptions.Clear();
-			s_aOpenedURLs.Clear();
 			s_sLoadedLevel = "";
 			s_sLevelToLoad = null;
 			s_bQuit = false;

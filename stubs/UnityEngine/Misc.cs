@@ -25,6 +25,5 @@ namespace UnityEngine
 		public AndroidJavaClass(string sClass) { m_sClass = sClass; }
 		public void CallStatic(string sMethod, params object[] aArgs) { }
 		public T CallStatic<T>(string sMethod, params object[] aArgs) { return s_Handler == null ? default(T) : (T)s_Handler(m_sClass, sMethod); }
-		public T GetStatic<T>(string sField) { return default(T); }
 	}
 }

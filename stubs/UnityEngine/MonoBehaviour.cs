@@ -85,9 +85,5 @@ namespace UnityEngine
 		}
 
 		public void Invoke(string sMethod, float fTime) { m_aInvokes.Add(new Invocation { m_sMethod = sMethod, m_fTime = Time.time + fTime }); }
-		public void CancelInvoke() { m_aInvokes.Clear(); }
-		public void CancelInvoke(string sMethod) { m_aInvokes.RemoveAll(i => i.m_sMethod == sMethod); }
-		public bool IsInvoking() { return m_aInvokes.Count > 0; }
-		public bool IsInvoking(string sMethod) { return m_aInvokes.Exists(i => i.m_sMethod == sMethod); }
 	}
 }

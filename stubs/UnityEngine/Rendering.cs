@@ -58,13 +58,12 @@ namespace UnityEngine
 			m_aProps = new Dictionary<string, object>(m.m_aProps);
 			name = m.name;
 		}
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { m_aProps["_MainTex"] = value; } }
 		public Color color
 		{
 			get { return m_aProps.TryGetValue("_Color", out object o) && o is Color c ? c : Color.white; }
 			set { m_aProps["_Color"] = value; }
 		}
-		public void SetTexture(string sProp, Texture t) { m_aProps[sProp] = t; }
 		public Texture GetTexture(string sProp) { return m_aProps.TryGetValue(sProp, out object o) ? o as Texture : null; }
 	}
 

@@ -34,6 +34,5 @@ namespace UnityEngine
 	{
 		internal byte[] m_aBytes = new byte[0];
 		public string text { get { return System.Text.Encoding.UTF8.GetString(m_aBytes).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return m_aBytes; } }
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 		public static int s_iSystemMemoryMB;
 		public static int systemMemorySize { get { return s_iSystemMemoryMB != 0 ? s_iSystemMemoryMB : (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
-		public static string graphicsDeviceName { get { return "none"; } }
 		public static string deviceUniqueIdentifier
 		{
 			get

@@ -35,7 +35,6 @@ namespace UnityEngine
 
 		public bool isDone { get { return m_Task.IsCompleted; } }
 		public string error { get { return isDone ? m_sError : null; } }
-		public byte[] bytes { get { return isDone ? m_aBytes : new byte[0]; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
+		public string text { get { return isDone ? Encoding.UTF8.GetString(m_aBytes) : string.Empty; } }
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Vungle Unity plugin (global namespace), written for this project: records what it is asked and
 // raises its event when a test says so.
-// Controls: Vungle.s_bAdvertAvailable (an advert is cached and ready; default false), Vungle.s_iDisplayCount and
-//   Vungle.s_strAppId (recorded), Vungle.Reset(), Vungle.RaiseAdWatched(bool bFully) (raises onAdViewedEvent: watched all or a third).
+// Controls: Vungle.s_bAdvertAvailable (an advert is cached and ready; default false), Vungle.s_iDisplayCount (recorded),
+//   Vungle.RaiseAdWatched(bool bFully) (raises onAdViewedEvent: watched all or a third).
 using System;
 
 public static class Vungle
@@ -10,19 +10,9 @@ public static class Vungle
 
 	public static bool s_bAdvertAvailable = false;
 	public static int s_iDisplayCount = 0;
-	public static string s_strAppId = null;
-
-	public static void Reset()
-	{
-		onAdViewedEvent = null;
-		s_bAdvertAvailable = false;
-		s_iDisplayCount = 0;
-		s_strAppId = null;
-	}
 
 	public static void init(string strAndroidAppId, string strIosAppId)
 	{
-		s_strAppId = strAndroidAppId;
 	}
 
 	public static bool isAdvertAvailable()

@@ -30,8 +30,11 @@ public class AchievementTests
 		TestGame.Start();
 		GameData.GetInstance().FindChallengeByID("BarnI", false).SkipChallenge();
 		TestGame.DismissSnippets();
-		TestGame.Player().AddZombiesKilled(37);
 		TestGame.Player().SetNewGame(false);
+		GameData.GetInstance().Save();
+		GameData.SaveInt("Player.ZombiesKilled", 37);
+		GameData.ConfirmSave();
+		TestGame.Restart();
 		(Get("Achievement_NewToys") as Achievement_Binary).Unlock();
 		(Get("Achievement_ZombieHunter") as Achievement_Counter).Increment(250);
 		TestGame.Tap("StartButtonPressed");
@@ -101,9 +104,10 @@ public class AchievementTests
 		(Get("Achievement_NewToys") as Achievement_Binary).Unlock();
 		(Get("Achievement_ZombieHunter") as Achievement_Counter).Increment(500);
 		PTAchievements.GetInstance().ResetAchievements();
+		TestGame.Frames(5);
+		Assert.Null(PopUp());
 		TestGame.Restart();
 		Assert.False(Get("Achievement_NewToys").IsUnlocked());
 		Assert.Equal(0f, Get("Achievement_ZombieHunter").PercentComplete());
-		Assert.Equal(0, PTAchievements.GetInstance().GetNumPendingPopUps());
 	}
 }

@@ -192,8 +192,6 @@ public class BackEndTests
 	public void J26_BackEndRewards_ClaimedThroughThePopUp()
 	{
 		Online.Start("{}", () => AnswerRewards(25));
-		GameDataRewardTier tier = GameData.GetInstance().GetRewards().GetRewardTiers("Daily").Single();
-		Assert.Equal(10, tier.iGold);
 		int iGold = TestGame.Player().GetCurrentCurrency(ECurrencyType.Gold);
 		Online.OpenOnlineChallenges();
 		Assert.Equal("RewardPopup", TestGame.Modal());

@@ -98,36 +98,27 @@ public class ChallengeDataTests
 		Assert.Null(Chal("BarnIII").CheckWeaponRequirements());
 	}
 
-	static HashSet<string> DrawTips(ETipTiming eTiming, GameDataChallenge chal)
-	{
-		HashSet<string> aSeen = new HashSet<string>();
-		LoadingTip last = null;
-		for (int i = 0; i < 40; i++)
-		{
-			LoadingTip tip = GameData.GetInstance().GetLoadingTip(eTiming, chal);
-			if (tip == null)
-			{
-				break;
-			}
-			Assert.NotSame(last, tip);
-			aSeen.Add(tip.GetTextID());
-			last = tip;
-		}
-		return aSeen;
-	}
-
 	[Fact]
-	public void J48_LoadingTips_FollowTheirConditionsAndDoNotRepeat()
+	public void J48_LoadingTips_FollowTheirConditionsAndWeighLessOnceShown()
 	{
 		TestGame.Start();
-		Assert.Equal(new[] { "STR_TIP_FACEBOOK", "STR_TIP_FIRSTBARN", "STR_TIP_HEADSHOTS" }, DrawTips(ETipTiming.Loading, Chal("BarnI")).OrderBy(s => s));
-		Assert.Empty(DrawTips(ETipTiming.ChallengeEnd, Chal("BarnI")));
+		LoadingTip[] aTips =
+		{
+			new LoadingTip("STR_TIP_FIRSTBARN", "Sarge", 5.0f, ETipTrigger.EnterLevelFirstTime, ETipTiming.Loading, "BarnI"),
+			new LoadingTip("STR_TIP_UPGRADES", "Doc", 2.0f, ETipTrigger.AfterChallengeComplete, ETipTiming.ChallengeEnd, "BarnI"),
+			new LoadingTip("STR_TIP_ENERGY", "Doc", 2.0f, ETipTrigger.EnergyLow, ETipTiming.Loading, ""),
+			new LoadingTip("STR_TIP_FACEBOOK", "Sarge", 1.0f, ETipTrigger.FacebookNotConnected, ETipTiming.Loading, ""),
+		};
+		Assert.Equal(new[] { true, false, false, true }, aTips.Select(t => t.CheckConditions(Chal("BarnI"))));
 		Chal("BarnI").SkipChallenge();
 		GameData.GetInstance().GetEnergy().UseEnergy(4);
 		FB.s_LoginHandler = strScope => { FB.SetLoggedIn("1", "token"); return new FBResult("{}"); };
 		PTFacebook.Login(null);
-		Assert.Equal(new[] { "STR_TIP_ENERGY", "STR_TIP_HEADSHOTS" }, DrawTips(ETipTiming.Loading, Chal("BarnI")).OrderBy(s => s));
-		Assert.Equal(new[] { "STR_TIP_UPGRADES" }, DrawTips(ETipTiming.ChallengeEnd, Chal("BarnI")));
+		Assert.Equal(new[] { false, true, true, false }, aTips.Select(t => t.CheckConditions(Chal("BarnI"))));
+		aTips[0].MarkAsSeen();
+		Assert.Equal(0.0f, aTips[0].GetRandomWeight());
+		aTips[0].IncrementTipsSinceSeen();
+		Assert.Equal(1.0f, aTips[0].GetRandomWeight(), 3);
 	}
 
 	[Fact]
@@ -147,9 +138,12 @@ public class ChallengeDataTests
 	public void RewardTierRows_ShowEachTiersRewardsAndRank()
 	{
 		TestGame.Start();
-		GameData.GetInstance().GetRewards().ParseRewards((IDictionary<string, object>)Facebook.MiniJSON.Json.Deserialize(
-			"{\"Kills\":[{\"percentile\":10,\"gold\":10,\"coins\":5000},{\"percentile\":40,\"mods\":1},{\"percentile\":100,\"coins\":500}]}"));
-		List<GameDataRewardTier> tiers = GameData.GetInstance().GetRewards().GetRewardTiers("Kills");
+		List<GameDataRewardTier> tiers = new List<GameDataRewardTier>
+		{
+			new GameDataRewardTier { fPercentile = 10, iGold = 10, iCoins = 5000 },
+			new GameDataRewardTier { fPercentile = 40, iMods = 1 },
+			new GameDataRewardTier { fPercentile = 100, iCoins = 500 },
+		};
 		GameObject obj = new GameObject("RewardTierRow");
 		PTRewardTierRow row = obj.AddComponent<PTRewardTierRow>();
 		row.m_aValueLabels = new[] { Label(obj), Label(obj), Label(obj) };

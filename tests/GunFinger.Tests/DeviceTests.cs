@@ -53,17 +53,14 @@ public class DeviceTests
 	public void J34_LowMemoryWarning_AnalyticsAtMostOnceAMinute()
 	{
 		TestGame.Start();
-		MemoryManager().SendMessage("ReceivedMemoryWarning", "low");
-		MemoryManager().SendMessage("ReceivedMemoryWarning", "low");
-		PTAnalytics.Event warning = PTAnalytics.GetLoggedEvents().Single(e => e.m_strName == "S_LowMemory");
-		Assert.Equal(SystemInfo.systemMemorySize.ToString(), warning.m_dictParameters["DeviceMemoryMB"]);
-		Assert.Contains("MB", warning.m_dictParameters["MemoryUsed"]);
+		Action warn = () => MemoryManager().SendMessage("ReceivedMemoryWarning", "low");
+		string strWarning = Assert.Single(TestGame.Logged(() => { warn(); warn(); }), l => l.StartsWith("Analytics: S_LowMemory "));
+		Assert.Matches(" MemoryUsed=.* MB DeviceMemoryMB=" + SystemInfo.systemMemorySize + "$", strWarning);
 
 		// A minute goes by.
 		FieldInfo last = typeof(PTMemoryManager).GetField("s_TimeLastWarningFlagged", BindingFlags.Static | BindingFlags.NonPublic);
 		last.SetValue(null, DateTime.Now.AddMinutes(-1.1));
-		MemoryManager().SendMessage("ReceivedMemoryWarning", "low");
-		Assert.Equal(2, PTAnalytics.GetLoggedEvents().Count(e => e.m_strName == "S_LowMemory"));
+		Assert.Single(TestGame.Logged(warn), l => l.StartsWith("Analytics: S_LowMemory "));
 		Assert.Empty(Host.s_aExceptions);
 	}
 

@@ -31,19 +31,23 @@ public class HudTests
 		}
 	}
 
-	static GameObject Reticle(Type type)
+	// A reticle on the HUD as its prefab holds it, put up at a point.
+	static HUDCrosshair Reticle(HUD hud, Type type, Vector3 vPos)
 	{
-		GameObject prefab = new GameObject(type.Name);
-		prefab.SetActive(false);
-		UISprite sprite = Child(prefab, "Sprite").AddComponent<UISprite>(), other = Child(prefab, "Other").AddComponent<UISprite>();
-		switch (prefab.AddComponent(type))
+		GameObject go = Child(hud.Get3DRoot(), type.Name);
+		go.SetActive(false);
+		UISprite sprite = Child(go, "Sprite").AddComponent<UISprite>(), other = Child(go, "Other").AddComponent<UISprite>();
+		HUDCrosshair crosshair = (HUDCrosshair)go.AddComponent(type);
+		switch (crosshair)
 		{
 			case HUDCrosshair_Basic basic: basic.CrosshairSprite = sprite; basic.InnerSprite = other; break;
 			case HUDCrosshair_Shotgun shotgun: shotgun.CrosshairSprite = sprite; shotgun.Corners = new[] { other }; break;
 			case HUDCrosshair_MachineGun mg: mg.SpritesToAlpha = new[] { sprite }; mg.RotationOrigin = sprite.gameObject; mg.DashesOrigin = other.gameObject; break;
 			case HUDCrosshair_BulletHole hole: hole.BulletHoleSprite = sprite; break;
 		}
-		return prefab;
+		go.SetActive(true);
+		crosshair.UpdateState(vPos, 1.0f);
+		return crosshair;
 	}
 
 	[Theory]
@@ -53,14 +57,13 @@ public class HudTests
 	public void J39_Crosshair_FollowsUpdateState_FadesAndGoesWhenNoLongerUpdated(Type type)
 	{
 		HUD hud = Build();
-		HUDCrosshair crosshair = hud.GetCrosshairManager().AddCrosshair(Reticle(type), new Vector3(10, 20, 0));
+		HUDCrosshair crosshair = Reticle(hud, type, new Vector3(10, 20, 0));
 		UISprite sprite = crosshair.GetComponentInChildren<UISprite>();
 		for (int i = 1; i <= 10; i++)
 		{
 			crosshair.UpdateState(new Vector3(10 + i, 20, 0), 0.0f);
 			Host.Frame(0.02f);
 		}
-		Assert.Same(hud.Get3DRoot().transform, crosshair.transform.parent);
 		Assert.Equal(new Vector3(20, 20, 0), crosshair.transform.localPosition);
 		Assert.Equal(1.0f, sprite.alpha, 2);
 		Run(0.1f);
@@ -75,7 +78,7 @@ public class HudTests
 	public void J39_BulletHole_FadesOutInHalfASecond()
 	{
 		HUD hud = Build();
-		HUDCrosshair hole = hud.GetCrosshairManager().AddCrosshair(Reticle(typeof(HUDCrosshair_BulletHole)), new Vector3(5, 5, 0));
+		HUDCrosshair hole = Reticle(hud, typeof(HUDCrosshair_BulletHole), new Vector3(5, 5, 0));
 		Run(0.26f);
 		Assert.Equal(new Vector3(5, 5, 0), hole.transform.localPosition);
 		Assert.Equal(0.48f, hole.GetComponentInChildren<UISprite>().alpha, 2);
@@ -91,11 +94,16 @@ public class HudTests
 		prefab.SetActive(false);
 		prefab.AddComponent<HUDScoreFloater>().m_LabelObj = Child(prefab, "Label");
 		prefab.transform.GetChild(0).gameObject.AddComponent<UILabel>();
-		hud.m_ScoreFloaterPrefab = prefab;
-		HUDScoreFloater floater = hud.ShowScoreFloater(new Vector3(1, 0, 5), "+100");
+		PTPool pool = PTPoolManager.GetPool(prefab, 8, hud.Get3DRoot().transform);
+		Func<Vector3, string, HUDScoreFloater> show = (vWorldPos, strText) =>
+		{
+			HUDScoreFloater shown = pool.Alloc(Vector3.zero, Quaternion.identity).GetComponent<HUDScoreFloater>();
+			shown.Init(vWorldPos, strText);
+			return shown;
+		};
+		HUDScoreFloater floater = show(new Vector3(1, 0, 5), "+100");
 		UILabel label = floater.m_LabelObj.GetComponent<UILabel>();
 		Assert.Equal("+100", label.text);
-		Assert.Same(hud.Get3DRoot().transform, floater.transform.parent);
 		Assert.Equal(124.7f, floater.transform.localPosition.x, 0);
 		Assert.Equal(0.0f, floater.transform.localPosition.y, 1);
 		Run(0.5f);
@@ -103,12 +111,12 @@ public class HudTests
 		Assert.Equal(1.0f, label.alpha, 2);
 		Run(0.25f);
 		Assert.Equal(0.5f, label.alpha, 1);
-		HUDScoreFloater other = hud.ShowScoreFloater(new Vector3(0, 0, 5), "+50");
+		HUDScoreFloater other = show(new Vector3(0, 0, 5), "+50");
 		Assert.NotSame(floater, other);
 		Run(0.3f);
 		Assert.False(floater.gameObject.activeSelf);
 		Assert.True(other.gameObject.activeSelf);
-		Assert.Same(floater, hud.ShowScoreFloater(new Vector3(0, 0, 5), "+10"));
+		Assert.Same(floater, show(new Vector3(0, 0, 5), "+10"));
 		Assert.Equal("+10", label.text);
 		Assert.Empty(Host.s_aExceptions);
 	}

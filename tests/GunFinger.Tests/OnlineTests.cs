@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -96,12 +97,19 @@ public class OnlineTests
 		Assert.True(button.m_ButtonHighlighted.activeSelf);
 	}
 
-	static void ShowSnippet(string strID)
+	// The snippet a challenge unlocks, as the map shows it once the challenges up to it are cleared.
+	static void ShowSnippet(string strUnlockedBy)
 	{
 		TestGame.Start();
-		UIScreen_Interstitial.GetInstance().Setup(GameData.GetInstance().FindDialogSnippet(strID));
-		UIScreenManager.GetInstance().ActivateScreen("Interstitial", EUIScreenActivate.Normal);
-		TestGame.Frames(45);
+		foreach (string strID in new[] { "BarnI", "BarnII", "BarnIII" }.TakeWhile(s => s != strUnlockedBy))
+		{
+			GameData.GetInstance().FindChallengeByID(strID, false).SkipChallenge();
+			TestGame.DismissSnippets();
+		}
+		GameData.GetInstance().FindChallengeByID(strUnlockedBy, false).SkipChallenge();
+		TestGame.Player().SetNewGame(false);
+		TestGame.Tap("StartButtonPressed");
+		Assert.Equal("Interstitial", TestGame.Screen());
 	}
 
 	[Fact]
@@ -126,17 +134,18 @@ public class OnlineTests
 		TestGame.Tap("ContinueButtonPressed");
 		Assert.Equal("ChallengeMap", TestGame.Screen());
 		TestGame.Restart();
-		Assert.True(GameData.GetInstance().FindDialogSnippet("FacebookConnect").IsSeen());
+		TestGame.Tap("StartButtonPressed");
+		Assert.Equal("ChallengeMap", TestGame.Screen());
 		Assert.Empty(Host.s_aExceptions);
 	}
 
 	[Theory]
-	[InlineData("WeaponMods", "ContinueButtonPressed", "WeaponSelect")]
-	[InlineData("OnlineChallenges_NeverPlayed", "ContinueButtonPressed", "OnlineChallenges")]
-	[InlineData("FacebookConnect", "Escape", "ChallengeMap")]
-	public void Interstitial_LastPageLeadsOn(string strSnippet, string strButton, string strScreen)
+	[InlineData("BarnI", "ContinueButtonPressed", "WeaponSelect")]
+	[InlineData("BarnIII", "ContinueButtonPressed", "OnlineChallenges")]
+	[InlineData("BarnII", "Escape", "ChallengeMap")]
+	public void Interstitial_LastPageLeadsOn(string strUnlockedBy, string strButton, string strScreen)
 	{
-		ShowSnippet(strSnippet);
+		ShowSnippet(strUnlockedBy);
 		TestGame.Tap(strButton);
 		Assert.Equal(strScreen, TestGame.Screen());
 	}
@@ -146,7 +155,7 @@ public class OnlineTests
 	[InlineData(false)]
 	public void Interstitial_FacebookSnippetContinuesOnceLoggedIn(bool bLoginSucceeds)
 	{
-		ShowSnippet("FacebookConnect");
+		ShowSnippet("BarnII");
 		FB.s_LoginHandler = strScope =>
 		{
 			if (bLoginSucceeds)

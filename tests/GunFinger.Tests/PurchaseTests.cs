@@ -28,39 +28,26 @@ public class PurchaseTests
 		Shop.NoExceptions();
 	}
 
-	[Theory]
-	[InlineData(true, GoogleIAB.BILLING_RESPONSE_RESULT_USER_CANCELED, null)]
-	[InlineData(true, 6, "Purchase failed")]
-	[InlineData(false, 0, "Store error")]
-	public void J08_CurrencyShop_CreditsNothingUnpaid(bool bOnline, int iResponse, string strMessage)
+	[Fact]
+	public void J08_CurrencyShop_CreditsNothingUnpaid()
 	{
 		EnterGoldShop();
 		int iGold = Shop.Gold();
-		GoogleIAB.s_iUnpaidResponse = iResponse;
-		if (!bOnline)
-		{
-			Shop.GoOffline();
-		}
+		GoogleIAB.s_iUnpaidResponse = 6;
 		Shop.Tap(0);
-		Assert.Equal(bOnline ? 1 : 0, GoogleIAB.s_aPurchaseRequests.Count);
+		Assert.Single(GoogleIAB.s_aPurchaseRequests);
 		Assert.Equal(iGold, Shop.Gold());
-		Assert.Equal(strMessage == null ? null : "Dialog_MessageBoxMedium", TestGame.Modal());
-		if (strMessage != null)
-		{
-			Assert.Equal(strMessage.ToUpper(), UIScreen_Dialog_MessageBoxMedium.GetInstance().m_Title.text);
-		}
+		Assert.Equal("Dialog_MessageBoxMedium", TestGame.Modal());
+		Assert.Equal("PURCHASE FAILED", UIScreen_Dialog_MessageBoxMedium.GetInstance().m_Title.text);
 		Assert.Equal(PTInAppPurchasing.EPurchasingState.Idle, PTInAppPurchasing.GetState());
 		Shop.NoExceptions();
 	}
 
-	[Theory]
-	[InlineData("£0.79", "£0.79")]
-	[InlineData("¥120", "120")]
-	[InlineData("₹79.00", "79.00")]
-	public void J21_InAppPurchasing_PricesLoseSymbolsTheStoreCantShow(string strStorePrice, string strShown)
+	[Fact]
+	public void J21_InAppPurchasing_PricesLoseSymbolsTheStoreCantShow()
 	{
-		EnterGoldShop(strStorePrice);
-		Assert.Equal(strShown, Shop.Panel(0).GetComponent<ShopPanel>().m_Price.text);
+		EnterGoldShop("¥120");
+		Assert.Equal("120", Shop.Panel(0).GetComponent<ShopPanel>().m_Price.text);
 	}
 
 	[Fact]

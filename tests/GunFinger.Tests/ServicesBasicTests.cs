@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -50,28 +48,19 @@ public class ServicesBasicTests
 	public void J33_PTLog_ModulePrefixFunctionNameAndModuleSwitch()
 	{
 		TestGame.Start();
-		StringWriter log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		Host.s_bQuietLog = false;
-		try
-		{
-			PTLog.Log("one", "Store");
-			new PTLogEnabler("Store", false);
-			PTLog.Log("two", "Store");
-			PTLog.Log("three", "Ads", "Show");
-			PTLog.Enable(true, false, false);
-			PTLog.Log("four", "Ads");
-			PTLog.Enable(false);
-			PTLog.Log("five");
-		}
-		finally
-		{
-			Console.SetOut(console);
-			Host.s_bQuietLog = true;
-		}
-		Assert.Equal(new[] { "Store: ServicesBasicTests.J33_PTLog_ModulePrefixFunctionNameAndModuleSwitch() one", "Ads: Show() three", "four", "" },
-			log.ToString().Replace("\r", "").Split('\n'));
+		Assert.Equal(new[] { "Store: ServicesBasicTests.LogFive() one", "Ads: Show() three", "four", "" }, TestGame.Logged(LogFive));
+	}
+
+	static void LogFive()
+	{
+		PTLog.Log("one", "Store");
+		new PTLogEnabler("Store", false);
+		PTLog.Log("two", "Store");
+		PTLog.Log("three", "Ads", "Show");
+		PTLog.Enable(true, false, false);
+		PTLog.Log("four", "Ads");
+		PTLog.Enable(false);
+		PTLog.Log("five");
 	}
 
 	[Fact]

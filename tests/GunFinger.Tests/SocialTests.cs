@@ -18,9 +18,10 @@ public class SocialTests
 		FB.s_AppRequestHandler = call => new FBResult(strInviteAnswer);
 	}
 
-	static string LastAnalytics(string strEvent)
+	// The last analytics event of that name the game logged while it did a thing.
+	static string LastAnalytics(string strEvent, System.Action act)
 	{
-		return PTAnalytics.GetLoggedEvents().Last(e => e.m_strName == strEvent).m_dictParameters["Result"];
+		return TestGame.Logged(act).Last(l => l.StartsWith("Analytics: " + strEvent + " "));
 	}
 
 	[Fact]
@@ -29,14 +30,13 @@ public class SocialTests
 		TestGame.Start();
 		FacebookAnswers(true);
 		TestGame.Tap("OptionsButtonPressed");
-		TestGame.Tap("FBInvitePressed");
+		Assert.EndsWith(" Result=Success", LastAnalytics("S_FacebookPublishScore", () => TestGame.Tap("FBInvitePressed")));
 		Assert.True(PTFacebook.IsLoggedIn());
 		Assert.Equal("user_friends, publish_actions", FB.s_aLoginScopes.Single());
 		Assert.Equal("Ann", PTFacebookInterface.GetInstance().GetUserName());
 		Assert.True(PTAchievements.GetInstance().GetAchievement("Achievement_WellConnected").IsUnlocked());
 		FB.ApiCall post = FB.s_aApiCalls.Single(c => c.m_sQuery.StartsWith("/v2.0/me/scores"));
 		Assert.Equal(TestGame.Player().GetHighestLevelUnlocked().ToString(), post.m_FormData["score"]);
-		Assert.Equal("Success", LastAnalytics("S_FacebookPublishScore"));
 
 		int iGold = TestGame.Player().GetCurrentCurrency(ECurrencyType.Gold);
 		TestGame.Tap("FBInvitePressed");
@@ -61,19 +61,17 @@ public class SocialTests
 	{
 		TestGame.Start();
 		FacebookAnswers(false);
-		PTFacebook.Login(b => Assert.Fail("no callback on a failed login"));
+		Assert.EndsWith(" Result=Error", LastAnalytics("S_FacebookLogin", () => PTFacebook.Login(b => Assert.Fail("no callback on a failed login"))));
 		Assert.False(PTFacebook.IsLoggedIn());
 		Assert.False(PTAchievements.GetInstance().GetAchievement("Achievement_WellConnected").IsUnlocked());
-		Assert.Equal("Error", LastAnalytics("S_FacebookLogin"));
 
 		bool bCalledBack = false;
 		FacebookAnswers(true, "{\"cancelled\":true}");
 		PTFacebook.Login(b => bCalledBack = b);
 		Assert.True(bCalledBack);
 		int iGold = TestGame.Player().GetCurrentCurrency(ECurrencyType.Gold);
-		PTFacebook.InviteFriends();
+		Assert.Contains(" Result=Cancelled", LastAnalytics("S_FacebookInvite", PTFacebook.InviteFriends));
 		Assert.Equal(iGold, TestGame.Player().GetCurrentCurrency(ECurrencyType.Gold));
-		Assert.Equal("Cancelled", LastAnalytics("S_FacebookInvite"));
 	}
 
 	[Fact]
@@ -83,9 +81,8 @@ public class SocialTests
 		FacebookAnswers(true);
 		FB.s_FeedHandler = call => new FBResult("{\"id\":\"post1\"}");
 		PTFacebook.Login(null);
-		PTFacebook.ShareOnFeed();
+		Assert.EndsWith(" Result=Success", LastAnalytics("S_FacebookShare", PTFacebook.ShareOnFeed));
 		Assert.Equal(Text.Get("STR_FACEBOOK_SHARECAPTION"), FB.s_aFeeds.Single().m_sLinkCaption);
-		Assert.Equal("Success", LastAnalytics("S_FacebookShare"));
 	}
 
 	[Fact]
@@ -115,8 +112,7 @@ public class SocialTests
 		TestGame.Start();
 		PlayGameServices.s_AuthenticateHandler = () => GPGManager.RaiseAuthenticationFailed("sign-in cancelled");
 		TestGame.Tap("OptionsButtonPressed");
-		TestGame.Tap("GPConnectPressed");
-		Assert.Equal("GPGServices", PTAnalytics.GetLoggedEvents().Last(e => e.m_strName == "S_Connection").m_dictParameters["Service"]);
+		Assert.Contains(" Service=GPGServices Action=", LastAnalytics("S_Connection", () => TestGame.Tap("GPConnectPressed")));
 		PTLeaderboards.SubmitScore("TotalZombieKills", 120);
 		Assert.Empty(PlayGameServices.s_aSubmittedScores);
 		GameData.GetInstance().Save();

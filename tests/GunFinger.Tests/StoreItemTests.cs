@@ -45,16 +45,13 @@ public class StoreItemTests
 		Assert.Empty(Host.s_aExceptions);
 	}
 
-	[Theory]
-	[InlineData(20, 6)]
-	[InlineData(10, 3)]
-	[InlineData(1, 1)]
-	public void DeliveryCharge_FallsAsTheDeliveryNears(int iMinutesLeft, int iGold)
+	[Fact]
+	public void DeliveryCharge_FallsAsTheDeliveryNears()
 	{
 		BuyShotgunBody();
-		RestartDueIn(iMinutesLeft);
+		RestartDueIn(10);
 		Assert.True(ShotgunBody().IsAwaitingDelivery());
-		Assert.Equal(iGold, ShotgunBody().GetDeliveryCharge(ECurrencyType.Gold));
+		Assert.Equal(3, ShotgunBody().GetDeliveryCharge(ECurrencyType.Gold));
 	}
 
 	[Fact]

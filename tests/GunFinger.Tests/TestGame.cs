@@ -108,6 +108,25 @@ static class TestGame
 		}
 	}
 
+	// What the game writes to the console (analytics events among it) while it does a thing, line by line.
+	public static string[] Logged(Action act)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		Host.s_bQuietLog = false;
+		try
+		{
+			act();
+		}
+		finally
+		{
+			Console.SetOut(console);
+			Host.s_bQuietLog = true;
+		}
+		return log.ToString().Replace("\r", "").Split('\n');
+	}
+
 	public static GameDataPlayer Player()
 	{
 		return GameData.GetInstance().GetPlayerData();
