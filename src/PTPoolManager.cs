@@ -19,12 +19,6 @@ public static class PTPoolManager
 	}
 
 	//-------------------------------------------------------------------------------
-	public static GameObject Alloc(GameObject prefab, Vector3 vPos, Quaternion rot)
-	{
-		return GetPool(prefab).Alloc(vPos, rot);
-	}
-
-	//-------------------------------------------------------------------------------
 	public static void ReturnToPool(GameObject go)
 	{
 		PTPoolable poolable = go.GetComponent<PTPoolable>();

@@ -1,20 +1,13 @@
 // Stand-in for the Google Play OBB downloader plugin (GooglePlayDownloader, global namespace), written for this project:
 // the expansion-file downloader behind PTDownloadOBB.
 // Controls: GooglePlayDownloader.s_strExpansionFilePath (external storage path; null = no external storage),
-//   s_strMainOBBPath (path of the main OBB when present; null = missing), s_iFetchCount (FetchOBB calls recorded); Reset().
+//   s_strMainOBBPath (path of the main OBB when present; null = missing), s_iFetchCount (FetchOBB calls recorded).
 //   A run sets the first two with GUNFINGER_OBB_STORAGE and GUNFINGER_OBB_MAIN (unset: no storage, no OBB).
 public static class GooglePlayDownloader
 {
 	public static string s_strExpansionFilePath = System.Environment.GetEnvironmentVariable("GUNFINGER_OBB_STORAGE");
 	public static string s_strMainOBBPath = System.Environment.GetEnvironmentVariable("GUNFINGER_OBB_MAIN");
 	public static int s_iFetchCount = 0;
-
-	public static void Reset()
-	{
-		s_strExpansionFilePath = null;
-		s_strMainOBBPath = null;
-		s_iFetchCount = 0;
-	}
 
 	public static string GetExpansionFilePath()
 	{
