@@ -449,11 +449,12 @@ public static partial class FrontEndScene
 	// "X(Clone)" or "XTemplate(Clone)" becomes X1, X2... among its siblings (the shop panels Panel1..., the perks PerkItem1...).
 	static void NameClones()
 	{
-		foreach (Transform t in AllTransforms().Where(t => t.name.EndsWith("(Clone)")))
+		List<Transform> aAll = AllTransforms();
+		foreach (Transform t in aAll.Where(t => t.name.EndsWith("(Clone)")))
 		{
 			string strBase = t.name.Substring(0, t.name.Length - "(Clone)".Length);
 			strBase = strBase.EndsWith("Template") ? strBase.Substring(0, strBase.Length - "Template".Length) : strBase;
-			IEnumerable<string> aSiblings = (t.parent != null) ? t.parent.Cast<Transform>().Select(c => c.name) : AllTransforms().Where(r => r.parent == null).Select(r => r.name);
+			IEnumerable<string> aSiblings = (t.parent != null) ? t.parent.Cast<Transform>().Select(c => c.name) : aAll.Where(r => r.parent == null).Select(r => r.name);
 			int iIndex = 1;
 			while (aSiblings.Contains(strBase + iIndex))
 			{

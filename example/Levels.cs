@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -110,7 +111,8 @@ public static partial class FrontEndScene
 			sb.AppendLine("Mission: " + GameData.GetInstance().GetCurrentChallenge().GetID() + (game.IsPaused() ? " (paused)" : " (running)") + ", perks: "
 				+ string.Join(", ", Enumerable.Range(0, (int)EPerk.Count).Where(i => hud.GetPerkCount((EPerk)i) > 0).Select(i => perks.GetPerk((EPerk)i).GetName() + " x" + hud.GetPerkCount((EPerk)i))));
 		}
-		sb.AppendLine("Buttons: " + string.Join(", ", AllTransforms().Where(t => t.gameObject.activeInHierarchy && !UnderScreen(t) && t.GetComponents<MonoBehaviour>().Any(IsButton)).Select(t => t.name)));
-		DescribeLabels(sb, AllTransforms().Where(t => !UnderScreen(t)).Select(t => t.GetComponent<UILabel>()).Where(l => l != null && l.gameObject.activeInHierarchy));
+		List<Transform> aOutside = AllTransforms().Where(t => t.gameObject.activeInHierarchy && !UnderScreen(t)).ToList();
+		sb.AppendLine("Buttons: " + string.Join(", ", aOutside.Where(t => t.GetComponents<MonoBehaviour>().Any(IsButton)).Select(t => t.name)));
+		DescribeLabels(sb, aOutside.Select(t => t.GetComponent<UILabel>()).Where(l => l != null));
 	}
 }
