@@ -1,5 +1,5 @@
 // The daily challenge: its name and the time left today. Play makes it the current challenge and starts it as the
-// challenge details' Play does; the mission and its perk select follow.
+// challenge details' Play does, once the gold a replay costs is there; the mission and its perk select follow.
 public class UIScreen_DailyChallenge : UIScreen
 {
 	public UILabel m_NameLabel;
@@ -25,7 +25,12 @@ public class UIScreen_DailyChallenge : UIScreen
 	{
 		GameDataChallenge chal = GameData.GetInstance().GetDailyData().GetChallenge();
 		Energy energy = GameData.GetInstance().GetEnergy();
-		if (energy.GetCurrentEnergy() >= chal.GetEnergyCost())
+		int iGoldCost = chal.GetGoldCost();
+		if (GameData.GetInstance().GetPlayerData().GetCurrentCurrency(ECurrencyType.Gold) < iGoldCost)
+		{
+			PTPurchaseHelper.NotEnoughPrompt(ECurrencyType.Gold, iGoldCost);
+		}
+		else if (energy.GetCurrentEnergy() >= chal.GetEnergyCost())
 		{
 			Globals.SetNextLevel(chal);
 			m_ScreenManager.ActivateScreen(null, EUIScreenActivate.ExitUI);

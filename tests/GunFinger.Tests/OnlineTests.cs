@@ -36,6 +36,33 @@ public class OnlineTests
 		Assert.Empty(Host.s_aExceptions);
 	}
 
+	// A replay the same day costs gold: Continue spends it, and without it Play prompts for more and loads nothing.
+	[Fact]
+	public void DailyReplay_CostsGold_AndPromptsWithoutIt()
+	{
+		Online.Start();
+		GameDataPlayer player = TestGame.Player();
+		player.SetCurrentCurrency(ECurrencyType.Gold, 15);
+		TestGame.Tap("StartButtonPressed");
+		foreach (int iGoldLeft in new[] { 15, 5 })
+		{
+			TestGame.Tap("OnlineChallenges");
+			TestGame.Tap("OnlineChallengePanel_DailyChallenge");
+			MissionTests.PlayToPerkSelect(null);
+			TestGame.Tap("ContinueButtonPressed");
+			Assert.Equal(iGoldLeft, player.GetCurrentCurrency(ECurrencyType.Gold));
+			TestGame.Reload();
+			player.SetCurrentCurrency(ECurrencyType.Gold, 15);
+		}
+		TestGame.Tap("OnlineChallenges");
+		TestGame.Tap("OnlineChallengePanel_DailyChallenge");
+		player.SetCurrentCurrency(ECurrencyType.Gold, 5);
+		TestGame.Tap("PlayButtonPressed");
+		Assert.Equal("GetMoreCurrency", TestGame.Modal());
+		Assert.Equal("DailyChallenge", TestGame.Screen());
+		Assert.Equal(5, player.GetCurrentCurrency(ECurrencyType.Gold));
+	}
+
 	[Theory]
 	[InlineData("2026-01-02T00:05:00Z", "STR_ONLINECHALLENGES_PROCESSINGRESULTS")]
 	[InlineData(null, "STR_ONLINECHALLENGE_NOTAVAILABLE")]
