@@ -143,11 +143,12 @@ public static partial class FrontEndScene
 		return root;
 	}
 
-	// The front-end level loaded again: the scene goes, the app's managers and every static stay.
-	public static GameObject Reload()
+	// The front-end level loaded again, as on the way back from a mission: the scene goes, the app's managers and every
+	// static stay.
+	public static void Reload()
 	{
-		Host.UnloadScene();
-		return BuildFrontEnd();
+		Application.LoadLevel("FrontEnd");
+		LoadLevel();
 	}
 
 	static GameObject BuildFrontEnd()
