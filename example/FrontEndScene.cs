@@ -85,6 +85,9 @@ public static partial class FrontEndScene
 		{ "UIScreen_WeaponDetails.m_PreviewAvailablePanel",	"PreviewBuyButtonPressed" },
 		{ "UIScreen_Dialog_PerkSelect.Button_LetsGo",		"ContinueButtonPressed" },
 		{ "UIScreen_Dialog_PerkSelect.Button_OhNo",			"ContinueButtonPressed" },
+		{ "FrontEndUpgradeButton.m_Button",					"UpgradeButtonPressed" },
+		{ "UIScreen_ScanForPriorityMissions.m_OKButton",	"OKButtonPressed" },
+		{ "UIScreen_ScanForPriorityMissions.m_ScanButton",	"ScanButtonPressed" },
 	};
 
 	// Buttons a screen holds that no field names, wired to a method of the screen.
@@ -93,15 +96,43 @@ public static partial class FrontEndScene
 		{ "GetMoreCurrency",	new[] { "CancelButton", "CancelButtonPressed" } },
 	};
 
-	// Fields whose object sits under another field's object in the prefab (the deal's image button shows with the deal's
-	// elements, the panel's own image button with the standard ones).
-	static readonly Dictionary<string, string> s_FieldParents = new Dictionary<string, string>
+	// Fields whose objects sit under another field's object in the prefab, by "Owner.parent": what the code shows and
+	// hides as one panel (the deal's image button shows with the deal's elements, the panel's own image button with the
+	// standard ones).
+	static readonly Dictionary<string, string[]> s_FieldParents = new Dictionary<string, string[]>
 	{
-		{ "ShopDealPanel.m_Sprite",			"m_StandardElements" },
-		{ "ShopDealPanel.m_DealSprite",		"m_ImageButton" },
-		{ "ShopDealPanel.m_ImageButton",	"m_DealElements" },
-		{ "FPSCounter.label",				"parent" },
-		{ "FPSCounter.labelHeap",			"parent" },
+		{ "ShopDealPanel.m_StandardElements",	new[] { "m_Sprite" } },
+		{ "ShopDealPanel.m_ImageButton",		new[] { "m_DealSprite" } },
+		{ "ShopDealPanel.m_DealElements",		new[] { "m_ImageButton", "m_Price", "m_DealPrice", "m_ExpiryTimeLabel" } },
+		{ "ShopPanel.m_RoundSticker",			new[] { "m_StickerPercentage" } },
+		{ "ShopPanel.m_Ribbon",					new[] { "m_RibbonLabel" } },
+		{ "MiniShopPanel.m_RoundSticker",		new[] { "m_StickerPercentage" } },
+		{ "FPSCounter.parent",					new[] { "label", "labelHeap" } },
+		{ "UIScreen_WeaponDetails.m_ConfirmWeaponPurchseBox",	new[] { "m_ConfirmWeaponPurchaseTitle", "m_ConfirmWeaponPurchaseText" } },
+		{ "UIScreen_WeaponDetails.m_BuyUpgradeBox",				new[] { "m_CurrencyButton1", "m_CurrencyButton2", "m_CurrencyButtonSingle" } },
+		{ "UIScreen_WeaponDetails.m_CurrencyButton1",			new[] { "m_Currency1" } },
+		{ "UIScreen_WeaponDetails.m_CurrencyButton2",			new[] { "m_Currency2" } },
+		{ "UIScreen_WeaponDetails.m_CurrencyButtonSingle",		new[] { "m_CurrencySingle" } },
+		{ "UIScreen_WeaponDetails.m_DeliverUpgradeBox",			new[] { "m_CurrencyButtonDeliver" } },
+		{ "UIScreen_WeaponDetails.m_CurrencyButtonDeliver",		new[] { "m_CurrencyDeliver" } },
+		{ "UIScreen_WeaponDetails.m_BuyModBox",					new[] { "m_CurrencyMod", "m_CurrencyModCoins", "m_ModDescription" } },
+		{ "UIScreen_WeaponDetails.m_PreviewPanel",				new[] { "m_PreviewDescription", "m_PreviewDescriptionExtraPerk" } },
+		{ "UIScreen_WeaponDetails.m_PreviewOptions",			new[] { "m_PreviewAvailablePanel", "m_PreviewUnavailablePanel" } },
+		{ "UIScreen_WeaponDetails.m_PreviewAvailablePanel",		new[] { "m_PreviewAvailableText" } },
+		{ "UIScreen_WeaponDetails.m_PreviewUnavailablePanel",	new[] { "m_PreviewUnavailableText" } },
+		{ "UIScreen_Dialog_GetMoreCurrency.m_StatusOverlay",	new[] { "m_StatusText" } },
+		{ "UIScreen_ChallengeDetails.m_StoryPanel",				new[] { "m_StoryText", "m_StoryFace" } },
+		{ "UIScreen_ChallengeDetails.m_WeaponsPanel",			new[] { "m_WeaponsLabel" } },
+		{ "UIScreen_ChallengeDetails.m_RecommendedPanel",		new[] { "m_RecommendedText" } },
+		{ "UIScreen_ChallengeDetails.m_RequiredPanel",			new[] { "m_RequiredText", "m_RequiredStatLabel", "m_RequiredStatValue", "m_RequiredStatSprite" } },
+		{ "UIScreen_ChallengeDetails.m_RequiredPerkPanel",		new[] { "m_RequiredPerkText", "m_RequiredPerkIcon" } },
+		{ "UIScreen_ScanForPriorityMissions.m_BarPanel",		new[] { "m_ScanningBar", "m_ScanningLabel" } },
+		{ "UIScreen_ScanForPriorityMissions.m_ScanButton",		new[] { "m_ScanButtonText" } },
+		{ "UIScreen_ScanForPriorityMissions.m_OKButton",		new[] { "m_OKButtonText" } },
+		{ "UIScreen_Interstitial.m_Panel_Feature",				new[] { "m_Feature_Title", "m_Feature_BodyText", "m_Feature_Face", "m_Feature_BigPic" } },
+		{ "UIScreen_Interstitial.m_Panel_StoryL",				new[] { "m_StoryCharLeft_BodyText", "m_StoryCharLeft_Face" } },
+		{ "UIScreen_Interstitial.m_Panel_StoryR",				new[] { "m_StoryCharRight_BodyText", "m_StoryCharRight_Face" } },
+		{ "UIScreen_Interstitial.m_ButtonSet_ContinueAndAction",	new[] { "m_ActionButtonText" } },
 	};
 
 	// Components that the scene holds beside another one (the scroll views the screens look up carry their anchor).
@@ -115,6 +146,7 @@ public static partial class FrontEndScene
 	static readonly Dictionary<string, int> s_ArrayLengths = new Dictionary<string, int>
 	{
 		{ "m_aShopPanels", 2 },
+		{ "m_UpgradeButtons", 3 },
 	};
 
 	// A shop panel is its own image button (the parent of m_Sprite): a pack's panel buys it.
@@ -241,6 +273,7 @@ public static partial class FrontEndScene
 			}
 		}
 		Fill(screen, obj, root, 0);
+		Nest(screen);
 		return screen;
 	}
 
@@ -374,12 +407,21 @@ public static partial class FrontEndScene
 		if (iDepth < c_iMaxDepth && type.Assembly == s_GameAssembly)
 		{
 			Fill(comp, obj, root, iDepth + 1);
-			foreach (KeyValuePair<string, string> parent in s_FieldParents.Where(p => p.Key.StartsWith(type.Name + ".")))
-			{
-				Of(GetField(comp, parent.Key.Substring(type.Name.Length + 1))).transform.parent = Of(GetField(comp, parent.Value)).transform;
-			}
+			Nest(comp);
 		}
 		return comp;
+	}
+
+	static void Nest(Component comp)
+	{
+		string strType = comp.GetType().Name;
+		foreach (KeyValuePair<string, string[]> parent in s_FieldParents.Where(p => p.Key.StartsWith(strType + ".")))
+		{
+			foreach (string strChild in parent.Value)
+			{
+				Of(GetField(comp, strChild)).transform.parent = Of(GetField(comp, parent.Key.Substring(strType.Length + 1))).transform;
+			}
+		}
 	}
 
 	// A field of an abstract type (UITweener) gets the plainest concrete kind (TweenAlpha for tweeners).
@@ -473,7 +515,7 @@ public static partial class FrontEndScene
 	}
 
 	// A tap, as NGUI's touch reaches a button: a button object of that name under the current modal dialog, or else
-	// under the current screen, or else outside the screens (the HUD, the boot scene). The touch reaches the first active
+	// under the current screen; with neither up, outside the screens (the HUD, the boot scene). The touch reaches the first active
 	// button on or under that object, which gets OnClick; a hidden or disabled button takes no tap. A name that is no
 	// object: a public method of that name on the modal or screen, else its ButtonPressed. Escape is the hardware back
 	// key. Returns null, or why the tap reached nothing.
@@ -486,8 +528,8 @@ public static partial class FrontEndScene
 		}
 		UIScreenManager screenManager = UIScreenManager.GetInstance();
 		UIScreen screen = screenManager.GetCurrentModalDialog() ?? screenManager.GetCurrentScreen();
-		List<Transform> aNamed = ((screen != null) ? screen.GetComponentsInChildren<Transform>(true).ToList() : new List<Transform>())
-			.Concat(AllTransforms().Where(t => !UnderScreen(t))).Where(t => t.name == strName).ToList();
+		List<Transform> aNamed = ((screen != null) ? screen.GetComponentsInChildren<Transform>(true).Where(t => t != screen.transform) : AllTransforms().Where(t => !UnderScreen(t)))
+			.Where(t => t.name == strName).ToList();
 		if (aNamed.Any(t => t.GetComponentsInChildren<MonoBehaviour>(true).Any(IsButton)))
 		{
 			MonoBehaviour button = aNamed.SelectMany(t => t.GetComponentsInChildren<MonoBehaviour>()).FirstOrDefault(IsButton);

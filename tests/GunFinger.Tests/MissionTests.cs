@@ -164,7 +164,7 @@ public class MissionTests
 		OpenScan();
 		Assert.Contains("ScanButtonText: Scan now :GOLD:5", TestGame.Shown());
 		Assert.Contains("NextMissionTimer: 03:59:5", TestGame.Shown());
-		TestGame.Tap("ScanButtonPressed");
+		TestGame.Tap("ScanButton");
 		Assert.Equal(20, TestGame.Player().GetCurrentCurrency(ECurrencyType.Gold));
 		Assert.Contains("ScanningLabel: Scanning...", TestGame.Shown());
 		TestGame.Tap("Back");
@@ -172,7 +172,7 @@ public class MissionTests
 		Assert.Equal("ScanForPriorityMissions", TestGame.Modal());
 		Assert.Contains("ScanningLabel: Done", TestGame.Shown());
 		Assert.Equal(3, TestGame.Shown().Split("NameLabel: '").Length - 1);
-		TestGame.Tap("OKButtonPressed");
+		TestGame.Tap("OKButton");
 		Assert.Null(TestGame.Modal());
 		Assert.Contains("DescriptionLabel: Together, kill 1000 zombies!\n  GlobalProgressLabel: 250 / 1,000", TestGame.Shown());
 		Assert.Equal(3, TestGame.Shown().Split("Label: '").Length - 1);

@@ -185,7 +185,7 @@ public class ShopTests
 		{
 			TestGame.Tap("BarnII");
 			TestGame.Tap("UpgradeButtonPressed");
-			UIScreen_WeaponDetails.GetInstance().m_UpgradeButtons[0].gameObject.SendMessage("UpgradeButtonPressed");
+			TestGame.Tap("UpgradeButtons0");
 			TestGame.Tap("BuyButton1Pressed");
 		}
 		Assert.Equal("GetMoreCurrency", TestGame.Modal());

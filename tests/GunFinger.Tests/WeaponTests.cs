@@ -27,8 +27,7 @@ public class WeaponTests
 
 	static void TapUpgrade(int iButton)
 	{
-		Details().m_UpgradeButtons[iButton].gameObject.SendMessage("UpgradeButtonPressed");
-		TestGame.Frames(5);
+		TestGame.Tap("UpgradeButtons" + iButton);
 	}
 
 	[Fact]
