@@ -59,10 +59,10 @@ public class FPSCounter : MonoBehaviour
 	{
 		// Interval ended - update GUI text and start new interval
 		timeleft -= Time.deltaTime;
-		++frames;
 		
 		if (Time.deltaTime > 0f)
 		{
+			++frames;
 			accum += Time.timeScale/Time.deltaTime;
 		}
 		

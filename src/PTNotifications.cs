@@ -250,7 +250,7 @@ public class PTNotifications : MonoBehaviour
 	  
  	  if (GameData.GetInstance().IsSaveOutOfDate() == false)
  	  {
- 	  	GameData.GetInstance().Save();
+ 	  	PTAchievements.GetInstance().Save(); // the achievements (loaded from the save if not yet), then GameData.Save()
  	  	GameData.ConfirmSave();
  	  }
 	

@@ -98,6 +98,20 @@ public class AchievementTests
 	}
 
 	[Fact]
+	public void Achievements_CounterAndPendingKeptWhenThePlayerLeaves()
+	{
+		TestGame.Start();
+		(Get("Achievement_ZombieHunter") as Achievement_Counter).Increment(400);
+		(Get("Achievement_ZombieHunter") as Achievement_Counter).Increment(300);
+		Host.Pause(true);
+		TestGame.Restart();
+		Assert.Equal(70f, Get("Achievement_ZombieHunter").PercentComplete());
+		Assert.True(PTAchievements.GetInstance().m_bPendingOnlineNotifications);
+		SignInToGooglePlay();
+		Assert.False(PTAchievements.GetInstance().m_bPendingOnlineNotifications);
+	}
+
+	[Fact]
 	public void Achievements_ResetLocksAndSaves()
 	{
 		TestGame.Start();

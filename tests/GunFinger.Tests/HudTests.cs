@@ -291,7 +291,9 @@ public class HudTests
 		Assert.True(Gameplay.GetInstance().IsPaused());
 		Assert.Equal(0.0f, Time.timeScale);
 		Assert.True(hud.m_PausePanel.activeSelf);
-		TestGame.Tap("PauseButton");
+		Assert.Null(FrontEndScene.Tap("PauseButton"));
+		TestGame.Frames(30);
+		Assert.Equal("30", FPSCounter.GetInstance().label.text);
 		Assert.Equal(1.0f, Time.timeScale);
 		Assert.False(hud.m_PausePanel.activeSelf);
 		UIScreen_Dialog_MessageBox.GetInstance().ShowMessageBox("T", "B", EMessageBoxButtons.OkOnly, null, SoundManager.ESound.UI_Navigate);
