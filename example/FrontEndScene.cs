@@ -417,9 +417,10 @@ public static partial class FrontEndScene
 		string strType = comp.GetType().Name;
 		foreach (KeyValuePair<string, string[]> parent in s_FieldParents.Where(p => p.Key.StartsWith(strType + ".")))
 		{
+			Transform parentTransform = Of(GetField(comp, parent.Key.Substring(strType.Length + 1))).transform;
 			foreach (string strChild in parent.Value)
 			{
-				Of(GetField(comp, strChild)).transform.parent = Of(GetField(comp, parent.Key.Substring(strType.Length + 1))).transform;
+				Of(GetField(comp, strChild)).transform.parent = parentTransform;
 			}
 		}
 	}
@@ -515,10 +516,10 @@ public static partial class FrontEndScene
 	}
 
 	// A tap, as NGUI's touch reaches a button: a button object of that name under the current modal dialog, or else
-	// under the current screen; with neither up, outside the screens (the HUD, the boot scene). The touch reaches the first active
-	// button on or under that object, which gets OnClick; a hidden or disabled button takes no tap. A name that is no
-	// object: a public method of that name on the modal or screen, else its ButtonPressed. Escape is the hardware back
-	// key. Returns null, or why the tap reached nothing.
+	// under the current screen; with neither up, outside the screens (the HUD, the boot scene). The touch reaches the
+	// first active button on or under that object, which gets OnClick; a hidden or disabled button takes no tap. A name
+	// that is no object: a public method of that name on the modal or screen, else its ButtonPressed. Escape is the
+	// hardware back key. Returns null, or why the tap reached nothing.
 	public static string Tap(string strName)
 	{
 		if (strName == "Escape")
