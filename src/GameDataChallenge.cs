@@ -819,7 +819,7 @@ public class GameDataChallenge
 			m_iBestStars = 3;
 			m_iBestScore = m_Scoring.m_iThreeStarScore;
 
-			GameData.GetInstance().GetPlayerData().AddCurrency(ECurrencyType.Cash, m_iStarReward + m_iCompletionReward, true);
+			GameData.GetInstance().GetPlayerData().AddCurrency(ECurrencyType.Cash, GetStarReward() + GetCompletionReward(), true);
 
 			// award xp for 3 star, first completion
 			GameData.GetInstance().GetPlayerData().AwardXP(0, 10, 0, 3);
@@ -827,7 +827,7 @@ public class GameDataChallenge
 		else
 		{
 			// just award the first completion; it'll give the star reward
-			GameData.GetInstance().GetPlayerData().AddCurrency(ECurrencyType.Cash, m_iCompletionReward, true);
+			GameData.GetInstance().GetPlayerData().AddCurrency(ECurrencyType.Cash, GetCompletionReward(), true);
 
 			// award xp for 3 star, repeat completion
 			GameData.GetInstance().GetPlayerData().AwardXP(0, 10, 3, 3);

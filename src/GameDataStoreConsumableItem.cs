@@ -25,6 +25,7 @@ public class GameDataStoreConsumableItem : GameDataStoreItem
 		m_iQuantityPerPurchase = XmlUtil.GetInt(nodeConsumable, "Quantity", 1);
 
 		m_strDescription = XmlUtil.GetString(nodeConsumable, "Description", "-");
+		m_strCapacityFromUpgrade = XmlUtil.GetString(nodeConsumable, "CapacityFromUpgrade", null);
 	}
 
 	public override void ResetProgress()

@@ -111,8 +111,8 @@ public class GameDataStoreDelivery
 						{
 							strMessageID = string.Format("STR_NOTIFICATION_UPGRADEDELIVERED{0}", iRandomMsg2);
 							strMessageTitleID = Text.Get("STR_NOTIFICATION_AN_UPGRADEDELIVERED_T");
-							strMessage = string.Format(Text.Get(strMessageID), zitem.GetID());
-							strMessageBodyID = string.Format(Text.Get("STR_NOTIFICATION_AN_UPGRADEDELIVERED_B"), zitem.GetID());
+							strMessage = string.Format(Text.Get(strMessageID), zitem.GetName());
+							strMessageBodyID = string.Format(Text.Get("STR_NOTIFICATION_AN_UPGRADEDELIVERED_B"), zitem.GetName());
 						}
 					}
 

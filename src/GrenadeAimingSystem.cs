@@ -27,7 +27,7 @@ public class GrenadeAimingSystem
         float fBestCamScore = float.MaxValue;
         bool bHasCamPreferredShootable = false;
         
-        float fMinPixelDistToTarget = 175.0f / Screen.height * 640.0f;
+        float fMinPixelDistToTarget = 175.0f * Screen.height / 640.0f;
         
         Vector3 vScreenPos = Input.mousePosition;
         

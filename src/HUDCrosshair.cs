@@ -33,6 +33,7 @@ public class HUDCrosshair : MonoBehaviour
 	public virtual void UpdateState(Vector3 vPos, float fAnim)
 	{
 		this.transform.localPosition = vPos;
+		m_fLife = 1.0f;
 	}
 
 	//-------------------------------------------------------------------------------

@@ -14,6 +14,9 @@ public class HUDMiniDialogPopup : MonoBehaviour
 	// tween state
 	protected UITweener[]		m_aTweeners;
 
+	// the face material copy made by the last Show
+	protected Material			m_FaceMaterial;
+
 	public void Update()
 	{
 		if (!m_bVisible)
@@ -34,7 +37,8 @@ public class HUDMiniDialogPopup : MonoBehaviour
 
 		Material mat = new Material(m_FaceTexture.material);
 		mat.mainTexture = texCharFace;
-		m_FaceTexture.material = mat;
+		Destroy(m_FaceMaterial);
+		m_FaceTexture.material = m_FaceMaterial = mat;
 
 		m_bVisible = true;
 		Tween(true);

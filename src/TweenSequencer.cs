@@ -48,8 +48,11 @@ public class TweenSequencer : MonoBehaviour
 	public void Reset()
 	{
 		foreach ( GameObject tweenObj in m_TweenObjects ) {
-			CancelTweenRecursive( tweenObj, false );
-			tweenObj.SetActive( false );
+			if ( tweenObj != null )
+			{
+				CancelTweenRecursive( tweenObj, false );
+				tweenObj.SetActive( false );
+			}
 		}
 		
 		EnableLockedButtons( false );
@@ -171,7 +174,7 @@ public class TweenSequencer : MonoBehaviour
 			
 			// first delay before doing anything else
 			if ( m_fInitialDelay > 0.0f ) {
-				m_fInitialDelay -= Gameplay.GetInstance().GetUnpausableDeltaTime();
+				m_fInitialDelay -= Gameplay.GetInstance() ? Gameplay.GetInstance().GetUnpausableDeltaTime() : Time.deltaTime;
 				return;
 			}
 			
@@ -204,7 +207,7 @@ public class TweenSequencer : MonoBehaviour
 					m_iNext++;
 					
 					// skip invisible ones
-					while ( ( m_iNext != m_TweenObjects.Length ) && ( m_TweenObjects[ m_iNext ].transform.parent.gameObject.activeInHierarchy == false ) ) {
+					while ( ( m_iNext != m_TweenObjects.Length ) && ( m_TweenObjects[ m_iNext ] != null ) && ( m_TweenObjects[ m_iNext ].transform.parent.gameObject.activeInHierarchy == false ) ) {
 						m_iNext++;
 					}
 					
@@ -212,7 +215,7 @@ public class TweenSequencer : MonoBehaviour
 				}
 			}
 			
-			if ( m_iNext == m_TweenObjects.Length && !IsTweeningRecursive( m_TweenObjects[ m_iNext - 1 ] ) && !Input.GetMouseButton( 0 ) ) {
+			if ( m_iNext == m_TweenObjects.Length && ( m_TweenObjects[ m_iNext - 1 ] == null || !IsTweeningRecursive( m_TweenObjects[ m_iNext - 1 ] ) ) && !Input.GetMouseButton( 0 ) ) {
 				m_bActive = false;
 				EnableLockedButtons( true );
 				

@@ -54,6 +54,9 @@ public class ChallengeDataTests
 		GameData.GetInstance().PurchaseMade("Gold_0", false);
 		Assert.Equal(625 + 250, Chal("BarnI").GetAvailableReward());
 		Assert.Equal(1250, daily.GetCompletionReward());
+		int iCash = TestGame.Player().GetCurrentCurrency(ECurrencyType.Cash);
+		Chal("BarnI").SkipChallenge();
+		Assert.Equal(iCash + 625 + 375, TestGame.Player().GetCurrentCurrency(ECurrencyType.Cash));
 	}
 
 	[Fact]

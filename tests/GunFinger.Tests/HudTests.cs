@@ -75,6 +75,21 @@ public class HudTests
 	}
 
 	[Fact]
+	public void J39_Reticle_KeptUpByUpdateState_StaysUntilNoLongerUpdated()
+	{
+		HUD hud = Build();
+		HUDCrosshair crosshair = Reticle(hud, typeof(HUDCrosshair), Vector3.zero);
+		for (int i = 0; i < 75; i++)
+		{
+			crosshair.UpdateState(Vector3.zero, 1.0f);
+			Host.Frame(0.02f);
+		}
+		Assert.True(crosshair != null);
+		Run(1.02f);
+		Assert.True(crosshair == null);
+	}
+
+	[Fact]
 	public void J39_BulletHole_FadesOutInHalfASecond()
 	{
 		HUD hud = Build();
@@ -246,7 +261,8 @@ public class HudTests
 		Host.Frame(0.02f);
 		Vector3 vScreen = Gameplay.GetInstance().GetCamera().WorldToScreenPoint(zombie.transform.position);
 		GrenadeAimingSystem aim = new GrenadeAimingSystem();
-		Host.SetMouse(vScreen + new Vector3(60, 0, 0), false);
+		// a near miss snaps within 175 pixels of the target on a 640-pixel-high screen, 197 on this 720-pixel one
+		Host.SetMouse(vScreen + new Vector3(200, 0, 0), false);
 		aim.UpdateTarget();
 		Assert.Equal(zombie.transform.position, aim.m_vTarget);
 		Host.SetMouse(new Vector3(vScreen.x - 400, 0, 0), false);
@@ -307,7 +323,13 @@ public class HudTests
 
 	static TweenSequencer Sequencer(out GameObject[] aItems, out UIButton button)
 	{
-		GameObject go = Child(Build().Get3DRoot(), "Results");
+		return Sequencer(Build().Get3DRoot(), false, out aItems, out button);
+	}
+
+	// The items under a root; bNullEntry: the list ends with an empty entry.
+	static TweenSequencer Sequencer(GameObject root, bool bNullEntry, out GameObject[] aItems, out UIButton button)
+	{
+		GameObject go = Child(root, "Results");
 		aItems = new GameObject[3];
 		for (int i = 0; i < aItems.Length; i++)
 		{
@@ -319,7 +341,7 @@ public class HudTests
 		}
 		button = Child(go, "Continue").AddComponent<UIButton>();
 		TweenSequencer seq = go.AddComponent<TweenSequencer>();
-		seq.m_TweenObjects = aItems;
+		seq.m_TweenObjects = bNullEntry ? new[] { aItems[0], aItems[1], aItems[2], null } : aItems;
 		seq.m_ButtonsLockedDuringTween = new[] { button.gameObject };
 		Host.Frame(0.02f);
 		seq.Play();
@@ -346,6 +368,19 @@ public class HudTests
 		Assert.True(button.isEnabled);
 		Assert.True(seq.IsFinished());
 		Assert.False(seq.WasSkipped());
+	}
+
+	// On the front end there is no Gameplay; an empty entry in the list is passed over.
+	[Fact]
+	public void J45_TweenSequencer_WithoutGameplay_PassesAnEmptyEntry_ThenUnlocksTheButtons()
+	{
+		TestGame.Start();
+		TweenSequencer seq = Sequencer(UIScreenManager.GetInstance().GetCurrentScreen().gameObject, true, out GameObject[] aItems, out UIButton button);
+		Run(0.8f);
+		Assert.True(aItems[2].activeSelf);
+		Assert.True(button.isEnabled);
+		Assert.True(seq.IsFinished());
+		Assert.Empty(Host.s_aExceptions);
 	}
 
 	[Fact]
