@@ -30,12 +30,12 @@ public class OnlineChallengesButton : MonoBehaviour
     {
         //to cope with logging in on various screens, we need to check the login state every tick.
         bool bOnline = PTBackEnd.IsLoggedIn();
-        bool bLock = GameDataPlayer.IsLockedOut(EPlayerLockouts.OnlineChallenges);
+        bool bWasLockedOut = m_bLockedOut;
+        m_bLockedOut = GameDataPlayer.IsLockedOut(EPlayerLockouts.OnlineChallenges);
         m_bLockedOut = CheckWeaponMods();
         
-        if (bOnline != m_bOnline || m_bLockedOut != bLock)
+        if (bOnline != m_bOnline || m_bLockedOut != bWasLockedOut)
         {
-            m_bLockedOut = bLock;
             m_bOnline = bOnline;
             RefreshButtonState();
         }
@@ -113,6 +113,6 @@ public class OnlineChallengesButton : MonoBehaviour
 
     private bool CheckWeaponMods()
     {
-        return (!m_bLockedOut) ? !(GameData.GetInstance().GetPlayerData().GetCurrentCurrency(ECurrencyType.ModPoints) > s_iModPointsLockOut) : m_bLockedOut;
+        return (!m_bLockedOut) ? (GameData.GetInstance().GetPlayerData().GetCurrentCurrency(ECurrencyType.ModPoints) > s_iModPointsLockOut) : m_bLockedOut;
     }
 }

@@ -67,6 +67,8 @@ public class UIScreen_ChallengeDetails : UIScreen
 	private int m_iRaycastMask;
 	private GameDataWeaponRequirement m_WeaponReq;
 	private bool m_bHasRequirement;
+	private Material m_ChallengePicMaterial;	// the copies made by the last refresh
+	private Material m_StoryFaceMaterial;
 	
 	private static UIScreen_ChallengeDetails s_Instance = null;
 	
@@ -249,7 +251,9 @@ public class UIScreen_ChallengeDetails : UIScreen
 		m_ScreenManager.ActivateScreen( "ChallengeMap", EUIScreenActivate.Normal );
 		UIScreen_ChallengeMap.GetInstance().BeginUnlockSequence();
 		
-		WeaponDealManager.UpdateDeals( m_Challenge.GetWeapons()[ 0 ].m_eWeaponClass );
+		if ( m_Challenge.GetWeapons().Count > 0 ) {
+			WeaponDealManager.UpdateDeals( m_Challenge.GetWeapons()[ 0 ].m_eWeaponClass );
+		}
 
 		PTGlobalInfoBar.GetInstance().SetHighlightedEnergy( 0 );
 	}
@@ -281,7 +285,8 @@ public class UIScreen_ChallengeDetails : UIScreen
 		// load the face texture
 		Material mtl = new Material( m_StoryFace.material );
 		mtl.mainTexture = UIScreenManager.GetDialogCharacterTexture( chal.GetStoryCharacter(), false );
-		m_StoryFace.material = mtl;
+		Destroy( m_StoryFaceMaterial );
+		m_StoryFace.material = m_StoryFaceMaterial = mtl;
 		
 		m_StoryText.text = chal.GetStoryText();
 	}
@@ -389,7 +394,8 @@ public class UIScreen_ChallengeDetails : UIScreen
 		// load the image
 		Material mtl = new Material( m_ChallengePic.material );
 		mtl.mainTexture = UIScreenManager.GetChallengeInfoImage( chal.GetChallengePic() );
-		m_ChallengePic.material = mtl;
+		Destroy( m_ChallengePicMaterial );
+		m_ChallengePic.material = m_ChallengePicMaterial = mtl;
 
 		for ( int i = 0; i < 3; i++ ) {
 			bool bEarned = m_Challenge.GetBestStars() > i;

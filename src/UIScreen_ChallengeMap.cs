@@ -92,11 +92,12 @@ public class UIScreen_ChallengeMap : UIScreen
 	public override void Exit()
 	{
 		// finish an unlock sequence at once
-		foreach (GameDataChallenge chal in m_UnlockQueue)
+		GameDataChallenge[] aQueued = m_UnlockQueue.ToArray();
+		m_UnlockQueue.Clear();
+		foreach (GameDataChallenge chal in aQueued)
 		{
 			RefreshChallenge(chal);
 		}
-		m_UnlockQueue.Clear();
 	}
 
 	public override void ButtonPressed(string strButton)

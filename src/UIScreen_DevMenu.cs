@@ -383,6 +383,10 @@ public class UIScreen_DevMenu : UIScreen
 
         var gd = GameData.GetInstance();
         var challenge = gd.FindChallengeByID(resultBoxIDLabel.text, false);
+        if (challenge == null)
+        {
+            challenge = gd.FindChallengeByID(resultBoxIDLabel.text, true); // then by deleted ID.
+        }
         if (challenge != null)
         {
             challenge.SetUnlocked(true);

@@ -25,6 +25,7 @@ public class UIScreen_Interstitial : UIScreen {
 	int m_iCurrentPage;
 
 	bool m_bFacebook;
+	bool m_bUniqueMaterials;
 
 	float m_fTimeVisible;
 
@@ -40,12 +41,15 @@ public class UIScreen_Interstitial : UIScreen {
 	public void Setup(GameDataDialogSnippet snippet) {
 		s_bInterstitialActive = true;
 
-		// make these unique so different snippets can be individually tweened
+		// make these unique so different snippets can be individually tweened (once: the pages replace their own copies)
 		m_Snippet = snippet;
-		m_StoryCharLeft_Face.material = new Material(m_StoryCharLeft_Face.material);
-		m_StoryCharRight_Face.material = new Material(m_StoryCharRight_Face.material);
-		m_Feature_Face.material = new Material(m_Feature_Face.material);
-		m_Feature_BigPic.material = new Material(m_Feature_BigPic.material);
+		if (!m_bUniqueMaterials) {
+			m_bUniqueMaterials = true;
+			m_StoryCharLeft_Face.material = new Material(m_StoryCharLeft_Face.material);
+			m_StoryCharRight_Face.material = new Material(m_StoryCharRight_Face.material);
+			m_Feature_Face.material = new Material(m_Feature_Face.material);
+			m_Feature_BigPic.material = new Material(m_Feature_BigPic.material);
+		}
 
 		m_bFacebook = false;
 		if ((m_Snippet.HasAction()) && (m_Snippet.GetAction() == "FBConnect")) {
@@ -79,10 +83,12 @@ public class UIScreen_Interstitial : UIScreen {
 			// a Feature-style page has a title, character icon, image, and regular body text
 			Material m = new Material(m_Feature_Face.material);
 			m.mainTexture = UIScreenManager.GetDialogCharacterTexture(page.m_strCharacterIcon, true);
+			Destroy(m_Feature_Face.material);
 			m_Feature_Face.material = m;
 
 			Material m2 = new Material(m_Feature_BigPic.material);
 			m2.mainTexture = UIScreenManager.GetInterstitialImage(page.m_strBigImage);
+			Destroy(m_Feature_BigPic.material);
 			m_Feature_BigPic.material = m2;
 
 			m_Feature_Title.text = page.m_strTitle.ToUpper();
@@ -94,6 +100,7 @@ public class UIScreen_Interstitial : UIScreen {
 			// a StoryR-style page has a right-oriented character and icon, with mirrored text
 			Material m = new Material(m_StoryCharRight_Face.material);
 			m.mainTexture = UIScreenManager.GetDialogCharacterTexture(page.m_strCharacterIcon, false);
+			Destroy(m_StoryCharRight_Face.material);
 			m_StoryCharRight_Face.material = m;
 			m_StoryCharRight_BodyText.text = page.m_strBodyText;
 			NGUITools.SetActive(m_Panel_StoryR, true);
@@ -104,6 +111,7 @@ public class UIScreen_Interstitial : UIScreen {
 			// a StoryL-style page has a left-oriented character and icon, with mirrored text
 			Material m = new Material(m_StoryCharLeft_Face.material);
 			m.mainTexture = UIScreenManager.GetDialogCharacterTexture(page.m_strCharacterIcon, false);
+			Destroy(m_StoryCharLeft_Face.material);
 			m_StoryCharLeft_Face.material = m;
 			m_StoryCharLeft_BodyText.text = page.m_strBodyText;
 			NGUITools.SetActive(m_Panel_StoryL, true);

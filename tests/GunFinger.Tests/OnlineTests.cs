@@ -122,6 +122,12 @@ public class OnlineTests
 		Assert.True(PTBackEnd.IsLoggedIn());
 		Assert.False(button.m_Padlock.activeSelf);
 		Assert.True(button.m_ButtonHighlighted.activeSelf);
+
+		// more mod points than play can give locks the player out
+		TestGame.Player().SetCurrentCurrency(ECurrencyType.ModPoints, 1746);
+		TestGame.Frames(5);
+		Assert.True(button.m_Padlock.activeSelf);
+		Assert.True(button.m_ButtonGreyed.activeSelf);
 	}
 
 	// The snippet a challenge unlocks, as the map shows it once the challenges up to it are cleared.
