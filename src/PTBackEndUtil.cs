@@ -36,7 +36,8 @@ public class PTBackEndUtil {
 		if ( dict.ContainsKey( strKey ) )
 		{
 			object objType = dict[strKey];
-			return objType.ToString();
+			if( objType != null )
+				return objType.ToString();
 		}
 		return strDefault;		
 	}

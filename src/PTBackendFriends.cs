@@ -100,6 +100,11 @@ public class PTBackEndFriends
 
 	public void OnRecievedFriends(IDictionary<string, object> response)
 	{
+		if (response.ContainsKey("error"))
+		{
+			return;	// keep the friends of the last answer
+		}
+
 		m_FriendsByFurthestChallenge.Clear();
 		m_Friends.Clear();
 

@@ -60,10 +60,13 @@ public class PTGPGServicesManager {
 	
 	public void Authenticate( bool force = false ) {
 
-        //Special case: when called before initialisation (e.g. after the app has been in the background), initialise instead
+        //Special case: when called before initialisation (e.g. after the app has been in the background), initialise instead;
+        //a forced request still authenticates when initialising did not
         if (m_Initialised == false) {
             Initialise();
-            return;
+            if (!force || !m_Initialised || m_bAuthenticationAttempted) {
+                return;
+            }
         }
 
 		Debug.Log("PTGPGServicesManager.Authenticate()");

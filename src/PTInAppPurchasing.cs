@@ -157,7 +157,7 @@ public class PTInAppPurchasing : MonoBehaviour
 		}
 
 
-		if( iPackOffset > 0 )
+		if( iPackOffset > 0 && FoundIAPPack != null )
 		{
 			for( int i=1 ; i <= iPackOffset ; i++ )
 			{
@@ -437,9 +437,9 @@ public class PTInAppPurchasing : MonoBehaviour
 			{
 				PTStoreManager.s_PurchaseEndedDelegate( result, strMessage );
 			}
+
+			s_State = EPurchasingState.Idle;
 		}
-		
-		s_State = EPurchasingState.Idle;
 	}
 	
 	private static void PurchaseInProg()

@@ -19,9 +19,9 @@ public class PTLeaderboards : MonoBehaviour
 
 		// Initialise the leaderboard dictionary.
 		// This maps the name of each leaderboard to the appropriate identifier.
-		s_LeaderboardMapping.Add("TotalZombieKills", "YOUR_LEADERBOARD_ID_TOTAL_ZOMBIE_KILLS");
-		s_LeaderboardMapping.Add("TotalPointsScored", "YOUR_LEADERBOARD_ID_TOTAL_POINTS_SCORED");
-		s_LeaderboardMapping.Add("TotalMissionScore", "YOUR_LEADERBOARD_ID_TOTAL_MISSION_SCORE");
+		s_LeaderboardMapping["TotalZombieKills"] = "YOUR_LEADERBOARD_ID_TOTAL_ZOMBIE_KILLS";
+		s_LeaderboardMapping["TotalPointsScored"] = "YOUR_LEADERBOARD_ID_TOTAL_POINTS_SCORED";
+		s_LeaderboardMapping["TotalMissionScore"] = "YOUR_LEADERBOARD_ID_TOTAL_MISSION_SCORE";
 	}
 
 	public static void ShowLeaderboards()

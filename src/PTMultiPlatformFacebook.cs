@@ -61,6 +61,9 @@ public class PTMultiPlatformFacebook : PTFacebookInterface
             strResult = "Success";
         } else {
             Log ("login result: Error");
+            if (s_facebookLoginCallback != null) {
+                s_facebookLoginCallback (false);
+            }
             strResult = "Error";
         }
 
@@ -108,7 +111,7 @@ public class PTMultiPlatformFacebook : PTFacebookInterface
             var responseObject = Json.Deserialize (responseText) as System.Collections.IDictionary;
             
             // Fetch the name
-            if (responseObject.Contains ("name")) {
+            if (responseObject != null && responseObject.Contains ("name")) {
                 string strName = responseObject ["name"].ToString ();
                 SetUserName(strName);
             }
@@ -150,7 +153,7 @@ public class PTMultiPlatformFacebook : PTFacebookInterface
         // Default action.
         int cnt = 0;
 
-        Dictionary<string, object> responseData = Json.Deserialize (response.Text) as Dictionary<string, object>;
+        Dictionary<string, object> responseData = Json.Deserialize (response.Text) as Dictionary<string, object> ?? new Dictionary<string, object> ();
         string result = "Unknown";
         object obj;
         List<long> idList = new List<long> ();
@@ -230,13 +233,14 @@ public class PTMultiPlatformFacebook : PTFacebookInterface
         Log ("response text:" + response.Text);
         object responseData;
         string result = "Unknown";
+        Dictionary<string, object> responseObject = Json.Deserialize (response.Text) as Dictionary<string, object> ?? new Dictionary<string, object> ();
 
-        if ((Json.Deserialize (response.Text) as Dictionary<string, object>).TryGetValue ("cancelled", out responseData)) {
+        if (responseObject.TryGetValue ("cancelled", out responseData)) {
             Log ("dialog cancelled");
             RecordLogin (true);
             result = "Cancelled";
 
-        } else if ((Json.Deserialize (response.Text) as Dictionary<string, object>).TryGetValue ("id", out responseData)) {
+        } else if (responseObject.TryGetValue ("id", out responseData)) {
             Log ("response as json data: " + "id = " + responseData);
             RecordLogin (true);
             result = "Success";

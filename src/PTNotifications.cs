@@ -67,8 +67,9 @@ public class PTNotifications : MonoBehaviour
 
     PTBackEnd.GameSparksPushRegistrationRequest(deviceToken);
 
-    // Remove this listener as we have what we need
+    // Remove these listeners as we have what we need
     GoogleCloudMessagingManager.registrationSucceededEvent -= remoteRegistrationSucceededEvent;
+    GoogleCloudMessagingManager.registrationFailedEvent -= remoteRegistrationFailedEvent;
 
     // Store the token in the cache
     SetCachedDeviceToken(deviceToken);
@@ -78,8 +79,9 @@ public class PTNotifications : MonoBehaviour
   {
     Log ("remoteRegistrationFailed : " + error);
     
-    // Remove this listener as we have what we need
+    // Remove these listeners as we have what we need
     GoogleCloudMessagingManager.registrationFailedEvent -= remoteRegistrationFailedEvent;
+    GoogleCloudMessagingManager.registrationSucceededEvent -= remoteRegistrationSucceededEvent;
   }
 
   // Shows a custom pre-permission pop-up before the official push registration

@@ -181,6 +181,7 @@ internal class PTServerSettings : MonoBehaviour
 			}
 
         PTBackEnd.UpdateBackEndSupported(m_bFirstDownload);
+        m_bFirstDownload = false;
         PTAdvertising.OnServerSettingsDownloaded();
 
         m_bDownloading = false;

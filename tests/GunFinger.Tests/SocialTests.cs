@@ -61,7 +61,9 @@ public class SocialTests
 	{
 		TestGame.Start();
 		FacebookAnswers(false);
-		Assert.EndsWith(" Result=Error", LastAnalytics("S_FacebookLogin", () => PTFacebook.Login(b => Assert.Fail("no callback on a failed login"))));
+		bool? bLoginResult = null;
+		Assert.EndsWith(" Result=Error", LastAnalytics("S_FacebookLogin", () => PTFacebook.Login(b => bLoginResult = b)));
+		Assert.False(bLoginResult.Value);
 		Assert.False(PTFacebook.IsLoggedIn());
 		Assert.False(PTAchievements.GetInstance().GetAchievement("Achievement_WellConnected").IsUnlocked());
 
@@ -71,6 +73,11 @@ public class SocialTests
 		Assert.True(bCalledBack);
 		int iGold = TestGame.Player().GetCurrentCurrency(ECurrencyType.Gold);
 		Assert.Contains(" Result=Cancelled", LastAnalytics("S_FacebookInvite", PTFacebook.InviteFriends));
+		Assert.Equal(iGold, TestGame.Player().GetCurrentCurrency(ECurrencyType.Gold));
+
+		// an empty answer (the dialog failed): nobody invited, still logged
+		FacebookAnswers(true, "");
+		Assert.Contains(" Result=Unknown", LastAnalytics("S_FacebookInvite", PTFacebook.InviteFriends));
 		Assert.Equal(iGold, TestGame.Player().GetCurrentCurrency(ECurrencyType.Gold));
 	}
 
