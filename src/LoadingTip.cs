@@ -1,26 +1,6 @@
 using UnityEngine;
 using System.Linq;
 
-public struct PlayerLevel
-{
-	public int m_iXPDelta;
-	public int m_iBaseXP;
-	public int m_iGoldReward;
-	public int m_iMaxHP;
-	public int m_iNewWeaponTier;
-	public int m_iMaxCombo;
-	
-	public PlayerLevel( int iXPDelta, int iGoldReward, int iMaxCombo, int iMaxHP, int iNewWeaponTier )
-	{
-		m_iBaseXP = 0;
-		m_iXPDelta = iXPDelta;
-		m_iGoldReward = iGoldReward;
-		m_iMaxHP = iMaxHP;
-		m_iNewWeaponTier = iNewWeaponTier;
-		m_iMaxCombo = iMaxCombo;
-	}
-}
-
 public class LoadingTip
 {
 	public LoadingTip(string strTextID, string strCharPic, float fRandomWeight, ETipTrigger eTrigger, ETipTiming eTiming, string strChallenge)
@@ -128,51 +108,4 @@ public class LoadingTip
 	private ETipTiming			m_eTipTiming;
 	private string				m_strChallenge;
 	private int					m_iTipsSinceLastShown;
-}
-
-public class GameDataRewardTier
-{
-	public bool bShowFailure = true;
-	public float fPercentile;
-	public int iGold;
-	public int iCoins;
-	public int iMods;
-
-	public GameDataRewardTier()
-	{
-
-	}
-}
-
-public class GameDataPlayerLockout
-{
-	public GameDataPlayerLockout(string strChal)
-	{
-		m_strChallenge = strChal;
-		m_bUnlocked = false;
-		m_chal = GameData.GetInstance().FindChallengeByID(m_strChallenge, false);
-
-		DebugUtil.Assert(m_chal != null, "Can't find challenge '" + m_strChallenge + "'");
-	}
-
-	public void Refresh()
-	{
-		if (m_chal != null)
-		{
-			m_bUnlocked = (m_chal.GetBestStars() > 0) || m_chal == GameData.GetInstance().GetCurrentChallenge();
-		}
-	}
-
-	public bool IsLocked()
-	{
-		if (GameData.GetInstance().GetUnlockCheat())
-			return false;
-
-		return !m_bUnlocked;
-	}
-
-	private string m_strChallenge;
-	private GameDataChallenge m_chal;
-	private bool m_bUnlocked;
-
 }
