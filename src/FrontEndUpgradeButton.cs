@@ -71,7 +71,7 @@ public class FrontEndUpgradeButton : MonoBehaviour
 			}
 			
 			bool bSelected = UIScreen_WeaponDetails.GetInstance().GetSelectedUpgrade() == m_Upgrade;
-			bool m_bMaxed = m_Upgrade.GetCurrentLevel() >= m_Upgrade.GetNumLevels();
+			bool bMaxed = m_Upgrade.GetCurrentLevel() >= m_Upgrade.GetNumLevels();
 			bool bDelivery = m_Upgrade.IsAwaitingDelivery();
 
 			m_UpgradeBarPanel.SetActive(!bDelivery);
@@ -79,10 +79,10 @@ public class FrontEndUpgradeButton : MonoBehaviour
 
 
 
-			m_ButtonText.text = m_bMaxed ? Text.Get(m_strTextIDMaxed) : Text.Get(m_strTextIDNormal);
+			m_ButtonText.text = bMaxed ? Text.Get(m_strTextIDMaxed) : Text.Get(m_strTextIDNormal);
 			m_UpgradeBarBG.color = bSelected ? m_SelectedBarBGCol : m_DefaultBarBGCol;
-			m_ButtonBox.spriteName = m_bMaxed ? c_DisabledButtonBoxSprite : (bSelected ? c_SelectedButtonBoxSprite : c_DefaultButtonBoxSprite);
-			m_Button.isEnabled = m_bMaxed ? false : true;
+			m_ButtonBox.spriteName = bMaxed ? c_DisabledButtonBoxSprite : (bSelected ? c_SelectedButtonBoxSprite : c_DefaultButtonBoxSprite);
+			m_Button.isEnabled = !bMaxed;
 
 			// set up progress bar
 			m_UpgradeBar.numSegments = m_Upgrade.GetNumLevels();
@@ -95,7 +95,7 @@ public class FrontEndUpgradeButton : MonoBehaviour
 			}
 			else
 			{
-				bool bPreview = bSelected && !m_bMaxed;
+				bool bPreview = bSelected && !bMaxed;
 				m_UpgradeBar.focusLastLitSegment = bPreview;
 				m_UpgradeBar.fillAmount = m_Upgrade.GetCurrentLevel() + (m_UpgradeBar.focusLastLitSegment ? 1 : 0);
 			}

@@ -42,7 +42,7 @@ public class GameDataChallenge
 	List<GameDataChallengeGoal> m_Goals = new List<GameDataChallengeGoal>();
 	bool m_bDevOnly;
 	bool m_bUnlockedAtStart;
-	GameDataChallengeNewFeature newFeature = null;
+	GameDataChallengeNewFeature m_NewFeature = null;
 
 	// unlock stuff
 	int m_iEnergyCost = 1;
@@ -60,7 +60,7 @@ public class GameDataChallenge
 
 	List<GameDataWeaponRequirement> m_WeaponReqs = new List<GameDataWeaponRequirement>();
 
-	ResetProgressCallback resetProgresscallback = null;
+	ResetProgressCallback m_ResetProgressCallback = null;
 
 	// Methods -------
 
@@ -138,9 +138,9 @@ public class GameDataChallenge
 		m_iPreviousBestStars = 0;
 		m_iBestScore = 0;
 
-		if(resetProgresscallback != null)
+		if(m_ResetProgressCallback != null)
 		{
-			resetProgresscallback();
+			m_ResetProgressCallback();
 		}
 	}
 
@@ -330,10 +330,10 @@ public class GameDataChallenge
 	public void Load(string uniqueName)
 	{
 		string str = uniqueName + ".bNewlyUnlocked";
-		m_bNewlyUnlocked = (GameData.LoadInt(str, 0) == 0) ? false : true;
+		m_bNewlyUnlocked = GameData.LoadInt(str, 0) != 0;
 
 		str = uniqueName + ".bUnlocked";
-		m_bUnlocked = (GameData.LoadInt(str, 0) == 0) ? false : true;
+		m_bUnlocked = GameData.LoadInt(str, 0) != 0;
 
 		str = uniqueName + ".iBestStars";
 		m_iBestStars = GameData.LoadInt(str, 0);
@@ -617,7 +617,7 @@ public class GameDataChallenge
 	}
 	public string GetWeaponClassesString()
 	{
-		bool bF = true;
+		bool bFirst = true;
 		string str = "[None]";
 
 		// this should match GetWeaponName()
@@ -625,14 +625,14 @@ public class GameDataChallenge
 		{
 			string strWeaponName = GetWeaponClassName(cw.m_eWeaponClass);
 
-			if (bF)
+			if (bFirst)
 			{
 				str = strWeaponName;
-				bF = false;
+				bFirst = false;
 			}
 			else
 			{
-				str = str + ", " + strWeaponName;;
+				str = str + ", " + strWeaponName;
 			}
 		}
 		return str;
@@ -719,7 +719,7 @@ public class GameDataChallenge
 			int iLevel = GameData.GetInstance().GetPlayerData().GetCurrentLevel();
 
 			m_iCompletionReward = (int)GameDataLevelling.GetChallengeLevel(iLevel).m_fCompletionReward;
-			m_iCompletionReward = ((int)(m_iCompletionReward / 100)) * 100;
+			m_iCompletionReward = (m_iCompletionReward / 100) * 100;
 		}
 
 		if (GameData.GetInstance().IsSpecialAgent())
@@ -794,12 +794,11 @@ public class GameDataChallenge
 			// achievement
 			if (m_strAchievementUnlock != null)
 			{
-				object a = PTAchievements.GetInstance().GetAchievement(m_strAchievementUnlock);
-				Achievement_Binary b = a as Achievement_Binary;
+				Achievement_Binary achievement = PTAchievements.GetInstance().GetAchievement(m_strAchievementUnlock) as Achievement_Binary;
 
-				if (b != null)
+				if (achievement != null)
 				{
-					b.Unlock();
+					achievement.Unlock();
 				}
 			}
 
@@ -848,16 +847,16 @@ public class GameDataChallenge
 
 	public void SetResetProgressCallback(ResetProgressCallback callback)
 	{
-		resetProgresscallback = callback;
+		m_ResetProgressCallback = callback;
 	}
 
 	public GameDataChallengeNewFeature GetNewFeature()
 	{
-		return newFeature;
+		return m_NewFeature;
 	}
 
 	public void SetNewFeature(GameDataChallengeNewFeature newFeature)
 	{
-		this.newFeature = newFeature;
+		m_NewFeature = newFeature;
 	}
 }

@@ -88,35 +88,35 @@ public class GameDataStoreDelivery
 				//only notify if delivery is longer than 5 mins
 				if (m_iDeliveryTimeMins > 5)
 				{
-					int iRandomMsg = UnityEngine.Random.Range(1, 4); // 1-3
-					int iRandomMsg2 = UnityEngine.Random.Range(1, 7); // 1-6
+					int iRandomWeaponMsg = UnityEngine.Random.Range(1, 4); // 1-3
+					int iRandomUpgradeMsg = UnityEngine.Random.Range(1, 7); // 1-6
 
 					string strMessageID = null;
-					string strMessageTitleID = null;
-					string strMessageBodyID = null;
+					string strMessageTitle = null;
+					string strMessageBody = null;
 					string strMessage = null;
 
 					if (m_Item.GetItemType() == EStoreItemType.Weapon)
 					{
-						strMessageID = string.Format("STR_NOTIFICATION_WEAPONDELIVERED{0}", iRandomMsg);
-						strMessageTitleID = Text.Get("STR_NOTIFICATION_AN_WEAPONDELIVERED_T");
+						strMessageID = string.Format("STR_NOTIFICATION_WEAPONDELIVERED{0}", iRandomWeaponMsg);
+						strMessageTitle = Text.Get("STR_NOTIFICATION_AN_WEAPONDELIVERED_T");
 						strMessage = string.Format(Text.Get(strMessageID), m_Item.GetName());
-						strMessageBodyID = string.Format(Text.Get("STR_NOTIFICATION_AN_WEAPONDELIVERED_B"), m_Item.GetName());
+						strMessageBody = string.Format(Text.Get("STR_NOTIFICATION_AN_WEAPONDELIVERED_B"), m_Item.GetName());
 					}
 					else
 					{
-						GameDataStoreUpgradeItem zitem = m_Item as GameDataStoreUpgradeItem;
+						GameDataStoreUpgradeItem upgradeItem = m_Item as GameDataStoreUpgradeItem;
 						
-						if (zitem != null)
+						if (upgradeItem != null)
 						{
-							strMessageID = string.Format("STR_NOTIFICATION_UPGRADEDELIVERED{0}", iRandomMsg2);
-							strMessageTitleID = Text.Get("STR_NOTIFICATION_AN_UPGRADEDELIVERED_T");
-							strMessage = string.Format(Text.Get(strMessageID), zitem.GetName());
-							strMessageBodyID = string.Format(Text.Get("STR_NOTIFICATION_AN_UPGRADEDELIVERED_B"), zitem.GetName());
+							strMessageID = string.Format("STR_NOTIFICATION_UPGRADEDELIVERED{0}", iRandomUpgradeMsg);
+							strMessageTitle = Text.Get("STR_NOTIFICATION_AN_UPGRADEDELIVERED_T");
+							strMessage = string.Format(Text.Get(strMessageID), upgradeItem.GetName());
+							strMessageBody = string.Format(Text.Get("STR_NOTIFICATION_AN_UPGRADEDELIVERED_B"), upgradeItem.GetName());
 						}
 					}
 
-					PTNotifications.CreateNotification(strMessageTitleID, strMessageBodyID, m_DeliveryTime, localNotificationData, strMessage);
+					PTNotifications.CreateNotification(strMessageTitle, strMessageBody, m_DeliveryTime, localNotificationData, strMessage);
 				}
 			}
 			else
@@ -160,8 +160,7 @@ public class GameDataStoreDelivery
 			return System.TimeSpan.Zero;
 
 		SanityCheckDeliveryTime();
-		System.TimeSpan ts = m_DeliveryTime - PTServerTime.GetDeviceDateTime();
-		return ts;
+		return m_DeliveryTime - PTServerTime.GetDeviceDateTime();
 	}
 
 	public System.TimeSpan GetTotalDeliveryTime()

@@ -25,21 +25,21 @@ public class GlobalWPAchievementPanel : MonoBehaviour
 		}
 	}
 
-	public void SetAchievement(Achievement a)
+	public void SetAchievement(Achievement achievement)
 	{
-		bool bUnlocked = a.IsUnlocked();
-		m_NameLabel.text = a.GetName();
+		bool bUnlocked = achievement.IsUnlocked();
+		m_NameLabel.text = achievement.GetName();
 		if (m_DescLabel != null)
 		{
-			m_DescLabel.text = a.GetDescription();
+			m_DescLabel.text = achievement.GetDescription();
 		}
 		if (bUnlocked)
 		{
 			m_ValueLabel.text = Text.Get("STR_ACHI_UNLOCKED");
 		}
-		else if (a.IsIncremental())
+		else if (achievement.IsIncremental())
 		{
-			m_ValueLabel.text = Mathf.FloorToInt(a.PercentComplete()) + "%";
+			m_ValueLabel.text = Mathf.FloorToInt(achievement.PercentComplete()) + "%";
 		}
 		else
 		{

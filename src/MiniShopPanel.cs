@@ -20,13 +20,13 @@ public class MiniShopPanel : MonoBehaviour
 
     public void SetAsPurchaseItem( bool bStoreReachable, string strTitle, string strNumber, string strCost, string strTexture, string strGameIAPID, string strPercentage=null )
     {
-        //get a string for 'unavaliable'
-        string strUnavaliable = Text.Get("STR_SHOP_ITEMUNAVAILABLE");
+        //get a string for 'unavailable'
+        string strUnavailable = Text.Get("STR_SHOP_ITEMUNAVAILABLE");
 
         //set content
         if (m_Title != null && strTitle != null)
         {
-            m_Title.text = bStoreReachable ? strTitle : strUnavaliable;
+            m_Title.text = bStoreReachable ? strTitle : strUnavailable;
         }
         if (m_Number != null)
         {
@@ -42,7 +42,7 @@ public class MiniShopPanel : MonoBehaviour
 
         if (m_Price != null)
         {
-            m_Price.text = bStoreReachable ? strCost : strUnavaliable;
+            m_Price.text = bStoreReachable ? strCost : strUnavailable;
             m_Price.enabled = true;
         }
 

@@ -7,11 +7,10 @@ public class ShadowSetup : MonoBehaviour
 
 	private void Start()
 	{
-		Renderer[] array = UnityEngine.Object.FindObjectsOfType(typeof(Renderer)) as Renderer[];
-		Renderer[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		Renderer[] aRenderers = UnityEngine.Object.FindObjectsOfType(typeof(Renderer)) as Renderer[];
+		for (int i = 0; i < aRenderers.Length; i++)
 		{
-			Renderer renderer = array2[i];
+			Renderer renderer = aRenderers[i];
 			if (renderer.gameObject.tag != "DontDisableShadows")
 			{
 				renderer.castShadows = false;
@@ -20,16 +19,15 @@ public class ShadowSetup : MonoBehaviour
 		}
 		if (this.ShadowRecievers != null)
 		{
-			GameObject[] shadowRecievers = this.ShadowRecievers;
-			for (int j = 0; j < shadowRecievers.Length; j++)
+			for (int j = 0; j < this.ShadowRecievers.Length; j++)
 			{
-				GameObject gameObject = shadowRecievers[j];
-				if (gameObject != null)
+				GameObject receiver = this.ShadowRecievers[j];
+				if (receiver != null)
 				{
-					Renderer component = gameObject.GetComponent<Renderer>();
-					if (component != null)
+					Renderer rend = receiver.GetComponent<Renderer>();
+					if (rend != null)
 					{
-						component.receiveShadows = true;
+						rend.receiveShadows = true;
 					}
 				}
 			}

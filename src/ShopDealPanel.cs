@@ -59,7 +59,7 @@ public class ShopDealPanel : ShopPanel
     }
 
 	//Creates the prefab of a specific shop asset passed in and sets its rewards
-	private void SetMainGraphicFromPrefab(string Reward1, string Reward2, bool Button = false)
+	private void SetMainGraphicFromPrefab(string strCoinReward, string strGoldReward, bool Button = false)
 	{
 		if (m_ImageButton == null)
 		{
@@ -84,8 +84,8 @@ public class ShopDealPanel : ShopPanel
 			ShopPanelAssetOveride rewardControl = m_ItemGameObject.GetComponent<ShopPanelAssetOveride>();
 			if (rewardControl != null)
 			{
-				rewardControl.SetCoinReward(Reward1);
-				rewardControl.SetGoldReward(Reward2);
+				rewardControl.SetCoinReward(strCoinReward);
+				rewardControl.SetGoldReward(strGoldReward);
 				//set the button animation ignore list parent
 				rewardControl.SetButtonAnimationIgnoreListParent(m_ImageButton);
 			}

@@ -25,13 +25,13 @@ public class SpawnablePrefabTextureSwaps
 		}
 		for (int j = 0; j < 16; j++)
 		{
-			int num = SpawnablePrefabManager.TexSwapRNG.Range(0, count);
-			int num2 = SpawnablePrefabManager.TexSwapRNG.Range(0, count);
-			if (num != num2)
+			int iIndexA = SpawnablePrefabManager.TexSwapRNG.Range(0, count);
+			int iIndexB = SpawnablePrefabManager.TexSwapRNG.Range(0, count);
+			if (iIndexA != iIndexB)
 			{
-				Texture texture = this.m_aShuffledTextures[num];
-				this.m_aShuffledTextures[num] = this.m_aShuffledTextures[num2];
-				this.m_aShuffledTextures[num2] = texture;
+				Texture texture = this.m_aShuffledTextures[iIndexA];
+				this.m_aShuffledTextures[iIndexA] = this.m_aShuffledTextures[iIndexB];
+				this.m_aShuffledTextures[iIndexB] = texture;
 			}
 		}
 		this.m_iNextTexture = 0;
