@@ -1,4 +1,4 @@
-// Where a HUD mini dialog sits; src names no member.
+// Where a HUD mini dialog sits.
 public enum EMiniDialogPosition
 {
 }

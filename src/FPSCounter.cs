@@ -24,7 +24,7 @@ public class FPSCounter : MonoBehaviour
 
         if(!label)
         {
-            PTLog.Log("FPSCounter needs a UILabel!", null, null);
+            PTLog.Log("FPSCounter needs a UILabel!");
             enabled = false;
             return;
         }
@@ -33,11 +33,11 @@ public class FPSCounter : MonoBehaviour
 
         if (Globals.IsFPSCountEnabled())
         {
-            PTLog.Log("FPSCount ENABLED", null, null);
+            PTLog.Log("FPSCount ENABLED");
         }
         else
         {
-            PTLog.Log("FPSCount DISABLED", null, null);
+            PTLog.Log("FPSCount DISABLED");
             SetEnabled(false);
         }
     }
@@ -98,7 +98,7 @@ public class FPSCounter : MonoBehaviour
         if (Profiler.usedHeapSize != m_uUsedHeapSize && labelHeap != null)
         {
             m_uUsedHeapSize = Profiler.usedHeapSize;
-            float fSizeInMB = ((float)m_uUsedHeapSize) / ((float)1024 * (float)1024);
+            float fSizeInMB = ((float)m_uUsedHeapSize) / (1024f * 1024f);
             labelHeap.text = string.Format("{0:F1}MB", fSizeInMB);
         }
 	}

@@ -76,8 +76,7 @@ public class FrontEndScrollViewAnchor : MonoBehaviour
 				if( m_bResizeY )
 				{
 					// resize vertically
-					float f = m_UIRoot.manualHeight;
-					range.w = f - m_fYMargin*2;
+					range.w = m_UIRoot.manualHeight - m_fYMargin*2;
 				}
 
 				range.z = requiredWidth;

@@ -108,8 +108,7 @@ public class Grenade : PTPoolable
 		
 		DebugUtil.Assert(c < 0.0f, "Velocity calc failed, can't hit target, initial y-speed is too low!");
 		
-		float sqrt1 = -Mathf.Sqrt(-c);
-		float v2 = sqrt1;
+		float v2 = -Mathf.Sqrt(-c);
 		
 		float t2 = (v2 - v1) / gravity;
 		

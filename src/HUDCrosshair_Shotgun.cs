@@ -85,8 +85,6 @@ public class HUDCrosshair_Shotgun : HUDCrosshair
 			{
 				Corners[i].alpha = m_fLife * m_fAlpha;
 
-				Vector3 vCornerScale = Corners[i].gameObject.transform.localScale;
-				vCornerScale.x = -vCornerScale.x;
 				Corners[i].gameObject.transform.localScale = fCornerScale * m_aOriginalCornerScale[i];
 				Corners[i].gameObject.transform.localRotation = rot;
 			}

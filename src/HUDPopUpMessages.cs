@@ -108,9 +108,9 @@ public class HUDPopUpMessages
 					scale = MathUtil.Lerp(0.5f, 1.0f, fade);
 		        }
 					// pop in with a bounce
-		        if (currentMessage.fTimer > 1.5f - c_fPopUpFadeInTime)
+		        if (currentMessage.fTimer > HUDPopUpMessage.c_fDuration - c_fPopUpFadeInTime)
 				{
-					float fade = (1.5f - currentMessage.fTimer) / c_fPopUpFadeInTime;
+					float fade = (HUDPopUpMessage.c_fDuration - currentMessage.fTimer) / c_fPopUpFadeInTime;
 					alpha = fade;
 					scale = MathUtil.BounceIn(fade);
 				}

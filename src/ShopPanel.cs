@@ -143,9 +143,7 @@ public class ShopPanel : MonoBehaviour
 	void SetMainGraphicFromPrefab(string strRibbonText, string strStickerText)
 	{
 
-		Transform parent = null;
-
-		parent = m_Sprite.transform.parent;
+		Transform parent = m_Sprite.transform.parent;
 		
 		if( m_ItemPrefab != null && parent != null)
 		{

@@ -23,8 +23,7 @@ public class SpawnablePrefab
 		this.strName = Path.GetFileName(def.ResourceFileName);
 		this.strResourceFileName = def.ResourceFileName;
 		this.iNumToPreInstantiate = def.NumToPreInstantiate;
-		UnityEngine.Object loadedObject = Resources.Load(path) as GameObject;
-		this.prefab = (loadedObject as GameObject);
+		this.prefab = Resources.Load(path) as GameObject;
 		DebugUtil.Assert(this.prefab != null, "Failed to load '" + path + "'!");
 		foreach (PTSpawnablePrefabTextureSwapper swapper in def.TextureSwappers)
 		{
@@ -34,7 +33,7 @@ public class SpawnablePrefab
 			{
 				if (PerformanceManager.GetGPUPerfLevel() >= swapTexture.MinimumSpecToLoad)
 				{
-					PTLog.Log("Texture swap [" + swapTexture.ResourceFileName + "] loaded", "SpawnablePrefabManager", null);
+					PTLog.Log("Texture swap [" + swapTexture.ResourceFileName + "] loaded", "SpawnablePrefabManager");
 					path = "SpawnablePrefabs/" + swapper.TexturePath + "/" + swapTexture.ResourceFileName;
 					Texture texture = Resources.Load(path) as Texture;
 					DebugUtil.Assert(texture != null, "Failed to load texture swap '" + path + "'");
@@ -43,7 +42,7 @@ public class SpawnablePrefab
 				}
 				else
 				{
-					PTLog.Log("Texture swap [" + swapTexture.ResourceFileName + "] NOT loaded", "SpawnablePrefabManager", null);
+					PTLog.Log("Texture swap [" + swapTexture.ResourceFileName + "] NOT loaded", "SpawnablePrefabManager");
 				}
 			}
 			this.textureSwaps.Add(spawnablePrefabTextureSwaps);

@@ -5,8 +5,7 @@ public class WeaponEntryOrder: IComparer <WeaponEntry>
 {
 	public int Compare(WeaponEntry x, WeaponEntry y)
 	{
-		int result = x.m_priority.CompareTo(y.m_priority);
-		return result;
+		return x.m_priority.CompareTo(y.m_priority);
 	}
 }
 
