@@ -30,20 +30,20 @@ public class UIScreen_CurrencyShop : UIScreen_PanelBase
                 strSpecialOfferTitle = strSpecialOfferTitle.ToUpper();
            
 			
-			IAPItem iapI = PTInAppPurchasing.GetIAPItem( sProductId );
+			IAPItem iapItem = PTInAppPurchasing.GetIAPItem( sProductId );
 
-			string strNumber = Text.Currency(iapI.Value, iapI.Type, true);
+			string strNumber = Text.Currency(iapItem.Value, iapItem.Type, true);
             string sPrice = PTInAppPurchasing.GetProductFormattedPrice( sProductId );
             string strRibbonText = null;
-            if (iapI.RibbonTextID != null)
+            if (iapItem.RibbonTextID != null)
             {
-                strRibbonText = Text.Get(iapI.RibbonTextID);
+                strRibbonText = Text.Get(iapItem.RibbonTextID);
             }
 
             string strPercentageText = null;
-            if (iapI.DiscountPercentageID != null)
+            if (iapItem.DiscountPercentageID != null)
             {
-                strPercentageText = Text.Get(iapI.DiscountPercentageID);
+                strPercentageText = Text.Get(iapItem.DiscountPercentageID);
             }
 
             panel.SetAsPurchaseItem(strSpecialOfferTitle, strNumber, sPrice, sProductId, sProductId, strPercentageText, strRibbonText);
