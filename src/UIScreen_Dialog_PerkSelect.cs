@@ -196,9 +196,9 @@ public class UIScreen_Dialog_PerkSelect : UIScreen
 	// ----------------------------------------------------------------------------------------------------------
 	public override void Exit()
 	{
-		foreach (GameObject grift in m_PerkGridItems)
+		foreach (GameObject gridItem in m_PerkGridItems)
 		{
-			GameObject.Destroy(grift);
+			GameObject.Destroy(gridItem);
 		}
 		m_PerkGridItems.Clear();
 	}
@@ -266,9 +266,9 @@ public class UIScreen_Dialog_PerkSelect : UIScreen
 	// ----------------------------------------------------------------------
 	public void Refresh()
 	{
-		foreach (GameObject grift in m_PerkGridItems)
+		foreach (GameObject gridItem in m_PerkGridItems)
 		{
-			PerkPanel pp = grift.GetComponent<PerkPanel>();
+			PerkPanel pp = gridItem.GetComponent<PerkPanel>();
 			if (pp != null)
 			{
 				pp.Refresh();

@@ -86,10 +86,10 @@ public class UIScreen_Interstitial : UIScreen {
 			Destroy(m_Feature_Face.material);
 			m_Feature_Face.material = m;
 
-			Material m2 = new Material(m_Feature_BigPic.material);
-			m2.mainTexture = UIScreenManager.GetInterstitialImage(page.m_strBigImage);
+			Material bigPicMaterial = new Material(m_Feature_BigPic.material);
+			bigPicMaterial.mainTexture = UIScreenManager.GetInterstitialImage(page.m_strBigImage);
 			Destroy(m_Feature_BigPic.material);
-			m_Feature_BigPic.material = m2;
+			m_Feature_BigPic.material = bigPicMaterial;
 
 			m_Feature_Title.text = page.m_strTitle.ToUpper();
 			m_Feature_BodyText.text = page.m_strBodyText;

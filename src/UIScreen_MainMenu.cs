@@ -19,7 +19,7 @@ public class UIScreen_MainMenu : UIScreen
 	private static bool s_bAutoFacebookLogin = false;
 	private static bool s_bFlaggedOutOfDateSave = false;
 	protected bool m_bReturningFromOptions = false;
-	private bool m_CheckForNewVersion = false;
+	private bool m_bCheckedForNewVersion = false;
 
 	// Currency awarded for an out of date save
 	private int coinsAwarded;
@@ -192,10 +192,10 @@ public class UIScreen_MainMenu : UIScreen
 			s_bAutoFacebookLogin = true;
 		}
 
-		if (!m_CheckForNewVersion)
+		if (!m_bCheckedForNewVersion)
 		{
 			NewVersionAvailableDialog.NewVersionDialogCreation();
-			m_CheckForNewVersion = true;
+			m_bCheckedForNewVersion = true;
 		}
 	}
 
@@ -293,7 +293,7 @@ public class UIScreen_MainMenu : UIScreen
 
 	private int CalculateAwardedCoins(int playerLevel)
 	{
-		return (int)(10000 * ((double)playerLevel * 1.5 ));
+		return (int)(10000 * (playerLevel * 1.5 ));
 	}
 
 	private int CalculateAwardedGold(int playerLevel)

@@ -133,9 +133,9 @@ public class UIScreen_RefillEnergy : UIScreen
 		}
 	}
 
-	private void ShowVungleOption(bool ios_android)
+	private void ShowVungleOption(bool bShow)
 	{
-		if(ios_android)
+		if(bShow)
 		{
 			m_VungleOption.SetActive(true);
 			UnityEngine.Vector3 vPos = m_OrigMoreStaminaRootPos;
@@ -240,11 +240,11 @@ public class UIScreen_RefillEnergy : UIScreen
 			
 			if (player.GetCurrentCurrency (ECurrencyType.Gold) >= GameData.GetInstance ().GetEnergy ().GetRefillCostGold ())
 			{
-				string sButtonA = Text.Get ("STR_ENERGYREFILL_CONFIRM").ToUpper ();
-				string sButtonB = string.Format (Text.Get ("STR_ENERGYREFILL_CONFIRM_MESSAGE"), Text.Currency (GameData.GetInstance ().GetEnergy ().GetRefillCostGold (), ECurrencyType.Gold, true));
+				string sTitle = Text.Get ("STR_ENERGYREFILL_CONFIRM").ToUpper ();
+				string sMessage = string.Format (Text.Get ("STR_ENERGYREFILL_CONFIRM_MESSAGE"), Text.Currency (GameData.GetInstance ().GetEnergy ().GetRefillCostGold (), ECurrencyType.Gold, true));
 
-				UIScreen_Dialog_MessageBoxMedium.GetInstance ().Setup (sButtonA, 
-				                                                       sButtonB,
+				UIScreen_Dialog_MessageBoxMedium.GetInstance ().Setup (sTitle, 
+				                                                       sMessage,
 				                                                       true, true,
 				                                                       PurchaseEnergyOkCallback,
 				                                                       null);
@@ -260,20 +260,20 @@ public class UIScreen_RefillEnergy : UIScreen
 
 	private void DoEnergyFullPopup()
 	{
-		string sButtonA = Text.Get ("STR_ENERGYFULL").ToUpper ();
-		string sButtonB = null;
+		string sTitle = Text.Get ("STR_ENERGYFULL").ToUpper ();
+		string sMessage = null;
 
 		if (GameData.GetInstance ().IsSpecialAgent ())
 		{
-			sButtonB = Text.Get ("STR_ENERGYFULL_MESSAGE");
+			sMessage = Text.Get ("STR_ENERGYFULL_MESSAGE");
 		}
 		else
 		{
-			sButtonB = Text.Get ("STR_ENERGYFULL_MESSAGEUPSELL");
+			sMessage = Text.Get ("STR_ENERGYFULL_MESSAGEUPSELL");
 		}
 
-		UIScreen_Dialog_MessageBoxMedium.GetInstance ().Setup (sButtonA, 
-		                                                       sButtonB,
+		UIScreen_Dialog_MessageBoxMedium.GetInstance ().Setup (sTitle, 
+		                                                       sMessage,
 		                                                       true, true,
 		                                                       null,
 		                                                       null);

@@ -63,12 +63,12 @@ public class UIScreen_WPAchievements : UIScreen
 
     private void PopulateScores()
     {
-        GlobalWPAchievementPanel p = m_AchievementPanelList[0].GetComponent<GlobalWPAchievementPanel>();
-        p.SetScore(Text.Get("STR_ACHI_TOTALSCORE"), GetTotalScore(), "TotalScore");
+        GlobalWPAchievementPanel totalScorePanel = m_AchievementPanelList[0].GetComponent<GlobalWPAchievementPanel>();
+        totalScorePanel.SetScore(Text.Get("STR_ACHI_TOTALSCORE"), GetTotalScore(), "TotalScore");
         NGUITools.SetActive(m_AchievementPanelList[0], true);
 
-        GlobalWPAchievementPanel p2 = m_AchievementPanelList[1].GetComponent<GlobalWPAchievementPanel>();
-        p2.SetScore(Text.Get("STR_ACHI_ZOMBIESKILLED"), GetZombiesKilled(), "TotalZombiesKilled");
+        GlobalWPAchievementPanel zombiesKilledPanel = m_AchievementPanelList[1].GetComponent<GlobalWPAchievementPanel>();
+        zombiesKilledPanel.SetScore(Text.Get("STR_ACHI_ZOMBIESKILLED"), GetZombiesKilled(), "TotalZombiesKilled");
         NGUITools.SetActive(m_AchievementPanelList[1], true);
     }
 

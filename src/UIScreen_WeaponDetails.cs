@@ -565,9 +565,9 @@ public class UIScreen_WeaponDetails : UIScreen {
 				GameDataStoreUpgradeItem upgClip = m_UpgradeButtons[1].GetUpgrade();
 				GameDataStoreUpgradeItem upgSights = m_UpgradeButtons[2].GetUpgrade();
 				
-				int iLevel1 = upgBody != null ? upgBody.GetCurrentLevel() : 0;
-				int iLevel2 = upgClip != null ? upgClip.GetCurrentLevel() : 0;
-				int iLevel3 = upgSights != null ? upgSights.GetCurrentLevel() : 0;
+				int iBodyLevel = upgBody != null ? upgBody.GetCurrentLevel() : 0;
+				int iClipLevel = upgClip != null ? upgClip.GetCurrentLevel() : 0;
+				int iSightsLevel = upgSights != null ? upgSights.GetCurrentLevel() : 0;
 
 				//because we don't want to show the upgrade apply and then be
 				//taken away again until you confirm it
@@ -575,18 +575,18 @@ public class UIScreen_WeaponDetails : UIScreen {
 				//current one
 				if( m_SelectedUpgrade == upgBody )
 				{
-					iLevel1++;
+					iBodyLevel++;
 				}
 				if( m_SelectedUpgrade == upgClip )
 				{
-					iLevel2++;
+					iClipLevel++;
 				}
 				if( m_SelectedUpgrade == upgSights )
 				{
-					iLevel3++;
+					iSightsLevel++;
 				}
 			
-				gunModel.ApplyUpgradeLevels( iLevel1, iLevel2, iLevel3 );
+				gunModel.ApplyUpgradeLevels( iBodyLevel, iClipLevel, iSightsLevel );
 				
 				//Recentre
 				m_WeaponRTT.Align3DWeaponAndCamera(m_WeaponModel);
@@ -602,9 +602,9 @@ public class UIScreen_WeaponDetails : UIScreen {
 		GameDataStoreUpgradeItem upgClip = m_Weapon.GetUpgrade("Clip");
 		GameDataStoreUpgradeItem upgSights = m_Weapon.GetUpgrade("Sights");
 
-		int iLevel1 = upgBody != null ? (bShowUpgradeLevels ? upgBody.GetNumLevels() : 0) : 0;
-		int iLevel2 = upgClip != null ? (bShowUpgradeLevels ?upgClip.GetNumLevels() : 0) : 0;
-		int iLevel3 = upgSights != null ? (bShowUpgradeLevels ?upgSights.GetNumLevels() : 0) : 0;
+		int iBodyLevel = upgBody != null ? (bShowUpgradeLevels ? upgBody.GetNumLevels() : 0) : 0;
+		int iClipLevel = upgClip != null ? (bShowUpgradeLevels ?upgClip.GetNumLevels() : 0) : 0;
+		int iSightsLevel = upgSights != null ? (bShowUpgradeLevels ?upgSights.GetNumLevels() : 0) : 0;
 
 		if( m_WeaponModel != null )
 		{
@@ -612,7 +612,7 @@ public class UIScreen_WeaponDetails : UIScreen {
 			
 			if( gunModel != null )
 			{
-				gunModel.ApplyUpgradeLevels( iLevel1, iLevel2, iLevel3 );
+				gunModel.ApplyUpgradeLevels( iBodyLevel, iClipLevel, iSightsLevel );
 				
 				//Recentre
 				m_WeaponRTT.Align3DWeaponAndCamera(m_WeaponModel);
@@ -838,7 +838,7 @@ public class UIScreen_WeaponDetails : UIScreen {
 				string strContent = string.Format(Text.Get("STR_WEAPONUI_CONFIRMUPGRADEMESSAGE"), Text.Orange(), m_SelectedUpgrade.GetName(), Text.White(), Text.Currency(m_SelectedUpgrade.GetStorePrice(eCurr), eCurr, true) );
 				UIScreen_Dialog_MessageBox dlg = UIScreen_Dialog_MessageBox.GetInstance();
 				SoundManager.ESound eSnd = eCurr == ECurrencyType.Gold ? SoundManager.ESound.UI_SpendGold : SoundManager.ESound.UI_SpendCash;
-				dlg.ShowMessageBox( Text.Get("STR_WEAPONUI_CONFIRMPURCHASE"), strContent, EMessageBoxButtons.YesNo, new MessageBoxResultCallback(BuyDialogCallback), eSnd) ;
+				dlg.ShowMessageBox( Text.Get("STR_WEAPONUI_CONFIRMPURCHASE"), strContent, EMessageBoxButtons.YesNo, BuyDialogCallback, eSnd) ;
 			}
 			else
 			{
@@ -883,7 +883,7 @@ public class UIScreen_WeaponDetails : UIScreen {
 				string strContent = string.Format(Text.Get("STR_WEAPONUI_DELIVERUPGRADEMESSAGE"), Text.Orange(), m_SelectedUpgrade.GetName(), Text.White(), Text.Currency(m_SelectedUpgrade.GetDeliveryCharge(eCurr), eCurr, true) );
 				UIScreen_Dialog_MessageBox dlg = UIScreen_Dialog_MessageBox.GetInstance();
 				SoundManager.ESound eSnd = eCurr == ECurrencyType.Gold ? SoundManager.ESound.UI_SpendGold : SoundManager.ESound.UI_SpendCash;
-				dlg.ShowMessageBox( Text.Get("STR_WEAPONUI_INSTANTDELIVERY2"), strContent, EMessageBoxButtons.YesNo, new MessageBoxResultCallback(DeliverDialogCallback), eSnd) ;
+				dlg.ShowMessageBox( Text.Get("STR_WEAPONUI_INSTANTDELIVERY2"), strContent, EMessageBoxButtons.YesNo, DeliverDialogCallback, eSnd) ;
 			}
 			else
 			{
