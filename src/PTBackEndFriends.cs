@@ -10,7 +10,7 @@ public class PTBackEndFriends
 	private DateTime m_NextFriendsListRefresh = new DateTime();
 	private DateTime m_NextAvatarCheck = new DateTime();
 	private DateTime m_NextAvatarRecievedCheck = new DateTime();
-	private TimeSpan c_fAvatarRecieveInterval = new TimeSpan(0, 0, 2);
+	private TimeSpan c_tsAvatarRecieveInterval = new TimeSpan(0, 0, 2);
 	private Dictionary<int, PTBackEndFriendOnMap[]> m_FriendsByFurthestChallenge = new Dictionary<int, PTBackEndFriendOnMap[]>();
 
 	private bool m_bAwaitingAvatars = false;
@@ -64,7 +64,7 @@ public class PTBackEndFriends
 			//see if we've gotten any pictures roughly every 2 seconds
 			if (DateTime.Now > m_NextAvatarRecievedCheck)
 			{
-				m_NextAvatarRecievedCheck = DateTime.Now + c_fAvatarRecieveInterval;
+				m_NextAvatarRecievedCheck = DateTime.Now + c_tsAvatarRecieveInterval;
 				GetAvatarPics(true);
 			}
 		}
@@ -155,10 +155,10 @@ public class PTBackEndFriends
 		furthestChallenge = Mathf.Min(furthestChallenge, 1000);
 
 		//set up this lookup now, rather than do it every time the map loads
-		List<PTBackEndFriendOnMap> iFriendsAtScene = new List<PTBackEndFriendOnMap>();
+		List<PTBackEndFriendOnMap> aFriendsAtScene = new List<PTBackEndFriendOnMap>();
 		for (int iScene = 1; iScene <= furthestChallenge; iScene++)
 		{
-			iFriendsAtScene.Clear();
+			aFriendsAtScene.Clear();
 
 			for (int j = 0, iSize = m_Friends.Count; j < iSize; j++)
 			{
@@ -167,13 +167,13 @@ public class PTBackEndFriends
 				{
 					if (m_Friends[j].iProgressChallenge == iScene)
 					{
-						iFriendsAtScene.Add(new PTBackEndFriendOnMap(m_Friends[j]));
+						aFriendsAtScene.Add(new PTBackEndFriendOnMap(m_Friends[j]));
 					}
 				}
 			}
-			if (iFriendsAtScene.Count > 0)
+			if (aFriendsAtScene.Count > 0)
 			{
-				m_FriendsByFurthestChallenge[iScene] = iFriendsAtScene.ToArray();
+				m_FriendsByFurthestChallenge[iScene] = aFriendsAtScene.ToArray();
 			}
 		}
 	}
