@@ -29,19 +29,19 @@ public class PTBackEndAuthDebug : MonoBehaviour
 
 		Debug.Log("*** player id"+PTBackEnd.GetUserID ());
 
-		string versionString = "\nDevice Region: " + PTServerSettings.GetInstance ().GetRegion () + notificationsStatusString;
+		string deviceString = "\nDevice Region: " + PTServerSettings.GetInstance ().GetRegion () + notificationsStatusString;
 		
 		if (!PTBackEnd.IsSupported())
 		{
-			m_Label.text = "PTBackEnd - GameSparks Not Supported" + gameSparksStatus + pollingText + versionString;
+			m_Label.text = "PTBackEnd - GameSparks Not Supported" + gameSparksStatus + pollingText + deviceString;
 		}
 		else if (!PTBackEnd.IsAvailable())
 		{
-			m_Label.text = "PTBackEnd - GameSparks Not Available" + pollingText + versionString;
+			m_Label.text = "PTBackEnd - GameSparks Not Available" + pollingText + deviceString;
 		}
 		else if (!PTBackEnd.IsLoggedIn())
 		{
-			m_Label.text = "PTBackEnd - Not Logged In" + pollingText + versionString;
+			m_Label.text = "PTBackEnd - Not Logged In" + pollingText + deviceString;
 		}
 		else
 		{
@@ -50,7 +50,7 @@ public class PTBackEndAuthDebug : MonoBehaviour
 			{
 				authType = "(FB AUTH)";
 			}
-			m_Label.text = "LOGGED IN, UID=" + PTBackEnd.GetUserID() + " " + authType + pollingText + versionString;
+			m_Label.text = "LOGGED IN, UID=" + PTBackEnd.GetUserID() + " " + authType + pollingText + deviceString;
 		}
 	}
 }

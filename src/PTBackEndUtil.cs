@@ -35,9 +35,9 @@ public class PTBackEndUtil {
 	{
 		if ( dict.ContainsKey( strKey ) )
 		{
-			object objType = dict[strKey];
-			if( objType != null )
-				return objType.ToString();
+			object objValue = dict[strKey];
+			if( objValue != null )
+				return objValue.ToString();
 		}
 		return strDefault;		
 	}
@@ -47,11 +47,11 @@ public class PTBackEndUtil {
 	{
 		if ( dict.ContainsKey( strKey ) )
 		{
-			object objType = dict[strKey];
+			object objValue = dict[strKey];
 			
-			System.IConvertible aConvertable = objType as System.IConvertible;
-            if( aConvertable != null )
-				return System.Convert.ToInt32(aConvertable);
+			System.IConvertible convertible = objValue as System.IConvertible;
+            if( convertible != null )
+				return System.Convert.ToInt32(convertible);
 		}
 		return iDefault;
 	}
@@ -61,11 +61,11 @@ public class PTBackEndUtil {
 	{
 		if ( dict.ContainsKey( strKey ) )
 		{
-			object objType = dict[strKey];
+			object objValue = dict[strKey];
 			
-			System.IConvertible aConvertable = objType as System.IConvertible;
-            if( aConvertable != null )
-				return System.Convert.ToInt64(aConvertable);
+			System.IConvertible convertible = objValue as System.IConvertible;
+            if( convertible != null )
+				return System.Convert.ToInt64(convertible);
 		}
 		return iDefault;
 	}
@@ -75,27 +75,27 @@ public class PTBackEndUtil {
 	{
 		if ( dict.ContainsKey( strKey ) )
 		{
-			object objType = dict[strKey];
+			object objValue = dict[strKey];
 			
-			System.IConvertible aConvertable = objType as System.IConvertible;
-            if( aConvertable != null )
-				return System.Convert.ToSingle(aConvertable);
+			System.IConvertible convertible = objValue as System.IConvertible;
+            if( convertible != null )
+				return System.Convert.ToSingle(convertible);
 		}
 		return fDefault;		
 	}
     
     // Pull a double out of the JSON
-	public static double GetDouble(IDictionary<string,object> dict, string strKey, double fDefault )
+	public static double GetDouble(IDictionary<string,object> dict, string strKey, double dDefault )
 	{
 		if ( dict.ContainsKey( strKey ) )
 		{
-			object objType = dict[strKey];
+			object objValue = dict[strKey];
 			
-			System.IConvertible aConvertable = objType as System.IConvertible;
-            if( aConvertable != null )
-				return System.Convert.ToDouble(aConvertable);
+			System.IConvertible convertible = objValue as System.IConvertible;
+            if( convertible != null )
+				return System.Convert.ToDouble(convertible);
 		}
-		return fDefault;		
+		return dDefault;		
 	}
 	
 	// Pull a bool out of the JSON
@@ -103,8 +103,8 @@ public class PTBackEndUtil {
 	{
 		if ( dict.ContainsKey( strKey ) )
 		{
-			object objType = dict[strKey];
-			string strObject = objType.ToString();
+			object objValue = dict[strKey];
+			string strObject = objValue.ToString();
 			
 			if ( strObject == "true" ||
 				 strObject == "True" ||
@@ -122,18 +122,18 @@ public class PTBackEndUtil {
 	
 	public static System.Collections.Generic.List<string> GetStringList(IDictionary<string,object> dict, string strKey )
 	{
-		System.Collections.Generic.List<string> aparLFBTriggerIdList = new System.Collections.Generic.List<string>();
+		System.Collections.Generic.List<string> aStrings = new System.Collections.Generic.List<string>();
 		
 		if ( dict.ContainsKey( strKey ) )
 		{
-			System.Collections.Generic.IList<object> listParLFBTriggers = dict[strKey] as System.Collections.Generic.IList<object>;
+			System.Collections.Generic.IList<object> aItems = dict[strKey] as System.Collections.Generic.IList<object>;
 			
-			foreach( object strItem in listParLFBTriggers )
+			foreach( object objItem in aItems )
 			{
-				aparLFBTriggerIdList.Add( strItem.ToString() );
+				aStrings.Add( objItem.ToString() );
 			}
 		}
 		
-		return aparLFBTriggerIdList;
+		return aStrings;
 	}
 }

@@ -34,7 +34,7 @@ public class PTFacebook
 
 	public static void InviteFriends()
 	{
-		PTFacebookInterface.GetInstance().s_friendsInvitedCallback = OnFriendsInvited;
+		PTFacebookInterface.GetInstance().m_FriendsInvitedCallback = OnFriendsInvited;
 		PTFacebookInterface.GetInstance().InviteFriends(Text.Get("STR_INVITEFRIENDS"), Text.Get("STR_FACEBOOK_INVITEMESSAGE"));
 	}
 

@@ -14,9 +14,9 @@ public abstract class PTFacebookInterface
 	protected static bool s_bIsLoggedIn = false;
 	public static FacebookLoginCallback s_facebookLoginCallback = null;
 
-	public FriendsInvitedCallback s_friendsInvitedCallback = null;
+	public FriendsInvitedCallback m_FriendsInvitedCallback = null;
 
-	protected bool s_bgettingScores = false;
+	protected bool m_bGettingScores = false;
 	protected string appId = "YOUR_FACEBOOK_APP_ID";
 	protected Dictionary<string, PTScore> friendScores = new Dictionary<string, PTScore>();
 	protected PTScore myScore = null;

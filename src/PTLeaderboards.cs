@@ -14,8 +14,7 @@ public class PTLeaderboards : MonoBehaviour
 
 	private void Start()
 	{
-		PTGPGServicesManager instance = PTGPGServicesManager.GetInstance();
-		instance.Initialise();
+		PTGPGServicesManager.GetInstance().Initialise();
 
 		// Initialise the leaderboard dictionary.
 		// This maps the name of each leaderboard to the appropriate identifier.
@@ -60,7 +59,7 @@ public class PTLeaderboards : MonoBehaviour
 		string leaderboardId = string.Empty;
 		if (PTGPGServicesManager.GetInstance().IsAuthenticated() && s_LeaderboardMapping.TryGetValue(leaderboardName, out leaderboardId))
 		{
-			PlayGameServices.submitScore(leaderboardId, (long)score);
+			PlayGameServices.submitScore(leaderboardId, score);
 		}
 #else
 		return;

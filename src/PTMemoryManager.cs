@@ -13,31 +13,30 @@ public class PTMemoryManager : MonoBehaviour
 
 	public void ReceivedMemoryWarning(string message)
 	{
-		PTLog.Log("RECEIVED LOW MEMORY WARNING: " + message + ": used = " + Profiler.GetTotalAllocatedMemory(), "MemoryManager", null);
-		TimeSpan timeSpan = TimeSpan.FromMinutes(1.0);
-		if (PTMemoryManager.s_TimeLastWarningFlagged + timeSpan < DateTime.Now)
+		PTLog.Log("RECEIVED LOW MEMORY WARNING: " + message + ": used = " + Profiler.GetTotalAllocatedMemory(), "MemoryManager");
+		if (PTMemoryManager.s_TimeLastWarningFlagged + TimeSpan.FromMinutes(1.0) < DateTime.Now)
 		{
-			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			string value = "< 50 MB";
-			if ((ulong)Profiler.GetTotalAllocatedMemory() > 52428800uL)
+			Dictionary<string, string> dictParameters = new Dictionary<string, string>();
+			string strMemoryUsed = "< 50 MB";
+			if (Profiler.GetTotalAllocatedMemory() > 52428800uL)
 			{
-				value = "50-100 MB";
+				strMemoryUsed = "50-100 MB";
 			}
-			if ((ulong)Profiler.GetTotalAllocatedMemory() > 104857600uL)
+			if (Profiler.GetTotalAllocatedMemory() > 104857600uL)
 			{
-				value = "100-150 MB";
+				strMemoryUsed = "100-150 MB";
 			}
-			if ((ulong)Profiler.GetTotalAllocatedMemory() > 157286400uL)
+			if (Profiler.GetTotalAllocatedMemory() > 157286400uL)
 			{
-				value = "150-200 MB";
+				strMemoryUsed = "150-200 MB";
 			}
-			if ((ulong)Profiler.GetTotalAllocatedMemory() > 209715200uL)
+			if (Profiler.GetTotalAllocatedMemory() > 209715200uL)
 			{
-				value = "> 200 MB";
+				strMemoryUsed = "> 200 MB";
 			}
-			dictionary.Add("MemoryUsed", value);
-			dictionary.Add("DeviceMemoryMB", SystemInfo.systemMemorySize.ToString());
-			PTAnalytics.LogEventWithParameters("S_LowMemory", dictionary);
+			dictParameters.Add("MemoryUsed", strMemoryUsed);
+			dictParameters.Add("DeviceMemoryMB", SystemInfo.systemMemorySize.ToString());
+			PTAnalytics.LogEventWithParameters("S_LowMemory", dictParameters);
 			PTMemoryManager.s_TimeLastWarningFlagged = DateTime.Now;
 		}
 	}

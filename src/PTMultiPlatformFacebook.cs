@@ -183,8 +183,8 @@ public class PTMultiPlatformFacebook : PTFacebookInterface
         }
 
         // Give subscriber the results.
-        if (PTFacebookInterface.GetInstance ().s_friendsInvitedCallback != null) {
-            PTFacebookInterface.GetInstance ().s_friendsInvitedCallback (cnt, idList);
+        if (PTFacebookInterface.GetInstance ().m_FriendsInvitedCallback != null) {
+            PTFacebookInterface.GetInstance ().m_FriendsInvitedCallback (cnt, idList);
         }
         PTFacebookInterface.GetInstance ().InviteResultAnalytics (result, cnt);
         return;
@@ -304,7 +304,7 @@ public class PTMultiPlatformFacebook : PTFacebookInterface
 
     public override void GetScores ()
     {
-        s_bgettingScores = true;
+        m_bGettingScores = true;
         FB.API ("/v2.0/" + appId + "/scores?access_token=" + GetAccessToken (), Facebook.HttpMethod.GET, delegate(FBResult result) {
             string error = result.Error;
             if (result.Error == null) {
@@ -341,7 +341,7 @@ public class PTMultiPlatformFacebook : PTFacebookInterface
                 Log ("Error getting friends' scores - " + (error != null ? error : "Null Score List"));
             }
 
-            s_bgettingScores = false;
+            m_bGettingScores = false;
         });
 
         return;

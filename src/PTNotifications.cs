@@ -153,7 +153,7 @@ public class PTNotifications : MonoBehaviour
     
     if (deviceToken != null)
     {
-      ct = BitConverter.ToString(deviceToken); ;
+      ct = BitConverter.ToString(deviceToken);
       ct = CleanDeviceToken(ct);
     }
     
@@ -216,7 +216,7 @@ public class PTNotifications : MonoBehaviour
   if (tsTimeToNotification.TotalSeconds > 1)
   {
     int secs =  System.Convert.ToInt32(tsTimeToNotification.TotalSeconds);
-    EtceteraAndroid.scheduleNotification(secs, alertTitle, alertSubText, tickerText, null, (int)iHash);
+    EtceteraAndroid.scheduleNotification(secs, alertTitle, alertSubText, tickerText, null, iHash);
   }
 
 	}

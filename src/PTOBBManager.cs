@@ -86,6 +86,5 @@ public class PTOBBManager : MonoBehaviour
 		}
 		Application.LoadLevel("BootScene");
 		yield return true;
-		yield break;
 	}
 }

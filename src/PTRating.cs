@@ -11,9 +11,9 @@ public class PTRating : MonoBehaviour
 	private void Start()
 	{
 		PTRating.s_bUserHasRated = GameData.LoadBool("PTRating.UserHasRated", false);
-		UniRate.Instance.OnUserAttemptToRate += new UniRate.OnUserAttemptToRateDelegate(this.OnUserAttemptToRate);
-		UniRate.Instance.ShouldUniRatePromptForRating += new UniRate.ShouldUniRatePromptForRatingDelegate(this.ShouldUniRatePromptForRating);
-		UniRate.Instance.OnUserDeclinedToRate += new UniRate.OnUserDeclinedToRateDelegate(this.OnUserDeclinedToRate);
+		UniRate.Instance.OnUserAttemptToRate += this.OnUserAttemptToRate;
+		UniRate.Instance.ShouldUniRatePromptForRating += this.ShouldUniRatePromptForRating;
+		UniRate.Instance.OnUserDeclinedToRate += this.OnUserDeclinedToRate;
 		UniRate.Instance.messageTitle = Text.Get("STR_GUNFINGERISACE");
 		UniRate.Instance.message = Text.Get("STR_GUNFINGERISACEAGREE");
 		UniRate.Instance.rateButtonLabel = Text.Get("STR_RATEITNOW");
@@ -41,8 +41,8 @@ public class PTRating : MonoBehaviour
 			PTRating.s_bForceRating = false;
 			return true;
 		}
-		UIScreen_ChallengeMap uIScreen_ChallengeMap = UIScreenManager.GetInstance().GetCurrentScreen() as UIScreen_ChallengeMap;
-		if (uIScreen_ChallengeMap == null)
+		UIScreen_ChallengeMap challengeMap = UIScreenManager.GetInstance().GetCurrentScreen() as UIScreen_ChallengeMap;
+		if (challengeMap == null)
 		{
 			UIScreen_ChallengeMap.SetAskForReview();
 			return false;
@@ -52,9 +52,7 @@ public class PTRating : MonoBehaviour
 
 	public static bool ShouldShowPromptForRating()
 	{
-		bool result = false;
-		result = GameData.LoadBool("PTRating.UserHasRated", false);
-		return result;
+		return GameData.LoadBool("PTRating.UserHasRated", false);
 	}
 
 	public static void RateGame(bool bForce = false)

@@ -91,11 +91,11 @@ internal class PTServerSettings : MonoBehaviour
 	{
 		if (s_Instance == null)
 		{
-			GameObject pingServer = new GameObject("[PTServerSettings]");
-			pingServer.AddComponent<PTServerSettings>();
-			pingServer.AddComponent<PTS3FileRetriever>();
-			DontDestroyOnLoad(pingServer);
-			s_Instance = pingServer.GetComponent<PTServerSettings>();
+			GameObject serverSettings = new GameObject("[PTServerSettings]");
+			serverSettings.AddComponent<PTServerSettings>();
+			serverSettings.AddComponent<PTS3FileRetriever>();
+			DontDestroyOnLoad(serverSettings);
+			s_Instance = serverSettings.GetComponent<PTServerSettings>();
 		}
 		return s_Instance;
 	}

@@ -28,12 +28,12 @@ public class PTSupersonicOfferWall : MonoBehaviour
 	{
 		PTSupersonicOfferWall.m_instance = this;
 		this.m_bOfferWallActive = PTServerSettings.GetInstance().GetBool("OfferWall.Active", false);
-		string text = string.Empty;
+		string strUserID = string.Empty;
 		if (PTBackEnd.IsLoggedIn())
 		{
-			text += PTBackEnd.GetUserID();
+			strUserID += PTBackEnd.GetUserID();
 		}
-		if (text == string.Empty)
+		if (strUserID == string.Empty)
 		{
 			this.m_bOfferWallActive = false;
 		}
@@ -42,11 +42,11 @@ public class PTSupersonicOfferWall : MonoBehaviour
 
 	public void Init()
 	{
-		SupersonicEvents.onOWAdCreditedEvent += new Action<Dictionary<string, object>>(this.OWAdCredited);
-		SupersonicEvents.onOWDidCloseEvent += new Action(this.OWDidClose);
-		SupersonicEvents.onOWShowFailEvent += new Action<string>(this.OWShowFail);
-		SupersonicEvents.onOWShowSuccessEvent += new Action(this.OWShowSuccess);
-		SupersonicEvents.onGetOWCreditsFailedEvent += new Action<string>(this.OWGetCreditsFailed);
+		SupersonicEvents.onOWAdCreditedEvent += this.OWAdCredited;
+		SupersonicEvents.onOWDidCloseEvent += this.OWDidClose;
+		SupersonicEvents.onOWShowFailEvent += this.OWShowFail;
+		SupersonicEvents.onOWShowSuccessEvent += this.OWShowSuccess;
+		SupersonicEvents.onGetOWCreditsFailedEvent += this.OWGetCreditsFailed;
 	}
 
 	private void OnDestroy()
@@ -56,11 +56,11 @@ public class PTSupersonicOfferWall : MonoBehaviour
 
 	public void Disable()
 	{
-		SupersonicEvents.onOWAdCreditedEvent -= new Action<Dictionary<string, object>>(this.OWAdCredited);
-		SupersonicEvents.onOWDidCloseEvent -= new Action(this.OWDidClose);
-		SupersonicEvents.onOWShowFailEvent -= new Action<string>(this.OWShowFail);
-		SupersonicEvents.onOWShowSuccessEvent -= new Action(this.OWShowSuccess);
-		SupersonicEvents.onGetOWCreditsFailedEvent -= new Action<string>(this.OWGetCreditsFailed);
+		SupersonicEvents.onOWAdCreditedEvent -= this.OWAdCredited;
+		SupersonicEvents.onOWDidCloseEvent -= this.OWDidClose;
+		SupersonicEvents.onOWShowFailEvent -= this.OWShowFail;
+		SupersonicEvents.onOWShowSuccessEvent -= this.OWShowSuccess;
+		SupersonicEvents.onGetOWCreditsFailedEvent -= this.OWGetCreditsFailed;
 	}
 
 	private void OWAdCredited(Dictionary<string, object> creditsDictionary)
@@ -107,14 +107,14 @@ public class PTSupersonicOfferWall : MonoBehaviour
 	{
 		FrontEnd.s_ReturningFromThirdParty = true;
 		UnityEngine.Debug.Log("TRIGGER OFFER WALL");
-		string text = string.Empty;
+		string strUserID = string.Empty;
 		if (PTBackEnd.IsLoggedIn())
 		{
-			text += PTBackEnd.GetUserID();
+			strUserID += PTBackEnd.GetUserID();
 		}
-		if (!PTBackEnd.IsLoggedIn() || text == string.Empty)
+		if (!PTBackEnd.IsLoggedIn() || strUserID == string.Empty)
 		{
-			UnityEngine.Debug.Log("Supersonic Player ID: " + text);
+			UnityEngine.Debug.Log("Supersonic Player ID: " + strUserID);
 		}
 		else
 		{
@@ -126,7 +126,7 @@ public class PTSupersonicOfferWall : MonoBehaviour
 				}
 			};
 			UnityEngine.Debug.Log("SupersonicShowOfferWall");
-			Supersonic.showOfferWall("YOUR_SUPERSONIC_APP_KEY", text, extraParameters);
+			Supersonic.showOfferWall("YOUR_SUPERSONIC_APP_KEY", strUserID, extraParameters);
 		}
 		UnityEngine.Debug.Log("Supersonic Got Here");
 	}
